@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AjouterRetirerQuestionDeTheme : MonoBehaviour
+{
+    private string retourPhp;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// le return renvoi
+    ///   - retour = 1 s'il c'est bien passee
+    ///   - retour = -1 pb
+    /// </summary>
+    public string recupRetourPhp()
+    {
+        return retourPhp;
+    }
+
+    #region Connection
+    public IEnumerator ecrireDansBDD(string inTableAlire, int inIdTheme, int inIdQuestion, bool inAjouter)
+    {
+        WWWForm _formulaire = new WWWForm();
+
+        _formulaire.AddField("IDtheme", inIdTheme.ToString());
+        _formulaire.AddField("IDquestion", inIdQuestion.ToString());
+        _formulaire.AddField("ajouter", Convert.ToInt32(inAjouter));
+        _formulaire.AddField("nomServeur", InfoGeneral.nomServerDb);
+        _formulaire.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
+        _formulaire.AddField("motDePasse", InfoGeneral.mdpBdd);
+        _formulaire.AddField("nomBdd", InfoGeneral.nomBdd);
+        _formulaire.AddField("nomTable", inTableAlire);
+        WWW _www = new WWW(InfoGeneral.adresseServer + "scriptEditeurContenu/ajouterRetirerQuestionDansThemeBDD.php", _formulaire);
+
+        yield return StartCoroutine(envoiObjetBDD(_www));
+    }
+
+    private IEnumerator envoiObjetBDD(WWW w)
+    {
+        yield return w;
+
+        if (w.error != null)
+        {
+            FonctionDebug.Log("ERREUR PHP: " + w.error);
+        }
+        else if (w.text == null)  // si pas de reel retour
+        {
+            FonctionDebug.Log("ERREUR PHP: pas de retour");
+        }
+        else  // si retour correct
+        {
+            try
+            {
+                retourPhp = w.text;
+                FonctionDebug.Log("AJOUT SUPPR QUESTION THEME: " + w.text);
+            }
+            catch (Exception e)
+            {
+                FonctionDebug.Log("ERREUR PHP: retour incoherant: " + e.ToString());
+            }
+        }
+    }
+
+    #endregion
+}

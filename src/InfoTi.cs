@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InfoTi {
+
+    public static Ticket ticketAafficher = new Ticket();
+    public const string modeContactAppli = "Appli Pelradex";
+}

@@ -1,0 +1,58 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using System.Text.RegularExpressions;
+
+public class LectureAnimationHistoriqueBDD : MonoBehaviour
+{
+	private string[]	tableauJsonRecupere;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update(){
+        
+    }
+
+    public string[] recupTableauJson(){
+        return tableauJsonRecupere;
+    }
+
+
+    public IEnumerator lancerLecture(string inTableAlire, int inIdUser)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("separateur"      , "&ù&é&è&");
+        form.AddField("nomServeur"      , InfoGeneral.nomServerDb);
+		form.AddField("nomUtilisateur"  , InfoGeneral.nomUserBdd);
+		form.AddField("motDePasse"      , InfoGeneral.mdpBdd);
+		form.AddField("nomBdd"          , InfoGeneral.nomBdd);
+		form.AddField("nomTable"        , inTableAlire);
+        form.AddField("IdUser"        , inIdUser.ToString() );
+        WWW www = new WWW(InfoGeneral.adresseServer + "scriptCatalogue/obtenirAnimationHistoriqueBDD.php", form);
+        yield return StartCoroutine(receptionListJson(www));
+    }
+
+    private IEnumerator receptionListJson(WWW w)
+    {
+        yield return w;
+        if (w.error != null){ FonctionDebug.Log("ERREUR PHP: " + w.error); }
+        else if (w.text == null){ FonctionDebug.Log("ERREUR PHP: pas de retour"); }
+        else
+        {
+            try
+            {
+                tableauJsonRecupere = Regex.Split(w.text, "&ù&é&è&");
+            }catch (System.Exception ex){
+                FonctionDebug.Log("ERREUR PHP: retour incoherant: " + ex.ToString());
+            }
+        }
+    }
+
+}

@@ -1,0 +1,26 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Mc_ModifierMdpUtilisateurBDD:MonoBehaviour{
+	
+	public IEnumerator envoyerNouveauMdpUtilisateur(Mc_ObjetLogin objetLogin, string nomDelaTable){
+		
+		WWWForm form = new WWWForm();
+		form.AddField("OBJET_LOGIN",JsonUtility.ToJson(objetLogin));
+		form.AddField("nomTable",nomDelaTable);
+		form.AddField("nomServeur",InfoGeneral.nomServerDb);
+		form.AddField("nomUtilisateur",InfoGeneral.nomUserBdd);
+		form.AddField("motDePasse",InfoGeneral.mdpBdd);
+		form.AddField("nomBdd",InfoGeneral.nomBdd);
+
+		WWW w = new WWW(InfoGeneral.adresseServer+"ModuleDeConnexion/scriptPhp/modifierMdpUtilisateurBDD.php",form);
+		
+		yield return StartCoroutine(attenteRetourPhp(w));
+	}
+	
+	IEnumerator attenteRetourPhp(WWW w){
+		yield return w;
+		InfoMC.retourServer = w.text;
+	}
+}

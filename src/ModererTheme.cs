@@ -1,0 +1,81 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+
+// Script pour lancer le script php qui va moderer un theme
+public class ModererTheme : MonoBehaviour
+{
+    private string retourPhp;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public string recupRetourPhp()
+    {
+        return retourPhp;
+    }
+
+    public IEnumerator ecrireDansBDD(string inTableAlire, int inIdThemeAmodifier)
+    {
+        WWWForm form = new WWWForm();
+
+        
+        form.AddField("IDmoderateur", InfoOM.moderateurActuel.ID.ToString());
+        form.AddField("IDthemeAmoderer", inIdThemeAmodifier.ToString());
+
+        form.AddField("nomServeur", InfoGeneral.nomServerDb);
+        form.AddField("nomUtilisateur", InfoGeneral.nomUserBdd);
+        form.AddField("motDePasse", InfoGeneral.mdpBdd);
+        form.AddField("nomBdd", InfoGeneral.nomBdd);
+        form.AddField("nomTable", inTableAlire);
+
+
+        WWW w = new WWW(InfoGeneral.adresseServer + "scriptOutilModeration/modererThemeBDD.php", form);
+
+
+        yield return StartCoroutine(envoiObjetBDD(w));
+    }
+
+    IEnumerator envoiObjetBDD(WWW w)
+    {
+        yield return w;
+
+        // gestion erreur:
+        if (w.error != null)
+        {
+            FonctionDebug.Log("ERREUR PHP: " + w.error);
+            yield break;
+        }
+
+        // on verifie que le retour n'est pas nuls
+        if (w.text == null)
+        {
+            FonctionDebug.Log("ERREUR PHP: pas de retour");
+            yield break;
+        }
+
+        // verification coherence retour
+        try
+        {
+            retourPhp = w.text;
+
+            FonctionDebug.Log("MODER THEME: " + w.text);
+        }
+        catch (System.Exception e)
+        {
+            FonctionDebug.Log("ERREUR PHP: retour incoherant: " + e.ToString());
+        }
+
+
+    }
+}
