@@ -60,7 +60,7 @@ public class ABO_AccueilBoiteOutil : MonoBehaviour
         notificationMessageNonLu.SetActive(false);
 
         QuestionMotsCaches.enTest = false;
-        SceneQuestionCasseTeteChiffre.enTest = false;
+        QuestionCasseTeteChiffre.enTest = false;
         Sudoku.enTest = false;
 
 

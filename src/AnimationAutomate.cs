@@ -103,6 +103,7 @@ public class AnimationAutomate
     public const int TYPE_AMBIANCE = 1;
     public const int TYPE_ATELIER_CHANT = 2;
     public const int TYPE_CHRONIQUE_SONORE = 3;
+    public enum typeAnimation { chroniqueSonore = TYPE_CHRONIQUE_SONORE }
 
     public int version;
 

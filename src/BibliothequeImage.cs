@@ -189,7 +189,7 @@ public class BibliothequeImage : MonoBehaviour
             {
                 pineconeOp = this.gameObject.AddComponent<PineconeOperations>();
             }
-            yield return StartCoroutine(pineconeOp.QuerySimilarVectors(scriptRecupVecteur.outVector, NB_RESULTAT_RECHERCHE_PINECONE, "https://image-captions-index.example", null));
+            yield return StartCoroutine(pineconeOp.QuerySimilarVectors(scriptRecupVecteur.outVector, NB_RESULTAT_RECHERCHE_PINECONE, PineconeOperations.adresseIndexImage, null));
 
             // The loop stops at the shorter of the returned id list and the cap, so an index that
             // returns more ids than asked for still yields at most 15 tiles.

@@ -14,7 +14,7 @@ public class CTC_AfficheurElementOperation : MonoBehaviour
     public GameObject cacherResultat;
     private ElementOperationCasseTete localElementOperation;
     public Text textChiffreChoisi;
-    private SceneQuestionCasseTeteChiffre scriptSceneCasseTete;
+    private QuestionCasseTeteChiffre scriptSceneCasseTete;
 
     public PavNumeriqueCasseTete pavNumerique;
     private CTC_AfficheurVariableBrouillon scriptAfficheurBrouillon = null;
@@ -34,7 +34,7 @@ public class CTC_AfficheurElementOperation : MonoBehaviour
     /// Resets every display first, because the same prefab serves all three cell types.
     /// affichageFacteur and affichageImageAvecFacteur are optional, hence the null checks.
     /// </summary>
-    public void init(ElementOperationCasseTete inElementOperationCasseTete, SceneQuestionCasseTeteChiffre scriptQuestionCasseTete, bool inCacherResultat, bool inAfficherFacteur, CTC_AfficheurVariableBrouillon inScriptAfficheurBrouillon = null)
+    public void init(ElementOperationCasseTete inElementOperationCasseTete, QuestionCasseTeteChiffre scriptQuestionCasseTete, bool inCacherResultat, bool inAfficherFacteur, CTC_AfficheurVariableBrouillon inScriptAfficheurBrouillon = null)
     {
         scriptAfficheurBrouillon = inScriptAfficheurBrouillon;
         localElementOperation = inElementOperationCasseTete;

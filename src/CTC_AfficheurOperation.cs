@@ -10,7 +10,7 @@ public class CTC_AfficheurOperation : MonoBehaviour
 {
     public GameObject afficheurElementOperation;
     public GameObject supportAfficheurElementOperation;
-    private SceneQuestionCasseTeteChiffre scriptSceneQuestionCasseTeteChiffre;
+    private QuestionCasseTeteChiffre scriptSceneQuestionCasseTeteChiffre;
 
     public RectTransform rectTransformScrollElement;
     public GridLayoutGroup gridLayoutGroupElement;
@@ -35,7 +35,7 @@ public class CTC_AfficheurOperation : MonoBehaviour
     /// drawn n times, joined by the sign of its preceding operator, matching recupTexte. The body
     /// does not wait, so it runs to the end on its first step.
     /// </summary>
-    public IEnumerator init(OperationCasseTete inOperationCasseTete, SceneQuestionCasseTeteChiffre inSceneQuestionCasseTeteChiffre, bool inCacherResultat = false)
+    public IEnumerator init(OperationCasseTete inOperationCasseTete, QuestionCasseTeteChiffre inSceneQuestionCasseTeteChiffre, bool inCacherResultat = false)
     {
         scriptSceneQuestionCasseTeteChiffre = inSceneQuestionCasseTeteChiffre;
         // Only the references are cleared. Instantiated objects already under the container are

@@ -14,7 +14,7 @@ public class CTC_AfficheurVariableBrouillon : MonoBehaviour
     public RectTransform rectTransformScrollBroullion;
     public GridLayoutGroup gridLayoutGroupBroullion;
 
-    private SceneQuestionCasseTeteChiffre scriptQuestionCasseTetechiffre;
+    private QuestionCasseTeteChiffre scriptQuestionCasseTetechiffre;
     public GameObject boutonVisualiserValeurDansOperation;
 
     /// <summary>
@@ -38,7 +38,7 @@ public class CTC_AfficheurVariableBrouillon : MonoBehaviour
     {
     }
 
-    public IEnumerator init(int inPointerVariable, SceneQuestionCasseTeteChiffre inScriptQuestionCasseTetechiffre)
+    public IEnumerator init(int inPointerVariable, QuestionCasseTeteChiffre inScriptQuestionCasseTetechiffre)
     {
         // 1 Créer l'afficheur du nom de la variable choisit
         scriptQuestionCasseTetechiffre = inScriptQuestionCasseTetechiffre;

@@ -298,7 +298,7 @@ public class EG_EditBlocImageSon : MonoBehaviour
         // The highlight background is put under the image, stretched over it, and made first child
         // so it draws behind the image's other children.
         fondObjetEnCoursEdition.transform.SetParent(objetImage.transform);
-        fondObjetEnCoursEdition.GetComponent<RectTransform>().FullStretchRectTransform();
+        RectTransformExtensions.FullStretchRectTransform(fondObjetEnCoursEdition.GetComponent<RectTransform>());
         fondObjetEnCoursEdition.transform.SetAsFirstSibling();
     }
 
@@ -389,7 +389,7 @@ public class EG_EditBlocImageSon : MonoBehaviour
         fondObjetEnCoursEdition.SetActive(true);
         // Same highlight setup as for the image, this time on the sound-available icon.
         fondObjetEnCoursEdition.transform.SetParent(afficheurBlocImageSon.sonDisponible.transform);
-        fondObjetEnCoursEdition.GetComponent<RectTransform>().FullStretchRectTransform();
+        RectTransformExtensions.FullStretchRectTransform(fondObjetEnCoursEdition.GetComponent<RectTransform>());
         fondObjetEnCoursEdition.transform.SetAsFirstSibling();
     }
 

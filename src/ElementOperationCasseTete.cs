@@ -13,6 +13,9 @@ public class ElementOperationCasseTete {
 	public const int TYPE_OPERATEUR = 0;
 	public const int TYPE_VARIABLE = 1;
 	public const int TYPE_CONSTANTE = 2;
+	public const int TYPE_ELEMENT_OPERATEUR = TYPE_OPERATEUR;
+	public const int TYPE_ELEMENT_VARIABLE = TYPE_VARIABLE;
+	public const int TYPE_ELEMENT_RESULTAT = TYPE_CONSTANTE;
 
 	public const int OPERATEUR_EGALE = 0;
 	public const int OPERATEUR_PLUS = 1;

@@ -426,6 +426,14 @@ public class Etablissement
 
 	public const int TYPE_ETABLISSEMENT_RESIDENCE_SERVICE = 1;
 
+	public enum typeEtablissementEnum
+	{
+		typeEhpad = TYPE_ETABLISSEMENT_EHPAD,
+		typeResidenceService = TYPE_ETABLISSEMENT_RESIDENCE_SERVICE,
+		Ehpad = TYPE_ETABLISSEMENT_EHPAD,
+		ResidenceService = TYPE_ETABLISSEMENT_RESIDENCE_SERVICE
+	}
+
 	public int nbTelechargementDernierMois;
 
 	public int dateDerniereUtiliation;

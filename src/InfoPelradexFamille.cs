@@ -3,6 +3,8 @@ using UnityEngine;
 public class InfoPelradexFamille
 {
     public const string urlServeurPelradexFamille = "https://contenus-portail.example/";
+    // Même serveur, sans le "https://" que les appels ajoutent ; modifiable pour viser un autre serveur
+    public static string adressePelradexFamille = urlServeurPelradexFamille.Substring("https://".Length);
     public const string extensionUrlEtablissement = "?e=";
     public const string nomServerDb = "db-contenus.example";
     public const string nomUserBdd = "YOUR_DB_USER";

@@ -25,6 +25,24 @@ public class ModuleJeu
 
     public static List<ModuleJeu> listPreCharge = new List<ModuleJeu>();
 
+    // Identifiants (ID) des modules dans la table des modules du serveur
+    public enum idModuleIndex
+    {
+        quizz = 1,
+        loto,
+        miniJeuAtelierChant,
+        blindTest,
+        miniJeuBingo,
+        miniJeuFrisePourEhpad,
+        miniJeuParoleEnVrac,
+        conference,
+        miniJeuAvantApres,
+        miniJeuIntrus,
+        miniJeuIndice,
+        miniJeuRoulettre,
+        miniJeuQuiSuisJe
+    }
+
 
     public ModuleJeu()
     {

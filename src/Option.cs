@@ -65,6 +65,9 @@ public class Option
     public const int MODE_PUZZLE_FACILE = 18;
     public const int MODE_PUZZLE_MOYEN = 19;
     public const int MODE_PUZZLE_DIFFICILE = 20;
+    public const int MODE_FACILE_18_PUZZLE = MODE_PUZZLE_FACILE;
+    public const int MODE_MOYEN_19_PUZZLE = MODE_PUZZLE_MOYEN;
+    public const int MODE_DIFFICILE_20_PUZZLE = MODE_PUZZLE_DIFFICILE;
 
 
     public const int MODE_MOTS_CACHES_FACILE = 21;
@@ -78,6 +81,7 @@ public class Option
     public const int MODE_SUDOKU_CHIFFRE_FACILE = 27;
     public const int MODE_SUDOKU_CHIFFRE_MOYEN = 28;
     public const int MODE_SUDOKU_CHIFFRE_DIFFICILE = 29;
+    public enum modeEnum { SudokuFacile = MODE_SUDOKU_CHIFFRE_FACILE, SudokuMoyen = MODE_SUDOKU_CHIFFRE_MOYEN }
 
 
 

@@ -70,7 +70,7 @@ public class PCA_RechercheQuestionAvecPinecone : MonoBehaviour
             this.pineconeOp.QuerySimilarVectorsWithTexte(
                 this.entreeRecherche.text,
                 20,
-                "https://questions-index.vectors.example",
+                PineconeOperations.adresseIndexQuestion,
                 InfoPCA.sequenceUtilisee.typesUsages
             )
         );

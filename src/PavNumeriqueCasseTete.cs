@@ -11,7 +11,7 @@ public class PavNumeriqueCasseTete : MonoBehaviour
     private Text textChiffre;
     private string ancienTexte = "";
     private CTC_AfficheurElementOperation scriptElementOperation;
-    public SceneQuestionCasseTeteChiffre scriptSceneCasseTete;
+    public QuestionCasseTeteChiffre scriptSceneCasseTete;
 
     void Awake()
     {

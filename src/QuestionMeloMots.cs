@@ -7,6 +7,7 @@ using UnityEngine.UI;
  
 public class QuestionMeloMots : MonoBehaviour
 {
+    public const string nomScene = "QuestionMeloMots";
     public GameObject boutonJoker5050;
     public Text afficheurPhrase;
     public GameObject blocTexte;

@@ -6,6 +6,7 @@ using UnityEngine.UI;
  
 public class QuestionMemory : MonoBehaviour
 {
+    public const string nomScene = "QuestionMemory";
     public DiffuseurSonAppli diffuseurSonAppli;
     public GameObject afficheurTuileMemory;
     public GameObject supportAfficheurTuileMemory;

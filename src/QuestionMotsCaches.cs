@@ -7,6 +7,7 @@ using UnityEngine.UI;
 
 public class QuestionMotsCaches : MonoBehaviour
 {
+    public const string nomScene = "QuestionMotsCaches";
     public GameObject labelJeuImprimer;
     private List<AfficheurMotMotsCaches> listAfficheurMots = new List<AfficheurMotMotsCaches>();
     public Text affichageThematique;

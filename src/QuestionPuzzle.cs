@@ -10,6 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public class QuestionPuzzle : MonoBehaviour
 {
+    public const string nomScene = "QuestionPuzzle";
     public DiffuseurSonAppli diffuseurSonAppli;
 
     public AfficheurBlocImageSon afficheurQuestion;

@@ -48,7 +48,7 @@ public class RM_Accueil : MonoBehaviour
         ChargementEnJeu.resetDesDonneesJeux();
         Score.revoirLaQuestion = false;
         QuestionMotsCaches.enTest = false;
-        SceneQuestionCasseTeteChiffre.enTest = false;
+        QuestionCasseTeteChiffre.enTest = false;
         FonctionGeneral.mettreEcranEnFenetre();//sinon le problème du retour environnement classique
 
         popupChargement.Open();

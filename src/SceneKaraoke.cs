@@ -62,6 +62,12 @@ public class SceneKaraoke : MonoBehaviour
     public const int MODE_DLP_QUESTION = 1;
     public const int MODE_DLP_REPONSE = 2;
     public const int MODE_MODERATION = 3;
+    // Autres noms des mêmes modes (l'éditeur de paroles est le mode modération)
+    public static class MODE
+    {
+        public const int DEVINER_LES_PAROLES = MODE_DLP_QUESTION;
+        public const int EDITEUR = MODE_MODERATION;
+    }
     /// <summary>
     /// Static so it survives the scene load; it stays at its last value until resetMode or a
     /// lancer* method changes it.

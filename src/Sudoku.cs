@@ -9,6 +9,7 @@ using static GrilleSudoku;
 
 public class Sudoku : MonoBehaviour
 {
+    public const string nomScene = "Sudoku";
     public GameObject afficheurChiffreSudoku = null;
     public GameObject supportAfficheurChiffreSudoku = null;
     public RectTransform rectTransformScroll;

@@ -17,12 +17,12 @@ public class TestPinecone : MonoBehaviour {
     IEnumerator rechercheSimililariteVecteurBiblioImage()
     {
         PineconeOperations pineconeOP = this.gameObject.AddComponent<PineconeOperations>();
-        yield return StartCoroutine(pineconeOP.QuerySimilarVectors(PineconeOperations.recupFakeVector(), 5, "https://image-index.vectors.example", null));
+        yield return StartCoroutine(pineconeOP.QuerySimilarVectors(PineconeOperations.recupFakeVector(), 5, PineconeOperations.adresseIndexImageTest, null));
     }
     
     IEnumerator rechercheSimililariteVecteurAnecdoteQuestion() {
         PineconeOperations pineconeOP = this.gameObject.AddComponent<PineconeOperations>();
-        yield return StartCoroutine(pineconeOP.QuerySimilarVectors(PineconeOperations.recupFakeVector(), 5, "https://question-index.vectors.example", new List<int>{ 2, 4 }));
+        yield return StartCoroutine(pineconeOP.QuerySimilarVectors(PineconeOperations.recupFakeVector(), 5, PineconeOperations.adresseIndexQuestionTest, new List<int>{ 2, 4 }));
     }
     
     IEnumerator transferVecteurToPinecone(int inIdVecteur)

@@ -14,7 +14,7 @@ using UnityEngine.Networking;
 /// grid from CasseTeteChiffre, then handles answer checking, hints, skipping, usage reporting and
 /// printable image export.
 /// </summary>
-public class SceneQuestionCasseTeteChiffre : MonoBehaviour
+public class QuestionCasseTeteChiffre : MonoBehaviour
 {
     // L'ensemble de la question de l'animation
     public GameObject ensembleQuestion;
