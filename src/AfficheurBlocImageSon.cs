@@ -35,8 +35,7 @@ public class AfficheurBlocImageSon : MonoBehaviour
 
     private DataBlock localDataBlock = null;
     private DiffuseurSonAppli localDiffuseurSon = null;
-    private bool lancerSonAutomatique = false;
-    private bool afficherDiffuseur = false;
+    private bool chargerSonDansDiffuseur = false;
     private bool avecChoixSon = false;
     private float secondeDebutSon = 0f;
     private float secondeFinSon = 0f;
@@ -64,11 +63,12 @@ public class AfficheurBlocImageSon : MonoBehaviour
     }
 
     /// <summary>
-    /// Affiche le texte du bloc sans attendre les medias. inLancerSonAuto, inAfficherDiffuseur et
-    /// les secondes de debut et de fin sont gardes pour le chargement du son ; inAvecChoixSon
-    /// montre le picto du son, qui permet de le choisir dans le diffuseur.
+    /// Affiche le texte du bloc sans attendre les medias (les memes parametres que
+    /// chargeBlocCoroutine). Le diffuseur, inChargerSon et les secondes de debut et de fin du son
+    /// sont gardes pour les chargements suivants ; inAvecChoixSon montre le picto du son, qui permet
+    /// de le choisir dans le diffuseur.
     /// </summary>
-    public void afficherTexte(DataBlock inDataBlock, DiffuseurSonAppli inDiffuseurSon, bool inLancerSonAuto, bool inAfficherDiffuseur, bool inAvecChoixSon,
+    public void afficherTexte(DataBlock inDataBlock, DiffuseurSonAppli inDiffuseurSon, bool inChargerSon, bool inLancerSonAuto, bool inAvecChoixSon,
         float inSecondeDebutSon = 0f, float inSecondeFinSon = 0f, DispacheurVersionGraphique dispositionVersionGraphique = null, bool lancerChargementURLsystematiquement = false)
     {
         if (!listToutAfficheurBlocImageSon.Contains(this))
@@ -85,8 +85,7 @@ public class AfficheurBlocImageSon : MonoBehaviour
 
         localDataBlock = inDataBlock;
         localDiffuseurSon = inDiffuseurSon;
-        lancerSonAutomatique = inLancerSonAuto;
-        afficherDiffuseur = inAfficherDiffuseur;
+        chargerSonDansDiffuseur = inChargerSon;
         avecChoixSon = inAvecChoixSon;
         secondeDebutSon = inSecondeDebutSon;
         secondeFinSon = inSecondeFinSon;
@@ -103,7 +102,7 @@ public class AfficheurBlocImageSon : MonoBehaviour
         textAvecImage.text = texte;
         textSansImage.text = texte;
 
-        bool avecImage = inDataBlock != null && inDataBlock.imageDispo();
+        bool avecImage = imageOuVideoDispo(inDataBlock);
         textAvecImage.gameObject.SetActive(avecImage);
         textSansImage.gameObject.SetActive(!avecImage);
         if (affichageImageBoutArrondi != null)
@@ -128,33 +127,34 @@ public class AfficheurBlocImageSon : MonoBehaviour
     }
 
     /// <summary>
-    /// Affiche le texte puis charge l'image et, pour un bloc qui lance son son automatiquement,
-    /// le son dans le diffuseur.
+    /// Affiche le texte puis charge l'image et, si on le demande, le son dans le diffuseur (joue
+    /// tout de suite ou non).
     /// </summary>
-    public IEnumerator chargeBlocCoroutine(DataBlock inDataBlock, DiffuseurSonAppli inDiffuseurSon = null, bool inLancerSonAuto = false, bool inAfficherDiffuseur = false, bool inAvecChoixSon = false,
+    public IEnumerator chargeBlocCoroutine(DataBlock inDataBlock, DiffuseurSonAppli inDiffuseurSon = null, bool inChargerSon = false, bool inLancerSonAuto = false, bool inAvecChoixSon = false,
         float inSecondeDebutSon = 0f, float inSecondeFinSon = 0f, DispacheurVersionGraphique dispositionVersionGraphique = null, bool lancerChargementURLsystematiquement = false)
     {
-        afficherTexte(inDataBlock, inDiffuseurSon, inLancerSonAuto, inAfficherDiffuseur, inAvecChoixSon, inSecondeDebutSon, inSecondeFinSon, dispositionVersionGraphique, lancerChargementURLsystematiquement);
+        afficherTexte(inDataBlock, inDiffuseurSon, inChargerSon, inLancerSonAuto, inAvecChoixSon, inSecondeDebutSon, inSecondeFinSon, dispositionVersionGraphique, lancerChargementURLsystematiquement);
 
         yield return StartCoroutine(chargementImage(lancerChargementURLsystematiquement));
 
-        if (inLancerSonAuto && inDataBlock != null && inDataBlock.sonDispo() && localDiffuseurSon != null)
+        if (inChargerSon && inDataBlock != null && inDataBlock.sonDispo() && localDiffuseurSon != null)
         {
-            selectionDuSon(true);
+            selectionDuSon(inLancerSonAuto);
         }
     }
 
     /// <summary>
-    /// Recharge le bloc avec les memes reglages, apres une modification de sa donnee.
+    /// Recharge le bloc avec les memes reglages, apres une modification de sa donnee ; le son est
+    /// remis dans le diffuseur sans etre joue.
     /// </summary>
     public IEnumerator majAffichage()
     {
-        yield return StartCoroutine(chargeBlocCoroutine(localDataBlock, localDiffuseurSon, false, afficherDiffuseur, avecChoixSon, secondeDebutSon, secondeFinSon, localDispacheurVersionGraphique, true));
+        yield return StartCoroutine(chargeBlocCoroutine(localDataBlock, localDiffuseurSon, chargerSonDansDiffuseur, false, avecChoixSon, secondeDebutSon, secondeFinSon, localDispacheurVersionGraphique, true));
     }
 
     private IEnumerator chargementImage(bool inChargerSystematiquement)
     {
-        if (localDataBlock == null || !localDataBlock.imageDispo())
+        if (!imageOuVideoDispo(localDataBlock))
         {
             image.sprite = null;
             imageChargee = "";
@@ -162,9 +162,10 @@ public class AfficheurBlocImageSon : MonoBehaviour
         }
 
         // La meme image deja affichee n'est pas retelechargee, sauf si on le demande.
-        string imageAcharger = localDataBlock.idDonneeImage.ToString() + "/" + localDataBlock.cheminImage;
+        string imageAcharger = localDataBlock.idDonneeImage.ToString() + "/" + localDataBlock.cheminImage + "/" + localDataBlock.idDonneeVideo.ToString();
         if (inChargerSystematiquement || image.sprite == null || imageChargee != imageAcharger)
         {
+            image.sprite = null;
             ChargementImage scriptChargementImage = gameObject.AddComponent<ChargementImage>();
             yield return StartCoroutine(scriptChargementImage.chargementImageQuestion(localDataBlock, image));
             Destroy(scriptChargementImage);
@@ -192,6 +193,12 @@ public class AfficheurBlocImageSon : MonoBehaviour
         }
     }
 
+    // une video s'affiche par son image d'apercu
+    private static bool imageOuVideoDispo(DataBlock inDataBlock)
+    {
+        return inDataBlock != null && (inDataBlock.imageDispo() || inDataBlock.idDonneeVideo != -1);
+    }
+
     /// <summary>
     /// Met le son de ce bloc dans le diffuseur et le marque comme selectionne, seul de la scene.
     /// </summary>
@@ -216,7 +223,7 @@ public class AfficheurBlocImageSon : MonoBehaviour
     {
         if (localDiffuseurSon != null && localDataBlock != null && localDataBlock.sonDispo())
         {
-            localDiffuseurSon.lancerSons(localDataBlock, inLancerSon, afficherDiffuseur || avecChoixSon, secondeDebutSon, secondeFinSon);
+            localDiffuseurSon.lancerSons(localDataBlock, inLancerSon, true, secondeDebutSon, secondeFinSon);
         }
     }
 
@@ -227,11 +234,12 @@ public class AfficheurBlocImageSon : MonoBehaviour
     }
 
     /// <summary>
-    /// Ouvre l'image en plein ecran, avec la legende de l'image de la bibliotheque s'il y en a une.
+    /// Ouvre le bloc en plein ecran : son image, avec la legende de l'image de la bibliotheque s'il y
+    /// en a une (vide sinon).
     /// </summary>
     public void clicImage()
     {
-        if (image.sprite == null || affichagePleinEcran == null)
+        if (affichagePleinEcran == null)
         {
             return;
         }
@@ -259,7 +267,7 @@ public class AfficheurBlocImageSon : MonoBehaviour
     /// </summary>
     public void dupliquerAutreAfficheurBloc(AfficheurBlocImageSon inAutreAfficheur)
     {
-        afficherTexte(inAutreAfficheur.localDataBlock, inAutreAfficheur.localDiffuseurSon, false, inAutreAfficheur.afficherDiffuseur, inAutreAfficheur.avecChoixSon,
+        afficherTexte(inAutreAfficheur.localDataBlock, inAutreAfficheur.localDiffuseurSon, false, false, inAutreAfficheur.avecChoixSon,
             inAutreAfficheur.secondeDebutSon, inAutreAfficheur.secondeFinSon, inAutreAfficheur.localDispacheurVersionGraphique);
 
         image.sprite = inAutreAfficheur.image.sprite;

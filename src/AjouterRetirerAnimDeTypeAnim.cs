@@ -31,7 +31,7 @@ public class AjouterRetirerAnimDeTypeAnim : MonoBehaviour
     }
 
     #region Connection
-    public IEnumerator ecrireDansBDD(string inTableAlire, int inIdTypeAnimation,int inIdAnimation, bool inAjouter)
+    public IEnumerator ecrireDansBDD(string inTableAlire, int inIdTypeAnimation,int inIdAnimation, bool inAjouter = true)
     {
         WWWForm _formulaire = new WWWForm();
 

@@ -299,7 +299,7 @@ public class BS_editeurSon : MonoBehaviour
                 }
                 else
                 {
-                    diffuseurSons.lancerSon(inDonneeSon, 0, loop:false, priseEnCompteDebutFinSonToudZone:true, timerProLaunch:0, avanceSonToudZone:0);
+                    diffuseurSons.lancerSon(inDonneeSon, 0, inLancerSonAuto: false);
                 }
             }
         }
@@ -642,9 +642,9 @@ public class BS_editeurSon : MonoBehaviour
         // The form edits are copied into localDonneeSon before the karaoke scene opens, so that
         // scene gets the current title and extraits.
         recupereModificationEditeurSon();
-        // majAffichageParametre is passed as actionAfterQuit so the status tiles refresh after
+        // majAffichageParametre is passed as the quit action so the status tiles refresh after
         // karaoke editing.
-        SceneKaraoke.lancerDonneeSonParDessus(localDonneeSon, 0, modeDegug: 3, actionAfterQuit: majAffichageParametre);
+        SceneKaraoke.lancerDonneeSonParDessus(localDonneeSon, 0, inMode: SceneKaraoke.MODE_MODERATION, inActionAfaireSurQuitterScene: majAffichageParametre);
     }
 
     /// <summary>
@@ -740,10 +740,10 @@ public class BS_editeurSon : MonoBehaviour
                 localDonneeSon.ID,
                 JsonUtility.ToJson(localDonneeSon),
                 localDonneeSon.listExtraitSon.Count,
-                ecritureFichier: true,
-                panelDebugActif: true,
-                typeCaractere: localDonneeSon.type,
-                acces: 0));
+                inActif: true,
+                inPublic: true,
+                inNiveauUtilisateur: localDonneeSon.type,
+                inNiveauExperience: 0));
             // ID -1 means an insert. The server reply is parsed as the saved DonneeSon, with its
             // new ID, and replaces localDonneeSon. It is also added to listPrecharge.
             if (localDonneeSon.ID == -1)
@@ -827,7 +827,7 @@ public class BS_editeurSon : MonoBehaviour
     /*! @brief Coroutine qui charge le son local dans 'diffuseurSons' et affiche la taille du fichier. */
     IEnumerator SetAudioClip(string inUrlLocal)
     {
-        yield return StartCoroutine(diffuseurSons.chargementSonSurDevice(inUrlLocal, loop: false));
+        yield return StartCoroutine(diffuseurSons.chargementSonSurDevice(inUrlLocal, inLancerSonAuto: false));
         FileInfo tempFileInfo = new System.IO.FileInfo(inUrlLocal);
         affichageTailleFichier.text = (tempFileInfo.Length / 1000) + " ko";
 
@@ -845,7 +845,7 @@ public class BS_editeurSon : MonoBehaviour
             localDonneeSon.nomServeur = actuelCheminSon;
         }
 
-		diffuseurSons.lancerSon(localDonneeSon, inNumeroExtrait, loop:true, priseEnCompteDebutFinSonToudZone:true, timerProLaunch:0, avanceSonToudZone:0);
+		diffuseurSons.lancerSon(localDonneeSon, inNumeroExtrait, inLancerSonAuto: true);
     }
 
 	public void utilisationDeLextraitDansEditionQuestion(int inNumeroExtrait) {

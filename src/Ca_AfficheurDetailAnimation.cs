@@ -126,7 +126,7 @@ public class Ca_AfficheurDetailAnimation : MonoBehaviour
         {
             lectureListCommentaireBDD = gameObject.AddComponent<LectureListCommentaireNoteBDD>();
         }
-        yield return StartCoroutine(lectureListCommentaireBDD.lancerLecture("note_commentaire", animationAutomate.ID));
+        yield return StartCoroutine(lectureListCommentaireBDD.lancerLecture("note_commentaire", animationAutomate.ID, -1));
         try
         {
             listNoteCommentaire = FonctionGeneral.recupListObjetApartirJson<NoteCommentaire>(lectureListCommentaireBDD.recupTableauJson());

@@ -92,7 +92,7 @@ public class JB_AfficheurMommentCatalogue : MonoBehaviour
 
 		// Priority: an inaccessible playlist shows the trial banner; an unmoderated one shows
 		// none; otherwise "new" may apply.
-		if( !localPlaylist.isAccessible() )
+		if( !localPlaylist.isAccessible(InfoEU.espaceUtilisateur.niveauUtilisateur) )
 		{
 			bandeauPrive.SetActive( false );
 			bandeauEssai.SetActive( true );

@@ -31,7 +31,7 @@ public class LectureBDD : MonoBehaviour
         return tableauJsonRecupere;
     }
 
-    public IEnumerator lancerLecture(string inTableAlire, bool inForcerUtf8, string inAdresseScriptServeur = "" )
+    public IEnumerator lancerLecture(string inTableAlire, bool inForcerUtf8 = false, string inAdresseScriptServeur = "" )
     {
         reinit();
         WWWForm form = new WWWForm();

@@ -210,7 +210,7 @@ public class Mc_SignerCGS : MonoBehaviour
         tempTicket.dateDerniereEmission.mettreAaujourdhui();
         // Due date is set with argument 1, unlike the emission dates.
         tempTicket.dateEcheance.mettreAaujourdhui(1);
-        yield return StartCoroutine(ajouterTicketInscription.ecrireDansBDD("tickets", tempTicket));
+        yield return StartCoroutine(ajouterTicketInscription.ecrireDansBDD("tickets", tempTicket, 0));
     }
 
     //remplissage global des case BDD à l'inscription
@@ -247,7 +247,7 @@ public class Mc_SignerCGS : MonoBehaviour
         tempTicket.datePremiereEmission.mettreAaujourdhui();
         tempTicket.dateDerniereEmission.mettreAaujourdhui();
         tempTicket.dateEcheance.mettreAaujourdhui(1);
-        yield return StartCoroutine(ajouterTicketInscription.ecrireDansBDD("tickets", tempTicket));
+        yield return StartCoroutine(ajouterTicketInscription.ecrireDansBDD("tickets", tempTicket, 0));
 
         //envoi utilisateur en BDD
         yield return StartCoroutine(InscriptionDansBdd());

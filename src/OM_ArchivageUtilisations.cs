@@ -373,7 +373,7 @@ public class OM_ArchivageUtilisations : MonoBehaviour
         return output;
         }
     int recupIndexUtilisationPlusAncienne(List<UtilisationAnimation> inListUtilisation) {
-        Date dateLaPlusAncienne = inListUtilisation[0].dateAnimation;
+        DateFiltre dateLaPlusAncienne = inListUtilisation[0].dateAnimation;
         int indexDateLaPlusAncienne = 0;
 
         for (int i=1;i<inListUtilisation.Count;i++) {

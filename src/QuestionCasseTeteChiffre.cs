@@ -16,6 +16,8 @@ using UnityEngine.Networking;
 /// </summary>
 public class QuestionCasseTeteChiffre : MonoBehaviour
 {
+    public const string nomScene = "QuestionCasseTeteChiffre";
+
     // L'ensemble de la question de l'animation
     public GameObject ensembleQuestion;
     // Objet représentant une opération

@@ -121,7 +121,7 @@ public class Score : MonoBehaviour {
     /// <param name="inReponsePointer"></param>
     /// <param name="inReponseTexte"></param>
     /// <param name="inEnregistrementContenusCommeJoue"></param>
-    public static void majScoreEquipeActuelle (bool inBonneReponse, int inReponsePointer, string inReponseTexte, bool inEnregistrementContenusCommeJoue = true) {
+    public static void majScoreEquipeActuelle (bool inBonneReponse, int inReponsePointer, string inReponseTexte = "", bool inEnregistrementContenusCommeJoue = true) {
         // Only the first call per question counts. Further calls do nothing, not even recording
         // the content as played, until resetMemoReponse clears revoirLaQuestion.
         if (!revoirLaQuestion) {

@@ -49,7 +49,6 @@ namespace UnityEngine.Networking
         internal string BodyContentType;
         internal int TimeoutSeconds;
 
-        internal bool Started => demarre;
         internal bool Done => termine;
         internal UnityWebRequest.Result Result = UnityWebRequest.Result.InProgress;
         internal long ResponseCode;
@@ -57,7 +56,6 @@ namespace UnityEngine.Networking
         internal string ErrorText;
         internal byte[] Data;
         internal string ContentType;
-        internal Dictionary<string, string> ResponseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         internal long DownloadedBytes;
         internal long UploadedBytes;
 
@@ -192,14 +190,6 @@ namespace UnityEngine.Networking
             {
                 using HttpResponseMessage reponse = await Client.SendAsync(requete, HttpCompletionOption.ResponseHeadersRead, lien.Token).ConfigureAwait(false);
                 UploadedBytes = Body == null ? 0 : Body.Length;
-                foreach (KeyValuePair<string, IEnumerable<string>> h in reponse.Headers)
-                {
-                    ResponseHeaders[h.Key] = string.Join(", ", h.Value);
-                }
-                foreach (KeyValuePair<string, IEnumerable<string>> h in reponse.Content.Headers)
-                {
-                    ResponseHeaders[h.Key] = string.Join(", ", h.Value);
-                }
                 ContentType = reponse.Content.Headers.ContentType?.ToString();
                 Interlocked.Exchange(ref attendus, reponse.Content.Headers.ContentLength ?? -1);
 

@@ -29,6 +29,10 @@ namespace UnityPlayer
         public static void PointerVers(string adresse)
         {
             InfoGeneral.adresseServer = adresse;
+            PineconeOperations.adresseIndexImage = adresse + "pinecone/image-captions-index";
+            PineconeOperations.adresseIndexQuestion = adresse + "pinecone/questions-index";
+            PineconeOperations.adresseIndexImageTest = adresse + "pinecone/image-index";
+            PineconeOperations.adresseIndexQuestionTest = adresse + "pinecone/question-index";
         }
     }
 }
