@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static Defis;
 
 /// <summary>
 /// Tile for the current challenge; init must run before clicks, since it stores the dialog used

@@ -5,9 +5,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using RalleLix.ChoixInteractif;
-using RalleLix.Common;
-using RalleLix.Common.Marketplace;
 
 public class AffichageDocumentSurGazette : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using LukeWaffel.AndroidGallery;
-using SFB;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -286,7 +286,7 @@ public class AssistantApiOpenAI : MonoBehaviour
             Debug.Log("Sending JSON: " + jsonData);
             // This endpoint creates the thread and starts the run in one call, and its reply
             // carries both the run id and the thread id.
-            using (UnityWebRequest www = new UnityWebRequest("https://api.openai.com/v1/threads/runs", "POST"))
+            using (UnityWebRequest www = new UnityWebRequest(InfoGeneral.adresseOpenAI + "v1/threads/runs", "POST"))
             {
               
                 byte[] bodyRaw = new UTF8Encoding().GetBytes(jsonData);
@@ -375,7 +375,7 @@ public class AssistantApiOpenAI : MonoBehaviour
     /// </summary>
     public IEnumerator recupStatusRunThread(string inIdThread, string inIdRun)
     {
-        using (UnityWebRequest www = new UnityWebRequest("https://api.openai.com/v1/threads/" + inIdThread + "/runs/" + inIdRun, "GET"))
+        using (UnityWebRequest www = new UnityWebRequest(InfoGeneral.adresseOpenAI + "v1/threads/" + inIdThread + "/runs/" + inIdRun, "GET"))
         {
             www.downloadHandler = new DownloadHandlerBuffer();
             www.SetRequestHeader("Content-Type", "application/json");
@@ -417,7 +417,7 @@ public class AssistantApiOpenAI : MonoBehaviour
     {
         // The messages list comes back newest first by default, so data[0] is the latest message,
         // which is the assistant's reply once the run has completed.
-        using (UnityWebRequest www = new UnityWebRequest("https://api.openai.com/v1/threads/" + inIdThread + "/messages", "GET"))
+        using (UnityWebRequest www = new UnityWebRequest(InfoGeneral.adresseOpenAI + "v1/threads/" + inIdThread + "/messages", "GET"))
         {
             www.downloadHandler = new DownloadHandlerBuffer();
             www.SetRequestHeader("Content-Type", "application/json");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LukeWaffel.AndroidGallery;
 using UnityEngine.SceneManagement;
-using Leaderboard;
 using UnityEngine.UI;
 
 /// <summary>

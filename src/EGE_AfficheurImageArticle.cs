@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Utils;
 
 /// <summary>
 /// Shows one article image slot: loads a stored image by name, or uploads a chosen local file, then

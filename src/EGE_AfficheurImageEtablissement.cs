@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Utils;
 
 /// <summary>
 /// One thumbnail in the list of images reused from earlier editions; clicking it hands its name

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static Utils;
 
 /// <summary>
 /// Only the title text is used; inTypeArticle and affichageFondTitre are ignored here.

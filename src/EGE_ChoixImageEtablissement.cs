@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Utils;
 
 /// <summary>
 /// Panel listing every distinct image used in this establishment's earlier editions, so one can be

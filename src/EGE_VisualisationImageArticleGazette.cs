@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using VS_Uploader;
 using System.IO;
 using FB = SimpleFileBrowser.FileBrowser; // Renaming to FB for ease in coding, FileBrowser normally will conflict with some other class object reference
 using System;

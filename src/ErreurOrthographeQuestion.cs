@@ -10,9 +10,6 @@ using TMPro;
 
 using OpenAI;
 
-using KEN;
-using static AEyeConnect;
-using static CorrigerQuestion;
 
 
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine.UI;
-using Myrtenaceae;
 using TMPro;
 using UnityEngine;
 

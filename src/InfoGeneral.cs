@@ -24,6 +24,11 @@ public class InfoGeneral
     public static string nomServerDb = "dbmain.example";
     public static string adresseServer = "https://app.example/launcher/";
 
+    /// <summary>
+    /// Base of the OpenAI API addresses (chat, completions, assistants, embeddings), ending with '/'.
+    /// </summary>
+    public static string adresseOpenAI = "https://api.openai.com/";
+
     public static string nomUserBdd = "dbmain";
     public static string mdpBdd = "<DB_PASSWORD>";
     public static string nomBdd = "dbmain";

@@ -3,8 +3,10 @@ using UnityEngine;
 public class InfoPelradexFamille
 {
     public const string urlServeurPelradexFamille = "https://contenus-portail.example/";
-    // Même serveur, sans le "https://" que les appels ajoutent ; modifiable pour viser un autre serveur
-    public static string adressePelradexFamille = urlServeurPelradexFamille.Substring("https://".Length);
+    // Même serveur, avec son schéma ; modifiable pour viser un autre serveur
+    public static string adressePelradexFamille = urlServeurPelradexFamille;
+    // Serveur de l'espace parents, modifiable de même
+    public static string adresseEspaceParents = "https://espace-parents.example/";
     public const string extensionUrlEtablissement = "?e=";
     public const string nomServerDb = "db-contenus.example";
     public const string nomUserBdd = "YOUR_DB_USER";

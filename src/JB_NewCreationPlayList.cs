@@ -6,7 +6,6 @@ using TMPro;
 using UnityEngine.Networking;
 using System.Xml.Serialization;
 using System;
-using PelmevikJukeBoxData;
 
 /// <summary>
 /// Panel for creating a new playlist or renaming an existing one; on save it pushes the result to

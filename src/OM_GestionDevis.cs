@@ -76,6 +76,7 @@ public class OM_GestionDevis : MonoBehaviour
 	{
 		GameObject objet = GameObject.Instantiate(objetDemandeDevis, supportDemandeDevis.transform);
 		objet.SetActive(true);
+		objet.GetComponent<OM_AfficheurDevis>().init(inDevis, dialog);
 		listObjetAffiche.Add(objet);
 	}
 

@@ -119,10 +119,11 @@ public class OM_ModererDevis : MonoBehaviour
         localDevis.autreinfo = autreInfo.text ;
         localDevis.ferme = choixFerme.isOn;
 
-        ModifierObjetBDD modifierObjetUnity;
-        modifierObjetUnity = this.gameObject.AddComponent<ModifierObjetBDD>();
+        // Saved in the quote database, where OM_GestionDevis reads the requests.
+        ModifierCaseDansBDDSpecific modifierObjetUnity;
+        modifierObjetUnity = this.gameObject.AddComponent<ModifierCaseDansBDDSpecific>();
         yield return 0;
-        yield return StartCoroutine(modifierObjetUnity.ecrireDansBDD("demande_devis", localDevis.ID, JsonUtility.ToJson(localDevis)));
+        yield return StartCoroutine(modifierObjetUnity.modifierDansBDD(InfoGeneral.nomServerDbDevis, InfoGeneral.nomUserBddDevis, InfoGeneral.mdpBddDevis, InfoGeneral.nomBddDevis, "demande_devis", JsonUtility.ToJson(localDevis), localDevis.ID, true));
 
         dialog.Open("Modification du devis enregistrée", () =>
         {

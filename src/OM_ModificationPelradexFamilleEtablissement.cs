@@ -58,7 +58,7 @@ public class OM_ModificationPelradexFamilleEtablissement : MonoBehaviour
         choixActivationAccesFamille.isOn = etablissementEnModeration.facturation.accesPelradexFamille;
         choixLatitude.text = etablissementEnModeration.latitude;
         choixLongitude.text = etablissementEnModeration.longitude;
-        urlModeFamilleEtablissement.text = "https://espace-parents.example/?e=" + etablissementEnModeration.ID;
+        urlModeFamilleEtablissement.text = InfoPelradexFamille.adresseEspaceParents + "?e=" + etablissementEnModeration.ID;
     }
 
     public void clicModifier()
@@ -130,10 +130,10 @@ public class OM_ModificationPelradexFamilleEtablissement : MonoBehaviour
         form.AddField("nomBdd", "base_parents");
         form.AddField("nomTable", inNomTable);
 
-        FonctionDebug.Log("Utilisation de https://espace-parents.example/" + InfoPelradexFamille.scriptEnregistrementObjetUnityBDD + " sur base-donnees.example");
+        FonctionDebug.Log("Utilisation de " + InfoPelradexFamille.adresseEspaceParents + InfoPelradexFamille.scriptEnregistrementObjetUnityBDD + " sur base-donnees.example");
 
         //Communication
-        using (UnityWebRequest www = UnityWebRequest.Post("https://espace-parents.example/" + InfoPelradexFamille.scriptEnregistrementObjetUnityBDD, form))
+        using (UnityWebRequest www = UnityWebRequest.Post(InfoPelradexFamille.adresseEspaceParents + InfoPelradexFamille.scriptEnregistrementObjetUnityBDD, form))
         {
             yield return www.SendWebRequest();
 

@@ -97,6 +97,12 @@ public class OM_StatAnimHL : MonoBehaviour{
             yield return StartCoroutine(lireEtablissement.lancerLecture("probleme_animation", false, ""));
             listSignalerProblemeEnJeu = FonctionGeneral.recupListObjetApartirJson<SignalerProblemeEnJeu>(lireEtablissement.recupTableauJson());
         }
+        // The usages the fraud detection compares.
+        if (listUtilisationAnimation.Count == 0) {
+            LectureBDD lireUtilisations = gameObject.AddComponent<LectureBDD>();
+            yield return StartCoroutine(lireUtilisations.lancerLecture("utilisations", false, ""));
+            listUtilisationAnimation = FonctionGeneral.recupListObjetApartirJson<UtilisationAnimation>(lireUtilisations.recupTableauJson());
+        }
 
         clicAfficherTousLesProblemesSignales();
 

@@ -428,10 +428,10 @@ public class OM_TransfertQuestionsPelradexFamille : MonoBehaviour
         form.AddField("urlFichierSurPelradex", inUrlFileSurPelradex);
         form.AddField("urlFichierSurPelradexFamille", inUrlFileSurPelradexFamille);
 
-         FonctionDebug.Log("Utilisation de https://" + InfoPelradexFamille.adressePelradexFamille
+         FonctionDebug.Log("Utilisation de " + InfoPelradexFamille.adressePelradexFamille
             + InfoPelradexFamille.scriptTransfertFichierBDD + "\n" + inUrlFileSurPelradex + "\nDans " + inUrlFileSurPelradexFamille);
 
-        using (UnityWebRequest www = UnityWebRequest.Post("https://" + InfoPelradexFamille.adressePelradexFamille +
+        using (UnityWebRequest www = UnityWebRequest.Post(InfoPelradexFamille.adressePelradexFamille +
                 InfoPelradexFamille.scriptTransfertFichierBDD,
              form))
         {
@@ -478,10 +478,10 @@ public class OM_TransfertQuestionsPelradexFamille : MonoBehaviour
         form.AddField("motDePasse", "<DB_PASSWORD>");
         form.AddField("nomBdd", "<DB_NAME>");
         form.AddField("nomTable", inNomTable);
-         FonctionDebug.Log("Utilisation de https://" + InfoPelradexFamille.adressePelradexFamille +
+         FonctionDebug.Log("Utilisation de " + InfoPelradexFamille.adressePelradexFamille +
             InfoPelradexFamille.scriptEnregistrementObjetUnityBDD + " sur bdd-contenus.example");
 
-        using (UnityWebRequest www = UnityWebRequest.Post("https://" + InfoPelradexFamille.adressePelradexFamille +
+        using (UnityWebRequest www = UnityWebRequest.Post(InfoPelradexFamille.adressePelradexFamille +
             InfoPelradexFamille.scriptEnregistrementObjetUnityBDD, form))
         {
             yield return www.SendWebRequest();
@@ -503,10 +503,10 @@ public class OM_TransfertQuestionsPelradexFamille : MonoBehaviour
         form.AddField("motDePasse", "<DB_PASSWORD>");
         form.AddField("nomBdd", "<DB_NAME>");
         form.AddField("nomTable", inNomTable);
-        FonctionDebug.Log("Utilisation de https://" + InfoPelradexFamille.adressePelradexFamille +
+        FonctionDebug.Log("Utilisation de " + InfoPelradexFamille.adressePelradexFamille +
             InfoPelradexFamille.scriptSupprimerElementBDD + " sur " + inNomTable);
 
-        using (UnityWebRequest www = UnityWebRequest.Post("https://" + InfoPelradexFamille.adressePelradexFamille +
+        using (UnityWebRequest www = UnityWebRequest.Post(InfoPelradexFamille.adressePelradexFamille +
             InfoPelradexFamille.scriptSupprimerElementBDD, form))
         {
             yield return www.SendWebRequest();
@@ -725,7 +725,7 @@ public class OM_TransfertQuestionsPelradexFamille : MonoBehaviour
 
             yield return StartCoroutine(
             lectureTableBDD.lancerLecture("questions_qcm",
-                    "https://" + InfoPelradexFamille.adressePelradexFamille + InfoPelradexFamille.scriptLectureTableBDD,
+                    InfoPelradexFamille.adressePelradexFamille + InfoPelradexFamille.scriptLectureTableBDD,
                     "bdd-contenus.example", "<DB_USER>", "<DB_PASSWORD>", "<DB_NAME>"));
 
             print(lectureTableBDD.recupTableauJson()[0]);
@@ -752,7 +752,7 @@ public class OM_TransfertQuestionsPelradexFamille : MonoBehaviour
 
             yield return StartCoroutine(
             lectureTableBDD.lancerLecture("bibliotheque_image",
-                    "https://" + InfoPelradexFamille.adressePelradexFamille + InfoPelradexFamille.scriptLectureTableBDD
+                    InfoPelradexFamille.adressePelradexFamille + InfoPelradexFamille.scriptLectureTableBDD
                     , "bdd-contenus.example", "<DB_USER>", "<DB_PASSWORD>", "<DB_NAME>"));
 
             listDonneeImageDejaDansPelradexFamille = FonctionGeneral.recupListObjetApartirJson<DonneeImage>(
@@ -774,7 +774,7 @@ public class OM_TransfertQuestionsPelradexFamille : MonoBehaviour
 
             yield return StartCoroutine(
             lectureTableBDD.lancerLecture("bibliotheque_video",
-                    "https://" + InfoPelradexFamille.adressePelradexFamille + InfoPelradexFamille.scriptLectureTableBDD,
+                    InfoPelradexFamille.adressePelradexFamille + InfoPelradexFamille.scriptLectureTableBDD,
                     "bdd-contenus.example", "<DB_USER>", "<DB_PASSWORD>", "<DB_NAME>"));
 
             listDonneeVideoDejaDansPelradexFamille = FonctionGeneral.recupListObjetApartirJson<DonneeVideo>(

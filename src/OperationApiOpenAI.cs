@@ -56,7 +56,7 @@ public class OperationApiOpenAI : MonoBehaviour
             string jsonString = JsonUtility.ToJson(requete);
             Debug.Log("Sending JSON: " + jsonString);
 
-            using (var req = new UnityWebRequest("https://api.openai.com/v1/chat/completions", "POST"))
+            using (var req = new UnityWebRequest(InfoGeneral.adresseOpenAI + "v1/chat/completions", "POST"))
             {
                 // UTF-8 bytes keep accented characters in questions intact.
                 byte[] jsonToSend = new UTF8Encoding().GetBytes(jsonString);
@@ -125,7 +125,7 @@ public class OperationApiOpenAI : MonoBehaviour
             string jsonString = JsonUtility.ToJson(requete);
             Debug.Log("Sending JSON: " + jsonString);
 
-            using (var req = new UnityWebRequest("https://api.openai.com/v1/completions", "POST"))
+            using (var req = new UnityWebRequest(InfoGeneral.adresseOpenAI + "v1/completions", "POST"))
             {
                 byte[] jsonToSend = new UTF8Encoding().GetBytes(jsonString);
 

@@ -7,10 +7,6 @@ using UnityEngine.UI;
 using UnityEngine.Networking;
 using System.Security;
 using UnityEngine.EventSystems;
-using RalleLix.ChoixInteractif;
-using RalleLix.Connexion;
-using RalleLix.Common;
-using RalleLix.Common.Marketplace;
 
 /// <summary>
 /// Loads one clip at a time into returnAudio. The request and its handler are static, so every

@@ -5,10 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.Networking;
 using System.Security;
 using UnityEngine.EventSystems;
-using RalleLix.ChoixInteractif;
-using RalleLix.Connexion;
-using RalleLix.Common;
-using RalleLix.Common.Marketplace;
 
 /// <summary>
 /// Holds a single pending input. The caller reads it with recuperationCommande and clears it with

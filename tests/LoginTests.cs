@@ -5,7 +5,7 @@ using Xunit;
 /// A1: log in from Mc_Login, as the player drives it.
 public class LoginTests
 {
-    const string email = "demo@exemple.fr";
+    const string email = Seed.email;
 
     static Mc_Login Login => (Mc_Login)Lecteur.Controleur;
 

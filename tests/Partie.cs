@@ -33,6 +33,23 @@ public sealed class Partie : IDisposable
 
     public void Call(string methode, params string[] arguments) => Commandes.Appeler(methode, arguments);
 
+    /// Logs in from Mc_Login as a person would, and waits until login has moved on to the next scene.
+    public string SeConnecter(string email = Seed.email, string motDePasse = Seed.motDePasse)
+    {
+        Set("email.text", email);
+        Set("mdp.text", motDePasse);
+        Call("btnSeConnecter_Click");
+        Attendre(() => Scene != Demarrage.premiereScene);
+        return Scene;
+    }
+
+    /// Seeds a row holding one of the application's objects, as the generic table scripts store it; returns its ID.
+    public long Inserer(string nomTable, object objet, string nomBdd = Seed.nomBdd)
+    {
+        long id = serveur.Base.ProchainId(nomBdd, nomTable);
+        return serveur.Base.Inserer(nomBdd, nomTable, Serveur.Json.LigneObjet(id, UnityEngine.JsonUtility.ToJson(objet)));
+    }
+
     /// Runs frames until the condition holds (the server answers over real HTTP).
     public void Attendre(Func<bool> condition) => Assert.True(Lecteur.Until(condition, 20), "délai dépassé");
 

@@ -1,10 +1,8 @@
-// Stands in for DropDownController, a small Unity component that keeps some options of the
-// Dropdown on its object from being chosen. src (EGE_ChoixLogoEtNomEtablissement) only gives it
-// the indexes to disable; with no dropdown list drawn here, a choice of one of them is put back to
-// the previous value.
+// Stands in for DropDownController, a small Unity component that greys out some options of the
+// Dropdown on its object when its list opens. src (EGE_ChoixLogoEtNomEtablissement) only gives it
+// the indexes to disable; no dropdown list is drawn here, so it only keeps them.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class DropDownController : MonoBehaviour
 {

@@ -1,336 +1,472 @@
+// Stand-in for Unity's object model: UnityEngine.Object (a destroyed object compares equal to null,
+// Instantiate is a deep copy), GameObject, Component, Behaviour and MonoBehaviour. Every GameObject carries
+// a RectTransform (this is a UI application: all its objects live under canvases). Message methods
+// (Awake, OnEnable, Start, Update, OnDisable, OnDestroy, OnApplicationQuit) are found by reflection and
+// called by the frame loop of Boucle.cs (UnityStandIn.Moteur).
 #pragma warning disable CS0067, CS0660, CS0661, CS0626, CS0824, CS8981
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityStandIn;
+
 namespace UnityEngine
 {
-    public static class Application
-    {
-        public static string absoluteURL { get => throw null; }
-        public static void CancelQuit() => throw null;
-        public static string dataPath { get => throw null; }
-        public static global::UnityEngine.NetworkReachability internetReachability { get => throw null; }
-        public static void LoadLevel(string name) => throw null;
-        public static void OpenURL(string url) => throw null;
-        public static string persistentDataPath { get => throw null; }
-        public static void Quit() => throw null;
-        public static int targetFrameRate { get => throw null; set => throw null; }
-    }
-    public class AsyncOperation : global::UnityEngine.YieldInstruction
-    {
-        protected AsyncOperation() { }
-    }
-    public class Behaviour : global::UnityEngine.Component
-    {
-        protected Behaviour() { }
-        public bool enabled { get => throw null; set => throw null; }
-    }
-    public class Camera : global::UnityEngine.Behaviour
-    {
-        protected Camera() { }
-    }
-    public class Canvas : global::UnityEngine.Behaviour
-    {
-        protected Canvas() { }
-        public global::UnityEngine.Camera worldCamera { get => throw null; set => throw null; }
-    }
-    public class Collider2D : global::UnityEngine.Behaviour
-    {
-        protected Collider2D() { }
-    }
-    public class Collision2D
-    {
-        protected Collision2D() { }
-    }
-    public struct Color
-    {
-        public Color(float r, float g, float b, float a) => throw null;
-        public float a;
-        public float b;
-        public static global::UnityEngine.Color black { get => throw null; }
-        public static global::UnityEngine.Color clear { get => throw null; }
-        public static global::UnityEngine.Color cyan { get => throw null; }
-        public float g;
-        public static global::UnityEngine.Color green { get => throw null; }
-        public static global::UnityEngine.Color operator /(global::UnityEngine.Color a, float b) => throw null;
-        public float r;
-        public static global::UnityEngine.Color red { get => throw null; }
-        public static global::UnityEngine.Color white { get => throw null; }
-        public static global::UnityEngine.Color yellow { get => throw null; }
-    }
-    public class Component : global::UnityEngine.Object
-    {
-        protected Component() { }
-        public global::UnityEngine.GameObject gameObject { get => throw null; }
-        public T GetComponent<T>() => throw null;
-        public T GetComponentInChildren<T>() => throw null;
-        public global::UnityEngine.Transform transform { get => throw null; }
-    }
-    public class Coroutine : global::UnityEngine.YieldInstruction
-    {
-        protected Coroutine() { }
-    }
-    public abstract class CustomYieldInstruction
-    {
-        protected CustomYieldInstruction() { }
-    }
-    public static class Debug
-    {
-        public static void Log(object message) => throw null;
-        public static void LogError(object message) => throw null;
-    }
-    public class EdgeCollider2D : global::UnityEngine.Collider2D
-    {
-        protected EdgeCollider2D() { }
-        public int pointCount { get => throw null; }
-        public global::UnityEngine.Vector2[] points { get => throw null; set => throw null; }
-    }
-    public class ExecuteInEditMode : global::System.Attribute
-    {
-        public ExecuteInEditMode() => throw null;
-    }
-    public class Font : global::UnityEngine.Object
-    {
-        protected Font() { }
-    }
-    public class GameObject : global::UnityEngine.Object
-    {
-        protected GameObject() { }
-        public bool activeInHierarchy { get => throw null; }
-        public bool activeSelf { get => throw null; }
-        public T AddComponent<T>() where T : global::UnityEngine.Component => throw null;
-        public global::UnityEngine.Component AddComponent(global::System.Type componentType) => throw null;
-        public static global::UnityEngine.GameObject Find(string name) => throw null;
-        public static global::UnityEngine.GameObject[] FindGameObjectsWithTag(string tag) => throw null;
-        public static global::UnityEngine.GameObject FindGameObjectWithTag(string tag) => throw null;
-        public global::UnityEngine.GameObject gameObject { get => throw null; }
-        public T GetComponent<T>() => throw null;
-        public T GetComponentInChildren<T>() => throw null;
-        public void SetActive(bool value) => throw null;
-        public global::UnityEngine.Transform transform { get => throw null; }
-    }
-    public class GUIUtility
-    {
-        protected GUIUtility() { }
-        public static string systemCopyBuffer { get => throw null; set => throw null; }
-    }
-    public class HeaderAttribute : global::UnityEngine.PropertyAttribute
-    {
-        protected HeaderAttribute() { }
-        public HeaderAttribute(string header) => throw null;
-    }
-    public class HideInInspector : global::System.Attribute
-    {
-        public HideInInspector() => throw null;
-    }
-    public class Input
-    {
-        protected Input() { }
-        public static bool anyKey { get => throw null; }
-        public static float GetAxis(string axisName) => throw null;
-        public static bool GetKeyDown(global::UnityEngine.KeyCode key) => throw null;
-        public static bool GetKeyDown(string name) => throw null;
-        public static bool GetMouseButtonDown(int button) => throw null;
-        public static bool GetMouseButtonUp(int button) => throw null;
-        public static global::UnityEngine.Vector3 mousePosition { get => throw null; }
-        public static global::UnityEngine.Vector2 mouseScrollDelta { get => throw null; }
-    }
-    public enum KeyCode { Backspace = 8, Tab = 9, Return = 13, Escape = 27, KeypadEnter = 271, RightArrow = 275, LeftArrow = 276, Colon = 58, Semicolon = 59, A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122 }
-    public struct Mathf
-    {
-        public static int Abs(int value) => throw null;
-        public static float Cos(float f) => throw null;
-        public static float Floor(float f) => throw null;
-        public static int Min(int a, int b) => throw null;
-        public const float PI = 3.1415927f;
-        public static int RoundToInt(float f) => throw null;
-        public static float Sin(float f) => throw null;
-        public static float Sqrt(float f) => throw null;
-    }
-    public class MonoBehaviour : global::UnityEngine.Behaviour
-    {
-        protected MonoBehaviour() { }
-        public static void print(object message) => throw null;
-        public global::UnityEngine.Coroutine StartCoroutine(global::System.Collections.IEnumerator routine) => throw null;
-        public void StopAllCoroutines() => throw null;
-    }
-    public enum NetworkReachability { NotReachable = 0 }
     public class Object
     {
-        protected Object() { }
-        public static void Destroy(global::UnityEngine.Object obj) => throw null;
-        public static void DestroyImmediate(global::UnityEngine.Object obj) => throw null;
-        public static void DestroyImmediate(global::UnityEngine.Object obj, bool allowDestroyingAssets) => throw null;
-        public static T Instantiate<T>(T original, global::UnityEngine.Transform parent) where T : global::UnityEngine.Object => throw null;
-        public static global::UnityEngine.Object Instantiate(global::UnityEngine.Object original, global::UnityEngine.Transform parent) => throw null;
-        public static global::UnityEngine.Object Instantiate(global::UnityEngine.Object original) => throw null;
-        public static T Instantiate<T>(T original) where T : global::UnityEngine.Object => throw null;
-        public string name { get => throw null; set => throw null; }
-        public static bool operator ==(global::UnityEngine.Object x, global::UnityEngine.Object y) => throw null;
-        public static implicit operator bool(global::UnityEngine.Object exists) => throw null;
-        public static bool operator !=(global::UnityEngine.Object x, global::UnityEngine.Object y) => throw null;
+        internal bool m_Detruit;
+        internal string m_Nom = "";
+
+        public Object() { Moteur.EnregistrerObjet(this); }
+
+        public string name
+        {
+            get => this is Component c ? (c.m_GameObject != null ? c.m_GameObject.m_Nom : "") : m_Nom;
+            set { if (this is Component c) { if (c.m_GameObject != null) c.m_GameObject.m_Nom = value; } else m_Nom = value; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
+
+        internal static bool EstNul(Object o) => (object)o == null || o.m_Detruit;
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xn = EstNul(x), yn = EstNul(y);
+            if (xn || yn) return xn && yn;
+            return ReferenceEquals(x, y);
+        }
+        public static bool operator !=(Object x, Object y) => !(x == y);
+        public static implicit operator bool(Object exists) => !EstNul(exists);
+        public override bool Equals(object other) => other is Object o ? this == o : (other == null && m_Detruit);
+        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+
+        public static void Destroy(Object obj) => Moteur.DetruirePlusTard(obj, 0f);
+        public static void Destroy(Object obj, float t) => Moteur.DetruirePlusTard(obj, t);
+        public static void DestroyImmediate(Object obj) => Moteur.DetruireMaintenant(obj);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Moteur.DetruireMaintenant(obj);
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) Moteur.ChangerScene(go.transform.root.gameObject, Moteur.SceneDontDestroyOnLoad);
+        }
+
+        public static Object Instantiate(Object original) => Clonage.Cloner(original, null, false);
+        public static Object Instantiate(Object original, Transform parent) => Clonage.Cloner(original, parent, false);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clonage.Cloner(original, parent, instantiateInWorldSpace);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clonage.Cloner(original, null, false, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clonage.Cloner(original, parent, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clonage.Cloner(original, null, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clonage.Cloner(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clonage.Cloner(original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clonage.Cloner(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clonage.Cloner(original, parent, false, position, rotation);
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (Object o in Moteur.ObjetsEnScene(typeof(T), false)) return (T)o;
+            return null;
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> l = new List<T>();
+            foreach (Object o in Moteur.ObjetsEnScene(typeof(T), false)) l.Add((T)o);
+            return l.ToArray();
+        }
+
+        internal Object CopieSimple() => (Object)MemberwiseClone();
     }
-    public abstract class PropertyAttribute : global::System.Attribute
+
+    [Flags]
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+
+    public sealed class GameObject : Object
     {
-        protected PropertyAttribute() { }
+        internal readonly List<Component> m_Composants = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActifSoi = true;
+        internal string m_Scene;
+        internal bool m_Asset;
+        internal string m_Tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, true, Moteur.SceneCourantePourCreation, false) { }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        internal GameObject(string nom, bool actif, string scene, bool asset)
+        {
+            Moteur.Assurer();
+            m_Nom = nom ?? "";
+            m_ActifSoi = actif;
+            m_Scene = scene;
+            m_Asset = asset;
+            m_Transform = new RectTransform();
+            m_Transform.m_GameObject = this;
+            m_Composants.Add(m_Transform);
+            Moteur.s_GameObjects.Add(this);
+        }
+
+        public Transform transform => m_Transform;
+        public GameObject gameObject => this;
+        public bool activeSelf => m_ActifSoi;
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = m_Transform; t != null; t = t.m_Parent)
+                    if (!t.m_GameObject.m_ActifSoi) return false;
+                return !m_Detruit;
+            }
+        }
+        public bool isStatic { get; set; }
+        public int layer { get; set; }
+        public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
+        public bool CompareTag(string tag) => m_Tag == tag;
+        public UnityEngine.SceneManagement.Scene scene => new UnityEngine.SceneManagement.Scene(m_Scene);
+
+        // Active in a loaded scene (a prefab asset is never: its components wait for Instantiate).
+        internal bool EstVivantEnScene => !m_Detruit && !EstAsset && activeInHierarchy;
+        internal bool EstAsset
+        {
+            get
+            {
+                Transform t = m_Transform;
+                while (t.m_Parent != null) t = t.m_Parent;
+                return t.m_GameObject.m_Asset;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_ActifSoi == value || m_Detruit) return;
+            bool avant = EstVivantEnScene;
+            m_ActifSoi = value;
+            bool apres = EstVivantEnScene;
+            if (avant == apres) return;
+            if (apres) Moteur.Activer(this); else Moteur.Desactiver(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError("AddComponent asking for invalid type '" + componentType + "'");
+                return null;
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+                return m_Transform;
+            foreach (Type requis in Moteur.ComposantsRequis(componentType))
+                if (GetComponent(requis) == null) AddComponent(requis);
+            Component c = (Component)Activator.CreateInstance(componentType, true);
+            c.m_GameObject = this;
+            m_Composants.Add(c);
+            Moteur.ComposantAjoute(c);
+            if (EstVivantEnScene) Moteur.ActiverComposant(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in m_Composants)
+                if (!c.m_Detruit && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Composants)
+                if (!c.m_Detruit && c.GetType().Name == type) return c;
+            return null;
+        }
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null;
+        }
+        public T[] GetComponents<T>()
+        {
+            List<T> l = new List<T>();
+            foreach (Component c in m_Composants)
+                if (!c.m_Detruit && c is T t) l.Add(t);
+            return l.ToArray();
+        }
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> l = new List<Component>();
+            foreach (Component c in m_Composants)
+                if (!c.m_Detruit && type.IsInstanceOfType(c)) l.Add(c);
+            return l.ToArray();
+        }
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return null;
+            Component c = GetComponent(type);
+            if (c != null) return c;
+            foreach (Transform enfant in m_Transform.m_Enfants.ToArray())
+            {
+                c = enfant.m_GameObject.GetComponentInChildren(type, includeInactive);
+                if (c != null) return c;
+            }
+            return null;
+        }
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> l = new List<T>();
+            Moteur.ParcourirSousArbre(this, go =>
+            {
+                if (!includeInactive && !go.activeInHierarchy) return;
+                l.AddRange(go.GetComponents<T>());
+            });
+            return l.ToArray();
+        }
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                Component c = t.m_GameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+        public T[] GetComponentsInParent<T>()
+        {
+            List<T> l = new List<T>();
+            for (Transform t = m_Transform; t != null; t = t.m_Parent) l.AddRange(t.m_GameObject.GetComponents<T>());
+            return l.ToArray();
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            foreach (GameObject go in Moteur.s_GameObjects.ToArray())
+            {
+                if (go.m_Detruit || go.m_Transform.m_Parent != null || !go.EstVivantEnScene) continue;
+                if (name.IndexOf('/') >= 0)
+                {
+                    string chemin = name.TrimStart('/');
+                    int i = chemin.IndexOf('/');
+                    if (i < 0) { if (go.m_Nom == chemin) return go; continue; }
+                    if (go.m_Nom != chemin.Substring(0, i)) continue;
+                    Transform t = go.m_Transform.Find(chemin.Substring(i + 1));
+                    if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
+                    continue;
+                }
+            }
+            if (name.IndexOf('/') >= 0) return null;
+            foreach (GameObject go in Moteur.s_GameObjects.ToArray())
+                if (go.m_Nom == name && go.EstVivantEnScene) return go;
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in Moteur.s_GameObjects.ToArray())
+                if (go.m_Tag == tag && go.EstVivantEnScene) return go;
+            return null;
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> l = new List<GameObject>();
+            foreach (GameObject go in Moteur.s_GameObjects.ToArray())
+                if (go.m_Tag == tag && go.EstVivantEnScene) l.Add(go);
+            return l.ToArray();
+        }
     }
-    public struct Quaternion
+
+    public class Component : Object
     {
-        public static global::UnityEngine.Quaternion Euler(float x, float y, float z) => throw null;
-        public global::UnityEngine.Vector3 eulerAngles { get => throw null; set => throw null; }
+        internal GameObject m_GameObject;
+        internal bool m_AwakeFait;
+
+        public Component() { }
+
+        public GameObject gameObject => m_GameObject;
+        public Transform transform => m_GameObject?.m_Transform;
+        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
+
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type t) => m_GameObject.GetComponentInChildren(t);
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
+        public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t);
+        public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
     }
-    public static class Random
+
+    public class Behaviour : Component
     {
-        public static int Range(int minInclusive, int maxExclusive) => throw null;
-        public static float Range(float minInclusive, float maxInclusive) => throw null;
+        internal bool m_Active = true;
+        internal bool m_OnEnableFait;
+
+        public Behaviour() { }
+
+        public bool enabled
+        {
+            get => m_Active;
+            set
+            {
+                if (m_Active == value) return;
+                m_Active = value;
+                if (m_Detruit || m_GameObject == null || !m_GameObject.EstVivantEnScene) return;
+                if (value) Moteur.ActiverComposant(this);
+                else Moteur.DesactiverComposant(this);
+            }
+        }
+        public bool isActiveAndEnabled => m_OnEnableFait && !m_Detruit;
     }
-    public struct Rect
+
+    public class MonoBehaviour : Behaviour
     {
-        public float height { get => throw null; set => throw null; }
-        public float width { get => throw null; set => throw null; }
-        public float x { get => throw null; set => throw null; }
-        public float y { get => throw null; set => throw null; }
+        internal bool m_StartFait;
+        internal bool m_StartPlanifie;
+
+        public MonoBehaviour() { }
+
+        public static void print(object message) => Debug.Log(message);
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Moteur.DemarrerRoutine(this, routine);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
+        }
+        public void StopCoroutine(Coroutine routine) => Moteur.ArreterRoutine(this, routine, null);
+        public void StopCoroutine(IEnumerator routine) => Moteur.ArreterRoutine(this, null, routine);
+        public void StopAllCoroutines() => Moteur.ArreterRoutines(this);
+        public bool useGUILayout { get; set; } = true;
     }
-    public class RectTransform : global::UnityEngine.Transform
+
+    // Instantiate: a copy of the object, its children and its components' serialized fields (public or
+    // [SerializeField]; the stand-in's own engine components copy all their state), with references to
+    // objects inside the copied hierarchy pointed at their clones.
+    internal static class Clonage
     {
-        protected RectTransform() { }
-        public global::UnityEngine.Vector2 anchoredPosition { get => throw null; set => throw null; }
-        public global::UnityEngine.Vector2 offsetMax { get => throw null; set => throw null; }
-        public global::UnityEngine.Vector2 offsetMin { get => throw null; set => throw null; }
-        public global::UnityEngine.Rect rect { get => throw null; }
-        public global::UnityEngine.Vector2 sizeDelta { get => throw null; set => throw null; }
-    }
-    public class RectTransformUtility
-    {
-        protected RectTransformUtility() { }
-        public static bool ScreenPointToLocalPointInRectangle(global::UnityEngine.RectTransform rect, global::UnityEngine.Vector2 screenPoint, global::UnityEngine.Camera cam, out global::UnityEngine.Vector2 localPoint) => throw null;
-    }
-    public class RequireComponent : global::System.Attribute
-    {
-        protected RequireComponent() { }
-        public RequireComponent(global::System.Type requiredComponent, global::System.Type requiredComponent2) => throw null;
-    }
-    public static class Resources
-    {
-        public static T[] FindObjectsOfTypeAll<T>() where T : global::UnityEngine.Object => throw null;
-        public static global::UnityEngine.Object Load(string path) => throw null;
-        public static global::UnityEngine.Object Load(string path, global::System.Type systemTypeInstance) => throw null;
-        public static T Load<T>(string path) where T : global::UnityEngine.Object => throw null;
-        public static global::UnityEngine.AsyncOperation UnloadUnusedAssets() => throw null;
-    }
-    public class Rigidbody2D : global::UnityEngine.Component
-    {
-        protected Rigidbody2D() { }
-        public float gravityScale { get => throw null; set => throw null; }
-        public void Sleep() => throw null;
-        public void WakeUp() => throw null;
-    }
-    public class Screen
-    {
-        protected Screen() { }
-        public static bool autorotateToLandscapeLeft { get => throw null; set => throw null; }
-        public static bool autorotateToLandscapeRight { get => throw null; set => throw null; }
-        public static bool autorotateToPortrait { get => throw null; set => throw null; }
-        public static bool autorotateToPortraitUpsideDown { get => throw null; set => throw null; }
-        public static bool fullScreen { get => throw null; set => throw null; }
-        public static int height { get => throw null; }
-        public static global::UnityEngine.ScreenOrientation orientation { get => throw null; set => throw null; }
-        public static void SetResolution(int width, int height, bool fullscreen) => throw null;
-        public static int sleepTimeout { get => throw null; set => throw null; }
-        public static int width { get => throw null; }
-    }
-    public enum ScreenOrientation { LandscapeLeft = 3 }
-    public class SerializeField : global::System.Attribute
-    {
-        public SerializeField() => throw null;
-    }
-    public class SleepTimeout
-    {
-        protected SleepTimeout() { }
-        public const int NeverSleep = -1;
-    }
-    public class Sprite : global::UnityEngine.Object
-    {
-        protected Sprite() { }
-        public global::UnityEngine.Rect rect { get => throw null; }
-        public global::UnityEngine.Texture2D texture { get => throw null; }
-        public global::UnityEngine.Rect textureRect { get => throw null; }
-    }
-    public class SystemInfo
-    {
-        protected SystemInfo() { }
-        public static int processorCount { get => throw null; }
-        public static int systemMemorySize { get => throw null; }
-    }
-    public class TextAsset : global::UnityEngine.Object
-    {
-        protected TextAsset() { }
-        public string text { get => throw null; }
-    }
-    public class Time
-    {
-        protected Time() { }
-        public static float time { get => throw null; }
-    }
-    public class TooltipAttribute : global::UnityEngine.PropertyAttribute
-    {
-        protected TooltipAttribute() { }
-        public TooltipAttribute(string tooltip) => throw null;
-    }
-    public class Transform : global::UnityEngine.Component
-    {
-        protected Transform() { }
-        public int childCount { get => throw null; }
-        public global::UnityEngine.Transform Find(string n) => throw null;
-        public global::UnityEngine.Transform GetChild(int index) => throw null;
-        public global::System.Collections.IEnumerator GetEnumerator() => throw null;
-        public int GetSiblingIndex() => throw null;
-        public global::UnityEngine.Vector3 localEulerAngles { get => throw null; set => throw null; }
-        public global::UnityEngine.Vector3 localPosition { get => throw null; set => throw null; }
-        public global::UnityEngine.Quaternion localRotation { get => throw null; set => throw null; }
-        public global::UnityEngine.Vector3 localScale { get => throw null; set => throw null; }
-        public global::UnityEngine.Transform parent { get => throw null; set => throw null; }
-        public global::UnityEngine.Vector3 position { get => throw null; set => throw null; }
-        public void Rotate(global::UnityEngine.Vector3 eulers) => throw null;
-        public global::UnityEngine.Quaternion rotation { get => throw null; set => throw null; }
-        public void SetAsFirstSibling() => throw null;
-        public void SetAsLastSibling() => throw null;
-        public void SetParent(global::UnityEngine.Transform parent, bool worldPositionStays) => throw null;
-        public void SetParent(global::UnityEngine.Transform parent) => throw null;
-        public void SetSiblingIndex(int index) => throw null;
-        public global::UnityEngine.Vector3 TransformPoint(global::UnityEngine.Vector3 position) => throw null;
-    }
-    public struct Vector2
-    {
-        public Vector2(float x, float y) => throw null;
-        public Vector2() => throw null;
-        public static implicit operator global::UnityEngine.Vector2(global::UnityEngine.Vector3 v) => throw null;
-        public static implicit operator global::UnityEngine.Vector3(global::UnityEngine.Vector2 v) => throw null;
-        public static global::UnityEngine.Vector2 operator *(global::UnityEngine.Vector2 a, float d) => throw null;
-        public float x;
-        public float y;
-    }
-    public struct Vector3
-    {
-        public Vector3(float x, float y, float z) => throw null;
-        public static global::UnityEngine.Vector3 operator +(global::UnityEngine.Vector3 a, global::UnityEngine.Vector3 b) => throw null;
-        public float x;
-        public float y;
-        public float z;
-    }
-    public class WaitForEndOfFrame : global::UnityEngine.YieldInstruction
-    {
-        public WaitForEndOfFrame() => throw null;
-    }
-    public class WaitForSeconds : global::UnityEngine.YieldInstruction
-    {
-        protected WaitForSeconds() { }
-        public WaitForSeconds(float seconds) => throw null;
-    }
-    public class WaitForSecondsRealtime : global::UnityEngine.CustomYieldInstruction
-    {
-        protected WaitForSecondsRealtime() { }
-        public WaitForSecondsRealtime(float time) => throw null;
-    }
-    public class YieldInstruction
-    {
-        protected YieldInstruction() { }
+        internal static Object Cloner(Object original, Transform parent, bool mondeConserve, Vector3? position = null, Quaternion? rotation = null)
+        {
+            if (Object.EstNul(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject goOrig = original as GameObject ?? (original as Component)?.m_GameObject;
+            if (goOrig == null)
+            {
+                Object copie = original.CopieSimple();
+                copie.m_Detruit = false;
+                copie.m_Nom = original.m_Nom + "(Clone)";
+                Moteur.EnregistrerObjet(copie);
+                return copie;
+            }
+            Dictionary<Object, Object> carte = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            string scene = Object.EstNul(parent) ? Moteur.SceneCourantePourCreation : parent.m_GameObject.m_Scene;
+            GameObject racine = CopierStructure(goOrig, carte, scene);
+            racine.m_Nom = goOrig.m_Nom + "(Clone)";
+            foreach (KeyValuePair<Object, Object> p in carte)
+                if (p.Key is Component c && !(c is Transform))
+                    CopierChamps(c, p.Value, carte);
+            Transform t = racine.m_Transform;
+            if (!Object.EstNul(parent))
+            {
+                t.m_Parent = parent;
+                parent.m_Enfants.Add(t);
+            }
+            if (position.HasValue) t.position = position.Value;
+            if (rotation.HasValue) t.rotation = rotation.Value;
+            if (racine.EstVivantEnScene) Moteur.Activer(racine);
+            return carte[original];
+        }
+
+        static GameObject CopierStructure(GameObject orig, Dictionary<Object, Object> carte, string scene)
+        {
+            GameObject go = new GameObject(orig.m_Nom, orig.m_ActifSoi, scene, false);
+            go.m_Tag = orig.m_Tag;
+            go.layer = orig.layer;
+            carte[orig] = go;
+            carte[orig.m_Transform] = go.m_Transform;
+            go.m_Transform.CopierValeurs(orig.m_Transform);
+            foreach (Component c in orig.m_Composants)
+            {
+                if (c is Transform || c.m_Detruit) continue;
+                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+                n.m_GameObject = go;
+                if (c is Behaviour b) ((Behaviour)n).m_Active = b.m_Active;
+                go.m_Composants.Add(n);
+                Moteur.ComposantAjoute(n);
+                carte[c] = n;
+            }
+            foreach (Transform enfant in orig.m_Transform.m_Enfants)
+            {
+                if (enfant.m_GameObject.m_Detruit) continue;
+                GameObject e = CopierStructure(enfant.m_GameObject, carte, scene);
+                e.m_Transform.m_Parent = go.m_Transform;
+                go.m_Transform.m_Enfants.Add(e.m_Transform);
+            }
+            return go;
+        }
+
+        static void CopierChamps(object src, object dst, Dictionary<Object, Object> carte)
+        {
+            Assembly moteur = typeof(Object).Assembly;
+            for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                bool estMoteur = t.Assembly == moteur;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsLiteral) continue;
+                    if (!estMoteur && (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))) continue;
+                    f.SetValue(dst, CopierValeur(f.GetValue(src), carte, 0));
+                }
+            }
+        }
+
+        internal static object CopierValeur(object v, Dictionary<Object, Object> carte, int profondeur)
+        {
+            if (v == null) return null;
+            if (v is Object o) return carte != null && carte.TryGetValue(o, out Object c) ? c : o;
+            Type t = v.GetType();
+            if (t.IsValueType || v is string || v is Delegate || v is Type) return v;
+            if (v is UnityEngine.Events.UnityEventBase ev) return ev.CopieEvenement();
+            if (profondeur > 8) return v;
+            if (v is Array a)
+            {
+                Array n = Array.CreateInstance(t.GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) n.SetValue(CopierValeur(a.GetValue(i), carte, profondeur + 1), i);
+                return n;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList n = (IList)Activator.CreateInstance(t);
+                foreach (object e in (IList)v) n.Add(CopierValeur(e, carte, profondeur + 1));
+                return n;
+            }
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System"))
+            {
+                object n = RuntimeHelpers.GetUninitializedObject(t);
+                for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
+                    foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        f.SetValue(n, CopierValeur(f.GetValue(v), carte, profondeur + 1));
+                return n;
+            }
+            return v;
+        }
     }
 }

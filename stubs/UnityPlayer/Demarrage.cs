@@ -29,6 +29,9 @@ namespace UnityPlayer
         public static void PointerVers(string adresse)
         {
             InfoGeneral.adresseServer = adresse;
+            InfoGeneral.adresseOpenAI = adresse;
+            InfoPelradexFamille.adressePelradexFamille = adresse;
+            InfoPelradexFamille.adresseEspaceParents = adresse;
             PineconeOperations.adresseIndexImage = adresse + "pinecone/image-captions-index";
             PineconeOperations.adresseIndexQuestion = adresse + "pinecone/questions-index";
             PineconeOperations.adresseIndexImageTest = adresse + "pinecone/image-index";
