@@ -199,9 +199,8 @@ public class AdministrationTests
             Assert.Equal(194.4f.ToString("0.00"), devis.tarifTotalMensuel.text);
 
             partie.Call("clicDemandeDevisDetaille");
-            partie.Attendre(() => tickets.Count == 2);
+            partie.Attendre(() => devis.dialog.texte.text.StartsWith("Votre demande de devis a été envoyée"));
             Assert.Equal(Ticket.idTicketDemandeDevisDetaille, long.Parse(Texte(tickets[1], "idTypeTicket")));
-            Assert.StartsWith("Votre demande de devis a été envoyée", devis.dialog.texte.text);
         }
     }
 

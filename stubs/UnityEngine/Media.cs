@@ -70,14 +70,6 @@ namespace UnityEngine
             return FromBytes(File.ReadAllBytes(path), Path.GetFileName(path));
         }
 
-        public static IEnumerable<global::UnityEngine.AssetBundle> GetAllLoadedAssetBundles()
-        {
-            lock (chargees)
-            {
-                return chargees.ToArray();
-            }
-        }
-
         public bool Contains(string name) => name != null && contenu.ContainsKey(name);
 
         public T LoadAsset<T>(string name) where T : global::UnityEngine.Object
@@ -96,6 +88,8 @@ namespace UnityEngine
             {
                 contenu.Clear();
             }
+            // As in Unity, the unloaded bundle itself is destroyed (== null afterwards).
+            DestroyImmediate(this, true);
         }
     }
 

@@ -638,11 +638,6 @@ namespace UnityEngine.Networking
         }
 
         public global::UnityEngine.Networking.UnityWebRequest webRequest { get; }
-
-        internal void Terminer()
-        {
-            typeof(global::UnityEngine.AsyncOperation).GetProperty("isDone")?.SetValue(this, true);
-        }
     }
 
     public static class UnityWebRequestMultimedia

@@ -411,7 +411,11 @@ namespace UnityStandIn
                 GameObject go = Enfant(nom, parent);
                 if (typeof(Transform).IsAssignableFrom(concret)) return go.transform;
                 Component comp = go.AddComponent(concret);
-                if (comp != null) Remplir(comp, niveau);
+                if (comp != null)
+                {
+                    EnfantsParDefaut(comp);
+                    Remplir(comp, niveau);
+                }
                 return comp;
             }
             if (ft == typeof(Sprite)) return SpriteVide(nom);
@@ -423,6 +427,34 @@ namespace UnityStandIn
                 return o;
             }
             catch (Exception) { return null; }
+        }
+
+        // The children Unity's menu gives a new control: a label Text for a button or toggle; the text and
+        // placeholder Texts of an input field.
+        static void EnfantsParDefaut(Component c)
+        {
+            switch (c)
+            {
+                case UnityEngine.UI.Button b:
+                    Enfant("Text", b.transform).AddComponent<UnityEngine.UI.Text>();
+                    b.targetGraphic = b.gameObject.AddComponent<UnityEngine.UI.Image>();
+                    break;
+                case UnityEngine.UI.Toggle t:
+                    Enfant("Label", t.transform).AddComponent<UnityEngine.UI.Text>();
+                    break;
+                case UnityEngine.UI.InputField f:
+                    f.placeholder = Enfant("Placeholder", f.transform).AddComponent<UnityEngine.UI.Text>();
+                    f.textComponent = Enfant("Text", f.transform).AddComponent<UnityEngine.UI.Text>();
+                    f.targetGraphic = f.gameObject.AddComponent<UnityEngine.UI.Image>();
+                    break;
+                case TMPro.TMP_InputField f:
+                    f.placeholder = Enfant("Placeholder", f.transform).AddComponent<TMPro.TextMeshProUGUI>();
+                    f.textComponent = Enfant("Text", f.transform).AddComponent<TMPro.TextMeshProUGUI>();
+                    break;
+                case TMPro.TMP_Dropdown d:
+                    d.captionText = Enfant("Label", d.transform).AddComponent<TMPro.TextMeshProUGUI>();
+                    break;
+            }
         }
 
         static GameObject Enfant(string nom, Transform parent)

@@ -29,7 +29,7 @@ namespace UnityPlayer
                     case "scene": SceneManager.LoadScene(mots[1]); Lecteur.Frames(2); break;
                     case "set": Affecter(mots[1], mots.Length > 2 ? mots[2] : ""); break;
                     case "call": Appeler(mots[1], mots.Length > 2 ? mots[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0]); break;
-                    case "frames": Lecteur.Frames(int.Parse(mots[1])); break;
+                    case "frames": Frames(int.Parse(mots[1])); break;
                     case "show": Afficher(sortie); break;
                     default: sortie.WriteLine("commandes : scene NOM | set CHAMP.CHEMIN VALEUR | call METHODE [ARGS] | frames N | show | quit"); break;
                 }
@@ -38,7 +38,17 @@ namespace UnityPlayer
             {
                 sortie.WriteLine("erreur : " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message);
             }
-            return !Application.isQuitting();
+            return !Lecteur.QuitDemande;
+        }
+
+        /// Frames at the player's pace, so that the server's answers arrive as on a device.
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                Lecteur.Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
         }
 
         /// set email.text a@b.c : the path starts at a field of the active scene's controller.
