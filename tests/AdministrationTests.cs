@@ -508,7 +508,7 @@ public class AdministrationTests
             partie.Call("clicMAJancienneUtilisationsArchivees");
             partie.Attendre(() => archivage.boutonDeplacerNouvelleUtilisationVersArchive.activeSelf);
             string resume = Json.Texte(Table(partie, "list_utilisations_anciennes_new_legere").Single()[Json.OBJET]);
-            Assert.Contains("\"idAnimation\":4", resume);
+            Console.WriteLine("RESUME " + resume); Assert.Contains("\"idAnimation\":4", resume);
             Assert.Contains("\"idAnimation\":6", resume);
             Assert.DoesNotContain("\"idAnimation\":5", resume);
 
@@ -526,7 +526,8 @@ public class AdministrationTests
     {
         partie.Call("clicModererEtablissement");
         ChoisirEtablissement(partie, id);
-        partie.Attendre(() => partie.Scene == "OM_ModerationEtablissment" && Ecran<OM_ModerationEtablissment>().afficheIdBdd.text == id.ToString());
+        partie.Attendre(() => partie.Scene == "OM_ModerationEtablissment" && Ecran<OM_ModerationEtablissment>().choixNiveauUtilisateur.options.Count > 0);
+        Assert.Equal(id.ToString(), Ecran<OM_ModerationEtablissment>().afficheIdBdd.text);
         return Ecran<OM_ModerationEtablissment>();
     }
 

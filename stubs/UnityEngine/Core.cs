@@ -208,13 +208,15 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+        // As Unity documents it: the object called on is always searched; its children only when active
+        // (activeSelf) or includeInactive.
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) return null;
             Component c = GetComponent(type);
             if (c != null) return c;
             foreach (Transform enfant in m_Transform.m_Enfants.ToArray())
             {
+                if (!includeInactive && !enfant.m_GameObject.m_ActifSoi) continue;
                 c = enfant.m_GameObject.GetComponentInChildren(type, includeInactive);
                 if (c != null) return c;
             }
@@ -224,12 +226,14 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> l = new List<T>();
-            Moteur.ParcourirSousArbre(this, go =>
-            {
-                if (!includeInactive && !go.activeInHierarchy) return;
-                l.AddRange(go.GetComponents<T>());
-            });
+            Ajouter(this, l, includeInactive);
             return l.ToArray();
+        }
+        static void Ajouter<T>(GameObject go, List<T> l, bool includeInactive)
+        {
+            l.AddRange(go.GetComponents<T>());
+            foreach (Transform enfant in go.m_Transform.m_Enfants.ToArray())
+                if (includeInactive || enfant.m_GameObject.m_ActifSoi) Ajouter(enfant.m_GameObject, l, includeInactive);
         }
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
         public Component GetComponentInParent(Type type)
@@ -432,10 +436,22 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsLiteral) continue;
-                    if (!estMoteur && (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))) continue;
+                    if (!estMoteur && (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || !Serialisable(f.FieldType, 0))) continue;
                     f.SetValue(dst, CopierValeur(f.GetValue(src), carte, 0));
                 }
             }
+        }
+
+        // The field types Unity's serializer keeps (others keep the clone's own initial value).
+        internal static bool Serialisable(Type t, int profondeur)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+            if (typeof(Object).IsAssignableFrom(t) || typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(t)) return true;
+            if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
+            if (profondeur > 0 && (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))) return false;
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serialisable(t.GetElementType(), profondeur + 1);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialisable(t.GetGenericArguments()[0], profondeur + 1);
+            return !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
         }
 
         internal static object CopierValeur(object v, Dictionary<Object, Object> carte, int profondeur)

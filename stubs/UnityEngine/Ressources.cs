@@ -396,7 +396,8 @@ namespace UnityStandIn
                         if (niveau <= 0 || f.IsDefined(typeof(HideInInspector), true)) continue;
                         v = Creer(ft, f.Name, c.transform, niveau - 1);
                     }
-                    else v = ValeurSerialisee(ft, 0);
+                    else if (Clonage.Serialisable(ft, 0)) v = ValeurSerialisee(ft, 0);
+                    else continue;
                     if (v != null) f.SetValue(c, v);
                 }
         }
@@ -493,7 +494,7 @@ namespace UnityStandIn
                 {
                     if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                    if (f.GetValue(o) != null) continue;
+                    if (f.GetValue(o) != null || !Clonage.Serialisable(f.FieldType, 0)) continue;
                     object v = ValeurSerialisee(f.FieldType, profondeur + 1);
                     if (v != null) f.SetValue(o, v);
                 }

@@ -73,8 +73,6 @@ namespace UnityEngine
             Moteur.Quitter(exitCode);
             if (Moteur.s_QuitDemande) quitting?.Invoke();
         }
-        // Not in Unity: read by the stand-in player (same as UnityStandIn.Lecteur.QuitDemande).
-        public static bool isQuitting() => Moteur.s_QuitDemande;
         [Obsolete("CancelQuit is deprecated. Use the wantsToQuit event instead.")]
         public static void CancelQuit() { Moteur.s_QuitAnnule = true; }
 
