@@ -48,6 +48,7 @@ public class AdministrationTests
         Utilisateur.listPreCharge.Clear();
         CodePromo.listPreCharge.Clear();
         QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
+        Ticket.listPreCharge.Clear();
     }
 
     /// A second account, of a second establishment (not a client unless niveau is given); returns the user's ID.
@@ -66,6 +67,13 @@ public class AdministrationTests
         return id;
     }
 
+    /// Lays out, as its scene file would, every scene loaded from now on whose controller is a T.
+    static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
+        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
+
+    /// A copy of the prefab named like a component, the component returned.
+    static T Copie<T>() where T : Component => ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(typeof(T).Name))).GetComponent<T>();
+
     /// An inactive copy of the prefab named like a row component, as a scene holds its row template.
     static GameObject Modele(string composant)
     {
@@ -82,7 +90,7 @@ public class AdministrationTests
     {
         partie.Attendre(() => partie.Scene == "OM_ChoixEtablissement");
         Etablissement.listPreCharge = Liste<Etablissement>(partie, "etablissement");
-        OM_AfficheurEtablissement ligne = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("OM_AfficheurEtablissement"))).GetComponent<OM_AfficheurEtablissement>();
+        OM_AfficheurEtablissement ligne = Copie<OM_AfficheurEtablissement>();
         ligne.init(Etablissement.recupEtablissementPrecharge((int)idEtablissement), null);
         ligne.clicModererEtablissement();
     }
@@ -99,7 +107,7 @@ public class AdministrationTests
         partie.SeConnecter();
         Scene("Ca_Catalogue");
         partie.Call("clicModeration");
-        partie.Attendre(() => partie.Scene == "AccueilAdmin" && !(bool)Prive(Lecteur.Controleur, "chargementEnCours"));
+        partie.Attendre(() => partie.Scene == "AccueilAdmin" && !(bool)Prive(Lecteur.Controleur, "chargementEnCours") && InfoGeneral.enModeration);
     }
 
     // ------------------------------------------------------------------ K10, L1: users
@@ -115,6 +123,7 @@ public class AdministrationTests
             partie.Attendre(() => partie.Scene == "OM_ChoixUtilisateur" && (bool)Prive(Lecteur.Controleur, "etablissementCharge"));
             OM_ChoixUtilisateur choix = Ecran<OM_ChoixUtilisateur>();
             partie.Set("entreeNom.text", "martin");
+            partie.Set("entreeMail.text", "louise@");
             partie.Call("clicRechercherUtilisateur");
             Assert.Equal("1", choix.afficheNbrUtilisateurFiltre.text);
 
@@ -125,6 +134,7 @@ public class AdministrationTests
 
             choix.supportUtilisateur.transform.GetChild(0).GetComponent<OM_AfficheurChoixUtilisateur>().clicModererUtilisateur();
             partie.Attendre(() => partie.Scene == "Mc_espacepersonnel");
+            Lecteur.Frames(1);
             partie.Call("clicModifierMotDePasse");
             Mc_espacepersonnel espace = Ecran<Mc_espacepersonnel>();
             Repondre(espace.dialog);
@@ -144,10 +154,12 @@ public class AdministrationTests
             Moderation(partie);
             partie.Call("clicModererUtilisateur");
             partie.Attendre(() => partie.Scene == "OM_ChoixUtilisateur" && (bool)Prive(Lecteur.Controleur, "etablissementCharge"));
+            partie.Set("entreeNom.text", "");
             partie.Set("entreeMail.text", "collegue@");
             partie.Call("clicRechercherUtilisateur");
             Ecran<OM_ChoixUtilisateur>().supportUtilisateur.transform.GetChild(0).GetComponent<OM_AfficheurChoixUtilisateur>().clicModererUtilisateur();
             partie.Attendre(() => partie.Scene == "Mc_espacepersonnel");
+            Lecteur.Frames(1);
             partie.Call("clicModifierMotDePasse");
             Assert.Equal("Vous n'avez pas le droit de modifier le compte d'un administrateur de Pelradex", Ecran<Mc_espacepersonnel>().dialog.texte.text);
         }
@@ -268,9 +280,16 @@ public class AdministrationTests
             CommeAuDemarrage();
             partie.SeConnecter();
             List<Dictionary<string, object>> tickets = Table(partie, "tickets");
+            // The scene's nine ticket-type filters, and the due-date picker of its note form.
+            Disposer<Ti_VoirTicketCompte>(t =>
+            {
+                t.tg_types_ticket = Enumerable.Range(0, 9).Select(i => new GameObject("type" + i).AddComponent<UnityEngine.UI.Toggle>()).ToArray();
+                t.afficheurToutesNoteTicket.ajouterNoteTicket.choixDate = Copie<ChoixDate>();
+            });
             Scene("Ti_VoirTicketCompte");
-            Ti_VoirTicketCompte ecran = FiltresDesTickets();
+            Ti_VoirTicketCompte ecran = Ecran<Ti_VoirTicketCompte>();
             Ti_CreationTicketClient creation = ecran.creationTicketSAV;
+            Lecteur.Frames(1);
 
             partie.Call("clicSignalerProbleme");
             Lecteur.Frames(1);
@@ -284,9 +303,8 @@ public class AdministrationTests
             Assert.Equal("1", Texte(tickets[0], "idEtablissement"));
             Assert.Equal("Le loto ne démarre pas", Texte(tickets[0], "sujet"));
             Repondre(creation.dialog);
-            partie.Attendre(() => Lecteur.Controleur is Ti_VoirTicketCompte e && e != ecran);
-            ecran = FiltresDesTickets();
-            partie.Attendre(() => ecran.supportTickets.transform.childCount == 1);
+            partie.Attendre(() => Lecteur.Controleur is Ti_VoirTicketCompte e && e != ecran && e.supportTickets.transform.childCount == 1);
+            ecran = Ecran<Ti_VoirTicketCompte>();
             Assert.Equal("nb ticket: 1", ecran.afficheNombreDeTicket.text);
 
             ecran.supportTickets.transform.GetChild(0).GetComponent<Ti_AfficheurTicket>().clicAfficherTicket();
@@ -297,14 +315,6 @@ public class AdministrationTests
             partie.Attendre(() => note.entreNoteTicket.text == "");
             Assert.Contains("Résolu après redémarrage.", Json.Texte(tickets[0][Json.OBJET]));
         }
-    }
-
-    /// The ticket screen with its nine ticket-type filter toggles, as the scene holds them.
-    static Ti_VoirTicketCompte FiltresDesTickets()
-    {
-        Ti_VoirTicketCompte ecran = Ecran<Ti_VoirTicketCompte>();
-        ecran.tg_types_ticket = Enumerable.Range(0, 9).Select(i => new GameObject("type" + i).AddComponent<UnityEngine.UI.Toggle>()).ToArray();
-        return ecran;
     }
 
     // ------------------------------------------------------------------ K16: update notices and terms
@@ -503,12 +513,12 @@ public class AdministrationTests
             Moderation(partie, AccesAppli.devPelradex);
             Scene("OM_ArchivageUtilisations");
             OM_ArchivageUtilisations archivage = Ecran<OM_ArchivageUtilisations>();
-            partie.Attendre(() => archivage.boutonMAJarchiveAncienneUtilisation.activeSelf);
+            partie.Attendre(() => archivage.dialog.texte.text == "Recuperation 1 etablissements avec liste utilisation");
 
             partie.Call("clicMAJancienneUtilisationsArchivees");
             partie.Attendre(() => archivage.boutonDeplacerNouvelleUtilisationVersArchive.activeSelf);
             string resume = Json.Texte(Table(partie, "list_utilisations_anciennes_new_legere").Single()[Json.OBJET]);
-            Console.WriteLine("RESUME " + resume); Assert.Contains("\"idAnimation\":4", resume);
+            Assert.Contains("\"idAnimation\":4", resume);
             Assert.Contains("\"idAnimation\":6", resume);
             Assert.DoesNotContain("\"idAnimation\":5", resume);
 
@@ -615,7 +625,7 @@ public class AdministrationTests
             long id = Etablissement2(partie);
             Moderation(partie);
             OM_ModerationEtablissment moderation = ModererEtablissement(partie, id);
-            AG_AffichageFactureEtDevis factures = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("AG_AffichageFactureEtDevis"))).GetComponent<AG_AffichageFactureEtDevis>();
+            AG_AffichageFactureEtDevis factures = Copie<AG_AffichageFactureEtDevis>();
             factures.afficheurFacture = Modele("AG_AfficheurFacture");
             string pdf = Path.Combine(Partie.dossier, "facture-2026.pdf");
             File.WriteAllText(pdf, "%PDF-1.4");
@@ -651,13 +661,18 @@ public class AdministrationTests
             objet = Json.ModifierChamp(objet, "facturation.dateFinEngagementPrecis.mois", (long)fin.mois);
             objet = Json.ModifierChamp(objet, "facturation.dateFinEngagementPrecis.annee", (long)fin.annee);
             etablissement[Json.OBJET] = Json.ModifierChamp(objet, "nomDevisRenouvellement", "devis-2027.pdf");
+            Disposer<ABO_AccueilBoiteOutil>(a => a.afficheurOutil = Enumerable.Range(0, 5).Select(i => Copie<ABO_AfficheurOutil>().gameObject).ToArray());
             partie.SeConnecter();
             ABO_Renouvellement renouvellement = Ecran<ABO_AccueilBoiteOutil>().renouvellement;
             partie.Attendre(() => renouvellement.boutonRenouvellementAbonnement.activeSelf);
             Assert.Equal("Votre abonnement s'arrêtera le " + fin.recupDateTexte(), renouvellement.texteBandeauRenouvellement.text);
             Assert.StartsWith("Votre abonnement à l'application Pelradex s'arrêtera le", renouvellement.dialog.texte.text);
+            List<string> journal = new List<string>();
+            Lecteur.Journal += journal.Add;
             Repondre(renouvellement.dialog);
+            Lecteur.Journal -= journal.Add;
             Assert.Equal("Le lien est en cours d'ouverture dans votre navigateur internet.", renouvellement.dialog.texte.text);
+            Assert.Contains("[Application.OpenURL] " + InfoGeneral.adresseServer + "FactureDevis/etab1/devis-2027.pdf", journal);
         }
     }
     // ------------------------------------------------------------------ K12: groups
@@ -678,7 +693,7 @@ public class AdministrationTests
             partie.Attendre(() => partie.Scene == "OM_ChoixGroupement");
             Groupement.listPreCharge = Liste<Groupement>(partie, "groupement");
             Etablissement.listPreCharge = Liste<Etablissement>(partie, "etablissement");
-            OM_AfficheurGroupement ligne = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("OM_AfficheurGroupement"))).GetComponent<OM_AfficheurGroupement>();
+            OM_AfficheurGroupement ligne = Copie<OM_AfficheurGroupement>();
             ligne.init(Groupement.listPreCharge[0], null);
             ligne.clicModererGroupement();
             partie.Attendre(() => partie.Scene == "OM_ModerationGroupement" && Ecran<OM_ModerationGroupement>().raisonSocial.text == "Groupe Horizon");
@@ -707,7 +722,7 @@ public class AdministrationTests
     }
 
     [Fact]
-    public void O2_LesNotesEtLesGazettesSontComptees()
+    public void O2_LesNotesLesGazettesEtLesNouveauxClientsSontComptes()
     {
         using (Partie partie = new Partie())
         {
@@ -716,6 +731,7 @@ public class AdministrationTests
             partie.Inserer("note_commentaire", new NoteCommentaire { note = 1, commentaire = "", dateCreation = Dans(-40), idAnimation = 7 });
             partie.Inserer("gazette_etablissement", new GazetteEtablissement { IDetablissement = 1 });
             partie.Inserer("utilisation_gazette", new StatGazettePelradex { idGazette = 3, listIdEtablissement = new List<int> { 1, 2 } });
+            partie.Inserer("tickets", new Ticket { idEtablissement = 1, idTypeTicket = Ticket.idTicketInscription, sujet = "Inscription: Camille Demo", datePremiereEmission = Dans(-5) });
             Moderation(partie);
             partie.Call("clicStatNoteAnimation");
             partie.Attendre(() => partie.Scene == "BoardStatNoteAnimation" && ((List<NoteCommentaire>)Prive(Lecteur.Controleur, "listToutesNotesBDD")).Count == 3);
@@ -727,10 +743,20 @@ public class AdministrationTests
 
             // The gazette panel of the statistics board, for the establishments of the report.
             Mc_GenererRapportDactivite.listEtablissementPourRapport = Liste<Etablissement>(partie, "etablissement");
-            OM_VoirStatGazette gazettes = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("OM_VoirStatGazette"))).GetComponent<OM_VoirStatGazette>();
+            OM_VoirStatGazette gazettes = Copie<OM_VoirStatGazette>();
             gazettes.clicVoirLesStatGazette();
             partie.Attendre(() => gazettes.textStatGazetteGeneral.text != "");
             Assert.Equal("Nb client gazette = 1\n\nNb client gazette éditable = 1\n\nNb utilisation gazette pelradex = 1\n\nNb gazettes éditées = 1", gazettes.textStatGazetteGeneral.text);
+
+            // The new-client panel of the same board, over the last month.
+            Etablissement.listPreCharge = Mc_GenererRapportDactivite.listEtablissementPourRapport;
+            OM_StatNouveauClient clients = Copie<OM_StatNouveauClient>();
+            clients.clicVoirLesStats();
+            Choisir(clients.choixDateDebutStat, Dans(-30));
+            Choisir(clients.choixDateFinStat, Dans(0));
+            clients.clicValiderChoixDatesStats();
+            partie.Attendre(() => clients.texteAfficheStatInscription.text.Contains("Autres"));
+            Assert.EndsWith("\n\nNouveau clients : 1\n\nGroupe : 0\n\nSalon : 0\n\nDéfi : 0\n\nAutres : 1", clients.texteAfficheStatInscription.text);
         }
     }
     [Fact]
@@ -767,7 +793,7 @@ public class AdministrationTests
     // ------------------------------------------------------------------ L2: group administration
 
     [Fact]
-    public void L2_LAdministrateurDuGroupementVoitSesEtablissementsEtLeursTelechargements()
+    public void L2_LAdministrateurDuGroupementVoitSesEtablissementsEtLeursDemandes()
     {
         using (Partie partie = new Partie())
         {
@@ -778,18 +804,101 @@ public class AdministrationTests
             long id = partie.Inserer("groupement", groupement);
             Dictionary<string, object> etablissement = Table(partie, "etablissement")[0];
             etablissement[Json.OBJET] = Json.ModifierChamp(Json.Texte(etablissement[Json.OBJET]), "idGroupementJuridique", id);
-            partie.Inserer("tickets", new Ticket { idEtablissement = 2, idTypeTicket = Ticket.idTicketTelechargementAnimation, sujet = "Téléchargement", datePremiereEmission = Dans(0), ferme = true });
+            partie.Inserer("tickets", new Ticket { idEtablissement = 2, idTypeTicket = Ticket.idTicketDemandeDevisDetaille, sujet = "Demande de devis: Les Tilleuls", datePremiereEmission = Dans(0) });
 
             partie.SeConnecter();
             partie.Attendre(() => Ecran<ABO_AccueilBoiteOutil>().boutonModerationGroupement.activeSelf);
             partie.Call("clicModerationGroupement");
-            partie.Attendre(() => partie.Scene == "AG_AccueilAdminGroupement");
+            partie.Attendre(() => partie.Scene == "AG_AccueilAdminGroupement" && Ecran<AG_AccueilAdminGroupement>().nombreEtablissement.text != "");
             Assert.Equal("2", Ecran<AG_AccueilAdminGroupement>().nombreEtablissement.text);
             Assert.Equal(new[] { "Residence de demonstration", "Les Tilleuls" }, Etablissement.listPreCharge.Select(e => e.raisonSocial));
 
             partie.Call("clicVoirBoardStat");
-            partie.Attendre(() => partie.Scene == "AG_BoardStat" && Ecran<AG_BoardStat>().affichageGeneralStatTelechargement.text != "");
-            Assert.Equal("Aujourd'hui : 1\n\n Mois en cours : 1\n\n Total : 1", Ecran<AG_BoardStat>().affichageGeneralStatTelechargement.text);
+            partie.Attendre(() => partie.Scene == "AG_BoardStat" && Ecran<AG_BoardStat>().supportTicketsDemande.transform.childCount == 1);
+            Ti_AfficheurTicket demande = Ecran<AG_BoardStat>().supportTicketsDemande.transform.GetChild(0).GetComponent<Ti_AfficheurTicket>();
+            Assert.Equal("Demande de devis: Les Tilleuls", demande.afficheSujet.text);
+        }
+    }
+    // ------------------------------------------------------------------ O1: activity report
+
+    /// The report screen's title texts, figure buttons (a label child "Text") and row templates, as its scene holds them.
+    static void DisposerRapport() => Disposer<Mc_GenererRapportDactivite>(r =>
+    {
+        r.titreRapportActivite = Enumerable.Range(0, 3).Select(i => new GameObject("titre" + i).AddComponent<UnityEngine.UI.Text>()).ToArray();
+        r.boutonPourFiltrerStat = Enumerable.Range(0, 3).Select(i =>
+        {
+            UnityEngine.UI.Button bouton = new GameObject("filtre" + i).AddComponent<UnityEngine.UI.Button>();
+            new GameObject("Text").AddComponent<UnityEngine.UI.Text>().transform.SetParent(bouton.transform);
+            return bouton;
+        }).ToArray();
+        GameObject mois = new GameObject("mois");
+        foreach (string enfant in new[] { "date", "Jauge", "JaugeWE" }) new GameObject(enfant).transform.SetParent(mois.transform);
+        mois.transform.Find("date").gameObject.AddComponent<UnityEngine.UI.Text>();
+        foreach (string enfant in new[] { "nbUtilisation", "nbUtilisationWE" }) new GameObject(enfant).AddComponent<UnityEngine.UI.Text>().transform.SetParent(mois.transform.Find("JaugeWE"));
+        mois.SetActive(false);
+        r.affichageHeureUtilisationParMois = mois;
+        r.afficheurJeu = Modele("Mc_afficheurJeuRapport");
+        new GameObject("fondCreation").transform.SetParent(r.afficheurJeu.transform);
+        r.afficheurModule = Modele("Mc_afficheurModuleRapport");
+        r.afficheurEtablissement = Modele("Mc_afficheurEtablissementRapport");
+        r.afficheurSecteur = Modele("Mc_afficheurSecteurRapport");
+        r.afficheurUtilisationHistorique = Modele("Mc_afficheurUtilisationHistorique");
+        UnityEngine.Object.Destroy(r.menuRapportActivite.genererRapport.gameObject);
+        r.menuRapportActivite.genererRapport = r;
+        r.menuRapportActivite.choixDateDebut = Copie<ChoixDate>();
+        r.menuRapportActivite.choixDateFin = Copie<ChoixDate>();
+    });
+
+    [Fact]
+    public void O1_LeRapportDActiviteCompteLesHeuresDesEtablissementsEtLesExporte()
+    {
+        using (Partie partie = new Partie())
+        {
+            CommeAuDemarrage();
+            AutreCompte(partie, "louise@exemple.fr", AccesAppli.payant);
+            Groupement groupement = new Groupement { nom = "Groupe Horizon", idAdmin = 1 };
+            groupement.listIdEtablissement.AddRange(new[] { 1, 2 });
+            long id = partie.Inserer("groupement", groupement);
+            Dictionary<string, object> etablissement = Table(partie, "etablissement")[0];
+            etablissement[Json.OBJET] = Json.ModifierChamp(Json.Texte(etablissement[Json.OBJET]), "idGroupementJuridique", id);
+            long idAnimation = partie.Inserer("anim_automate", new AnimationAutomate { nom = "Loto des saisons", idFormulaire = 3 });
+            partie.Inserer("questions", new QuestionEnLigne());
+            ModuleJeu module = new ModuleJeu { nom = "Jeux de salle" };
+            module.listFormulaire.Add(3);
+            partie.Inserer("module_jeu", module);
+            partie.Inserer("formulaire_jeu", new FormulaireJeu { nomModule = "Jeux de salle" });
+            partie.Inserer("remue_meninge", new RemueMeninge());
+            partie.Inserer("tickets", new Ticket { idEtablissement = 2, sujet = "Question", datePremiereEmission = Dans(-1) });
+            ListDerniereUtilisation recentes = new ListDerniereUtilisation(1);
+            recentes.list50derniereUtilisation.Add(Utilisation(1, Dans(-3), 10, 11, (int)idAnimation));
+            recentes.list50derniereUtilisation[0].heureFinAnimation.minute = 30;
+            partie.Inserer("list_utilisations_recentes", recentes);
+            partie.Inserer("list_utilisations_anciennes_new_legere", new ListAncienneUtilisation { idEtablissement = 2 });
+
+            Disposer<ABO_AccueilBoiteOutil>(a => a.afficheurOutil = Enumerable.Range(0, 5).Select(i => Copie<ABO_AfficheurOutil>().gameObject).ToArray());
+            DisposerRapport();
+            partie.SeConnecter();
+            partie.Attendre(() => Ecran<ABO_AccueilBoiteOutil>().boutonModerationGroupement.activeSelf);
+            partie.Call("clicModerationGroupement");
+            partie.Attendre(() => partie.Scene == "AG_AccueilAdminGroupement" && Ecran<AG_AccueilAdminGroupement>().nombreEtablissement.text != "");
+            partie.Call("clicStatUtilisation");
+            partie.Attendre(() => partie.Scene == "Mc_GenererRapportDactivite");
+            Lecteur.Frames(1);
+            Mc_GenererRapportDactivite rapport = Ecran<Mc_GenererRapportDactivite>();
+            rapport.menuRapportActivite.clicLancerRecherche();
+            partie.Attendre(() => rapport.titreRapportActivite[0].text.StartsWith("Statistiques d'utilisation"));
+            Assert.Equal("Nombre d'établissements : 2", rapport.nombreEtablissementRapport.text);
+            Assert.StartsWith("Nombre d'heures d'utilisation : " + 1.5f.ToString("F2"), rapport.boutonPourFiltrerStat[0].transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+
+            rapport.ensembleAffichageStatEtablissement.SetActive(true);
+            int plateforme = PlateformeUtilise.actuelle;
+            PlateformeUtilise.actuelle = PlateformeUtilise.plateformWindows;
+            FileBrowser.cheminChoisi = Partie.dossier;
+            partie.Call("clicExportCVS");
+            Lecteur.Frames(1);
+            PlateformeUtilise.actuelle = plateforme;
+            string csv = File.ReadAllText(Path.Combine(Partie.dossier, "rapport_activite.csv"));
+            Assert.Contains("RESIDENCE DE DEMONSTRATION,0,1,," + 1.5f.ToString("F1") + ",", csv); // one question written by its user
         }
     }
 }

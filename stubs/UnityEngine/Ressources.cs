@@ -335,6 +335,8 @@ namespace UnityStandIn
             return mb;
         }
 
+        internal static void AjouterPrefab(string chemin, GameObject prefab) => s_Prefabs[chemin] = prefab;
+
         internal static GameObject Prefab(string chemin)
         {
             if (s_Prefabs.TryGetValue(chemin, out GameObject p) && p != null) return p;
