@@ -113,6 +113,7 @@ public class AccueilCatalogueTests
     static void SemerCatalogue(Partie partie, params AnimationAutomate[] animations)
     {
         AnimationAutomate.listPreCharge.Clear();
+        Ca_RechercheAnimationParTheme.tagActuellementChoisi.Clear();
         AnimationAvecTheme.listAnimationCatalogue.Clear();
         FiltrerTheme.ListToutThemeBDD.Clear();
         ModuleJeu.listPreCharge.Clear();
@@ -147,6 +148,7 @@ public class AccueilCatalogueTests
             c.filtreCatalogue.catalogue = c;
             c.rechercheAnimationTheme = c.rechercheAnimationParTheme;
             c.rechercheAnimationParTheme.scriptCatalogue = c;
+            c.rechercheAnimationParTheme.afficheurTagSelectionne = Modele<Ca_AfficheurTagSelectionne>();
         });
         if (seConnecter) partie.SeConnecter();
         SceneManager.LoadScene("Ca_Catalogue");

@@ -5,11 +5,10 @@ using System.Linq;
 using System.Reflection;
 using Serveur;
 using UnityEngine;
-using UnityPlayer;
 using UnityStandIn;
 using Xunit;
 
-/// Administration, support, billing and report jobs (K9-K17, L1, L2, M1, N1-N4, O1-O3), played through
+/// Administration, support, billing and report jobs (K9-K17, L1, L2, M1, N1-N4, O1, O2), played through
 /// their scenes' controllers as the player drives them.
 public class AdministrationTests
 {

@@ -24,9 +24,8 @@ public class CreationTests
     static object Prive(object objet, string champ) =>
         objet.GetType().GetField(champ, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(objet);
 
-    /// Presses a dialog's first (0), second (1) or third (2) button.
-    static void Repondre(DialogueModaleLauncher dialogue, int bouton = 0) =>
-        (bouton == 0 ? dialogue.yesButton : bouton == 1 ? dialogue.noButton : dialogue.cancelButton).onClick.Invoke();
+    /// Presses a dialog's first button.
+    static void Repondre(DialogueModaleLauncher dialogue) => dialogue.yesButton.onClick.Invoke();
 
     /// The state a fresh start of the application has, for the statics these jobs read.
     static void CommeAuDemarrage()
@@ -51,10 +50,10 @@ public class CreationTests
     }
 
     /// The seeded account's establishment at a staff level (the level the code checks), before login.
-    static void Equipe(Partie partie, int niveau = AccesAppli.adminPelradex)
+    static void Equipe(Partie partie)
     {
         Dictionary<string, object> etablissement = Table(partie, "etablissement")[0];
-        etablissement[Json.OBJET] = Json.ModifierChamp(Json.Texte(etablissement[Json.OBJET]), "facturation.nouveauNiveauUtilisateur", (long)niveau);
+        etablissement[Json.OBJET] = Json.ModifierChamp(Json.Texte(etablissement[Json.OBJET]), "facturation.nouveauNiveauUtilisateur", (long)AccesAppli.adminPelradex);
     }
 
     static QuestionEnLigne Question(string texte, string reponse, string anecdote, int typeUsage)
@@ -72,7 +71,7 @@ public class CreationTests
 
     /// What creation reads: a graphic version, a usage type holding three private questions, a one-usage-type
     /// sequence and a template made of it, which the tests preload after login as the catalogue does.
-    static FormulaireJeu Contenus(Partie partie, int idFormulaire = 1)
+    static FormulaireJeu Contenus(Partie partie)
     {
         CommeAuDemarrage();
         partie.Inserer("nouvelle_version_graphique", new VersionGraphique { nom = "Classique", estPublic = true });
@@ -85,8 +84,7 @@ public class CreationTests
             blocQuestion = Bloc("Question"), blocReponse = Bloc("Réponse"), blocAstuce = Bloc("Anecdote"), blocIndice = Bloc("Indice") });
         long sequence = partie.Inserer("sequences", new Sequence {
             nomDefaut = "Quiz", typesUsages = new List<int> { (int)typeUsage }, nbQuestion = 2, proportionTempsJeu = 1, ratioMinuteQuestion = 10 });
-        FormulaireJeu formulaire = new FormulaireJeu { ID = idFormulaire, nomModule = "Quiz", nomJeuDefaut = "Mon quiz", tempsDefaut = 30, listSequence = new List<int> { (int)sequence } };
-        return formulaire;
+        return new FormulaireJeu { ID = 1, nomModule = "Quiz", nomJeuDefaut = "Mon quiz", tempsDefaut = 30, listSequence = new List<int> { (int)sequence } };
     }
 
     /// The project space (the menu's "Créer" loads it), with its prefabs: a project tile and the dotted
@@ -129,14 +127,12 @@ public class CreationTests
             Assert.False(tuiles[0].ensembleInfoJeu.activeSelf);
             Assert.Equal("Mon projet", tuiles[1].afficheurNom.text);
 
-            // The ready-made game tile of the scene, for the template.
-            GameObject tuile = new GameObject("JeuToutPret");
-            tuile.SetActive(false);
-            PCA_AfficheurJeuPermanent jeuToutPret = tuile.AddComponent<PCA_AfficheurJeuPermanent>();
-            jeuToutPret.idFormulaireJeu = formulaire.ID;
-            jeuToutPret.dialog = espace.dialog;
-            jeuToutPret.popupChargement = espace.popupChargement;
-            tuile.SetActive(true);
+            // The scene's ready-made game tile, for the template.
+            PCA_AfficheurJeuPermanent jeuToutPret = Composant<PCA_AfficheurJeuPermanent>(j => {
+                j.idFormulaireJeu = formulaire.ID;
+                j.dialog = espace.dialog;
+                j.popupChargement = espace.popupChargement;
+            });
             jeuToutPret.clicGenererJeu();
             partie.Attendre(() => Table(partie, "anim_automate").Count == 3);
 
@@ -253,6 +249,12 @@ public class CreationTests
             Assert.Equal(premiere.question.ID, choisie.question.ID);
             choisie.retirerQuestion();
             Assert.Empty(InfoPCA.animationEnCoursDeCreation.listSequences[0].listQuestions);
+
+            // Below the sequence's minimum, finalising is refused.
+            creation.clicFinaliserAnimation();
+            Assert.Equal("Vous n'avez pas assez de contenus  (min 1)", creation.dialog.texte.text);
+            Lecteur.Frames(2);
+            Assert.Equal("PCA_CreationAnimation", partie.Scene);
         }
     }
 
@@ -597,7 +599,7 @@ public class CreationTests
             choix.dropDownChoixVersionGraphique.value = 1;
             choix.clicValiderChoixVersionGraphique();
             partie.Attendre(() => barre == null);
-            int version = VersionGraphique.listPreCharge.Single().ID;
+            int version = (int)Json.IdDe(Table(partie, "nouvelle_version_graphique").Single());
             Assert.Equal(version, ExtensionGraphiqueQuestion.extensionActuellementAffiche.idVersionGraphique);
 
             // The reloaded game scene, in edition: the bar again, and the editor of the question's first block.

@@ -131,6 +131,12 @@ public class DefisGazettesTests
         DefiPelradex.defiEnCours = null;
         HistoriqueUtilisation.historiqueDefi = new HistoriqueUtilisation();
         EspaceAnimationHorsLigne.listAnimationDejaTelechargee.Clear();
+        ModuleJeu.listPreCharge.Clear();
+        FormulaireJeu.listPreCharge.Clear();
+        var module = new ModuleJeu { nom = "Quiz" };
+        module.listFormulaire.Add(1);
+        partie.Inserer("module_jeu", module);
+        partie.Inserer("formulaire_jeu", new FormulaireJeu { nomModule = "Quiz", nomJeuDefaut = "Quiz" });
         long typeUsage = partie.Inserer("type_usage", new TypeUsage { nom = "QCM", sceneAppliALancer = "QuestionQCM" });
         var question = new QuestionEnLigne { ID_editeur = 1 };
         question.question.Add(new DataBlock("Capitale de la France ?"));
@@ -150,7 +156,8 @@ public class DefisGazettesTests
         defi.listParticipant.Add(new ParticipantDefi((int)autre));
         partie.Inserer("defi_pelradex", defi);
         var utilisation = new UtilisationAnimation { idAnimation = idAnimation, idEtablissement = (int)autre, listContenuJoue = new List<int> { 1 }, listEquipe = new List<Equipe> { new Equipe("Les Tilleuls") { score = scoreAutre } } };
-        partie.Inserer("DEFIETE", new ListDerniereUtilisation { idEtablissement = (int)autre, list50derniereUtilisation = new List<UtilisationAnimation> { utilisation } });
+        var historique = new ListDerniereUtilisation { idEtablissement = (int)autre, list50derniereUtilisation = new List<UtilisationAnimation> { utilisation } };
+        partie.serveur.Base.Inserer(Seed.nomBdd, "DEFIETE", Json.LigneObjet(autre, JsonUtility.ToJson(historique)));
         return idAnimation;
     }
 
@@ -189,11 +196,37 @@ public class DefisGazettesTests
             partie.Attendre(() => partie.Scene == "DW_EspaceAnimation" && Ecran<DW_EspaceAnimation>().Dialog.texte.text.StartsWith("Vous n'avez pas téléchargé"));
             var espace = Ecran<DW_EspaceAnimation>();
             Oui(espace.Dialog);
-            Lecteur.Until(() => false, 5);
-            Console.WriteLine("DBG " + (TelechargementAnimation.animationEnCoursDeTelechargement?.nom) + " / " + TelechargementAnimation.listAnimationEnAttenteTelechargement.Count + " / " + EspaceAnimationHorsLigne.listAnimationDejaTelechargee.Count + " / " + espace.popupChargement.texte.text + " / " + espace.affichageTermine+ " / " + (espace.telechargementAnimation.afficheurTelechargement.scriptDefiEspaceAnimation == espace) + " / " + (espace.telechargementAnimation.afficheurTelechargement.scriptCatalogueAnimation == null)+ (espace.telechargementAnimation.afficheurTelechargement.scriptRMAccueil == null)+ (espace.telechargementAnimation.afficheurTelechargement.scriptCatalogueJukeBox == null));
             DW_AfficheurJeu jeu = null;
             partie.Attendre(() => (jeu = espace.supportAnimations.GetComponentInChildren<DW_AfficheurJeu>()) != null);
             Assert.Equal(("Printemps", "Commencer l'animation"), (jeu.afficheNomAnimation.text, jeu.affichageBoutonLancerAnimation.text));
+
+            Disposer<QuestionQCM>(q => q.afficheurReponse = UnityEngine.Object.Instantiate(Modele("AfficheurReponseQCM")));
+            jeu.clicUtiliserAnimation();
+            jeu.affichageFicheTechnique.clicJouerAnimationEnLigne();
+            partie.Attendre(() => partie.Scene == "AccueilJeu");
+            Lecteur.Frames(2);
+            partie.Call("clicLancerAnimation");
+            partie.Attendre(() => partie.Scene == "QuestionQCM" && AfficheurReponseQCM.listAfficheurReponseQCM.Count == 2);
+            var qcm = Ecran<QuestionQCM>();
+            qcm.clicReponse(1);
+            qcm.clicBoutonValider();
+            Assert.Equal("Félicitations ! C'est la bonne réponse\u00a0!", qcm.texteApresReponse.text);
+            Assert.Single(Directory.GetFiles(ChargementEnJeu.repertoireEnregistrementParticipationDefi, "DHL*"));
+
+            Lecteur.ChargerScene("Mc_Login");
+            accueil = Accueil(partie);
+            partie.Attendre(() => accueil.dialog.texte.text == "Votre participation au défi a été enregistrée !");
+            var envoi = Objet<ListDerniereUtilisation>(Table(partie, "DEFIETE").Single(l => Json.IdDe(l) == 1));
+            Assert.Equal(idAnimation, envoi.list50derniereUtilisation.Single().idAnimation);
+
+            accueil.afficheurDefi.clicSurLeDefi();
+            partie.Attendre(() => partie.Scene == "DW_AccueilDefi" && Ecran<DW_AccueilDefi>().titreDeLaScene.text != "");
+            Assert.Equal("Vous avez terminé ce défi !", Ecran<DW_AccueilDefi>().titreDeLaScene.text);
+            partie.Call("clicLancerDefi");
+            partie.Attendre(() => partie.Scene == "DW_ClassementDefi" && Ecran<DW_ClassementDefi>().afficheClassementDelEtablissement.text != "");
+            var classement = Ecran<DW_ClassementDefi>();
+            Assert.Equal(new[] { "Les Tilleuls", "Residence de demonstration" }, classement.afficherClassement.listParticipantDecroissant.Select(p => p.nomParticipant));
+            Assert.Equal("Classement  :  2 / 2", classement.afficheClassementDelEtablissement.text);
         }
     }
 
