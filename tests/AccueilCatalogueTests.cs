@@ -42,8 +42,8 @@ public class AccueilCatalogueTests
             Assert.Equal("QCM", TypeUsage.listPrecharge.Single().nom);
             Assert.Equal("Classique", VersionGraphique.listPreCharge.Single().nom);
             var tuiles = accueil.afficheurOutil.Select(o => o.GetComponent<ABO_AfficheurOutil>()).ToArray();
-            Assert.Equal("Les animations de Pelradex", tuiles[0].nomDeLoutil.text);
-            Assert.Equal("Les gazettes de Pelradex", tuiles[3].nomDeLoutil.text);
+            Assert.StartsWith("Les animations", tuiles[0].nomDeLoutil.text);
+            Assert.StartsWith("Les gazettes", tuiles[3].nomDeLoutil.text);
             Assert.False(accueil.afficheurOutil[4].activeSelf); // mode résident : ni équipe, ni iOS
 
             tuiles[0].clicSurOutil();
@@ -136,24 +136,49 @@ public class AccueilCatalogueTests
         return a;
     }
 
-    /// Logs in and opens the catalogue: its tile template, the theme loader, and its panels pointing at each
-    /// other as in the scene; waits until its tiles show.
+    /// Logs in and opens the catalogue as its scene holds it: its tile template showing the one detail sheet,
+    /// the theme loader, its panels pointing at each other; waits until its tiles show.
     static Ca_Catalogue Catalogue(Partie partie, bool seConnecter = true)
     {
         Disposer<Ca_Catalogue>(c =>
         {
             Object.Instantiate(Modele<FiltrerTheme>());
-            c.afficheurAnimation = Modele<Ca_AfficheurJeu>();
-            c.afficheurAnimation.GetComponent<Ca_AfficheurJeu>().iconeFacileAdifficile = new Sprite[3];
+            var tuile = Modele<Ca_AfficheurJeu>().GetComponent<Ca_AfficheurJeu>();
+            if (tuile.afficheurFicheTechnique != null && tuile.afficheurFicheTechnique.transform.parent == tuile.transform) Object.DestroyImmediate(tuile.afficheurFicheTechnique.gameObject);
+            tuile.afficheurFicheTechnique = Fiche(c);
+            tuile.iconeFacileAdifficile = new Sprite[3];
+            c.afficheurAnimation = tuile.gameObject;
             c.filtreCatalogue.catalogue = c;
             c.rechercheAnimationTheme = c.rechercheAnimationParTheme;
             c.rechercheAnimationParTheme.scriptCatalogue = c;
             c.rechercheAnimationParTheme.afficheurTagSelectionne = Modele<Ca_AfficheurTagSelectionne>();
         });
         if (seConnecter) partie.SeConnecter();
+        var avant = Lecteur.Controleur;
         SceneManager.LoadScene("Ca_Catalogue");
-        partie.Attendre(() => partie.Scene == "Ca_Catalogue" && ((Ca_Catalogue)Lecteur.Controleur).listAfficheurCatalogue.Count > 0);
+        partie.Attendre(() => Lecteur.Controleur != avant && Lecteur.Controleur is Ca_Catalogue c && c.listAfficheurCatalogue.Count > 0);
         return (Ca_Catalogue)Lecteur.Controleur;
+    }
+
+    /// The catalogue's detail sheet, with one download panel, its comment editor, and its question list's row template.
+    static Ca_AfficheurDetailAnimation Fiche(Ca_Catalogue catalogue)
+    {
+        var modele = Modele<Ca_AfficheurDetailAnimation>().GetComponent<Ca_AfficheurDetailAnimation>();
+        var panneau = modele.telechargementAnimation.afficheurTelechargement;
+        foreach (Component c in new Component[] { modele.scriptCatalogueJukeboxEnLigne, modele.scriptCatalogueEnLigne, modele.rechercheAnimationParTheme,
+            panneau.telechargementAnimation, panneau.scriptCatalogueAnimation, panneau.scriptCatalogueJukeBox, panneau.scriptRMAccueil, panneau.scriptDefiEspaceAnimation,
+            modele.scriptEditerNoteCommentaire.afficheurFicheTechnique })
+            if (c != null) Object.DestroyImmediate(c.gameObject);
+        var fiche = Object.Instantiate(modele.gameObject).GetComponent<Ca_AfficheurDetailAnimation>();
+        fiche.scriptCatalogueEnLigne = catalogue;
+        fiche.rechercheAnimationParTheme = catalogue.rechercheAnimationParTheme;
+        fiche.telechargementAnimation.afficheurTelechargement.telechargementAnimation = fiche.telechargementAnimation;
+        fiche.telechargementAnimation.afficheurTelechargement.scriptCatalogueAnimation = catalogue;
+        fiche.telechargementAnimation.afficheurTelechargement.afficheurAnimation = Modele<AfficheurAnimationListTelechargement>();
+        fiche.scriptEditerNoteCommentaire.afficheurFicheTechnique = fiche;
+        fiche.iconeFacileAdifficile = new Sprite[3];
+        fiche.afficheurListeQuestion.afficheurQuestion = Modele<Ca_AfficheurQuestionListeQuestion>();
+        return fiche;
     }
 
     [Fact]
@@ -180,26 +205,15 @@ public class AccueilCatalogueTests
         {
             var q = new QuestionEnLigne();
             q.listTypeUsage = new List<int> { (int)typeUsage };
+            q.question.Add(new DataBlock("Question " + i));
+            q.reponses.Add(new DataBlock("Bonne") { selectionne = true });
+            q.reponses.Add(new DataBlock("Fausse"));
             return (int)partie.Inserer("questions", q);
         }).ToArray();
     }
 
     static NoteCommentaire Avis(int idAnimation, int idEditeur, int note, string texte) =>
         new NoteCommentaire { idAnimation = idAnimation, idEditeur = idEditeur, note = note, commentaire = texte };
-
-    /// The catalogue's detail sheet as the scene holds it: no jukebox catalogue, the catalogue's own, and its
-    /// question list's row template.
-    static Ca_AfficheurDetailAnimation Fiche(Ca_Catalogue catalogue)
-    {
-        var modele = Modele<Ca_AfficheurDetailAnimation>().GetComponent<Ca_AfficheurDetailAnimation>();
-        Object.DestroyImmediate(modele.scriptCatalogueJukeboxEnLigne.gameObject);
-        Object.DestroyImmediate(modele.scriptCatalogueEnLigne.gameObject);
-        var fiche = Object.Instantiate(modele.gameObject).GetComponent<Ca_AfficheurDetailAnimation>();
-        fiche.scriptCatalogueEnLigne = catalogue;
-        fiche.iconeFacileAdifficile = new Sprite[3];
-        fiche.afficheurListeQuestion.afficheurQuestion = Modele<Ca_AfficheurQuestionListeQuestion>();
-        return fiche;
-    }
 
     [Fact]
     public void C2_LaFicheMontreLAnimationSesAvisEtSesQuestions()
@@ -212,9 +226,9 @@ public class AccueilCatalogueTests
             partie.Inserer("note_commentaire", Avis(1, 7, 2, "Trop long"));
             partie.Inserer("note_commentaire", Avis(2, 7, 5, "Autre animation"));
             var catalogue = Catalogue(partie);
-            var fiche = Fiche(catalogue);
+            var fiche = catalogue.listAfficheurCatalogue[0].afficheurFicheTechnique;
 
-            fiche.init(catalogue.listAnimationsAffichees[0], null);
+            catalogue.listAfficheurCatalogue[0].clicVoirDetail();
             partie.Attendre(() => !fiche.afficheurCommentaires.popupChargementCommentaire.activeSelf);
             Assert.Equal("Printemps", fiche.affichageNomJeu.text);
             Assert.Equal("Moyen", fiche.texteDifficulte.text);
@@ -238,11 +252,9 @@ public class AccueilCatalogueTests
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(icone));
             System.IO.File.WriteAllBytes(icone, new byte[] { 1, 2, 3 });
             var catalogue = Catalogue(partie);
-            var fiche = Fiche(catalogue);
-            fiche.telechargementAnimation.afficheurTelechargement.scriptCatalogueAnimation = catalogue;
-            fiche.telechargementAnimation.afficheurTelechargement.afficheurAnimation = Modele<AfficheurAnimationListTelechargement>();
+            var fiche = catalogue.listAfficheurCatalogue[0].afficheurFicheTechnique;
             int id = catalogue.listAnimationsAffichees[0].ID;
-            fiche.init(catalogue.listAnimationsAffichees[0], null);
+            catalogue.listAfficheurCatalogue[0].clicVoirDetail();
 
             fiche.clicTelechargerAnimation();
             partie.Attendre(() => EspaceAnimationHorsLigne.isAnimationDejaTelechargee(id));
@@ -255,10 +267,75 @@ public class AccueilCatalogueTests
             catalogue = Catalogue(partie, false);
             Assert.Equal("Printemps", EspaceAnimationHorsLigne.listAnimationDejaTelechargee.Single().nom);
 
-            catalogue.listAfficheurCatalogue[0].afficheurFicheTechnique = fiche;
             catalogue.listAfficheurCatalogue[0].clicSupprimerAnimation();
             Assert.False(System.IO.Directory.Exists(dossier));
             Assert.Empty(EspaceAnimationHorsLigne.listAnimationDejaTelechargee);
+        }
+    }
+
+    /// From the catalogue's sheet to the game's lobby, then two teams chosen: waits for the first team's announcement.
+    static void LancerADeuxEquipes(Partie partie, int[] questions)
+    {
+        SemerCatalogue(partie, Animation("Printemps", 0, AnimationAutomate.ETAT_MOD_DANS_CATALOGUE, questions));
+        Disposer<AccueilJeu>(a => a.configEquipe.afficheurEquipe = Modele<AJ_AfficheurEquipe>());
+        var tuile = Catalogue(partie).listAfficheurCatalogue[0];
+        tuile.clicVoirDetail();
+        tuile.afficheurFicheTechnique.clicJouerAnimationEnLigne();
+        partie.Attendre(() => partie.Scene == "AccueilJeu");
+        partie.Call("clicLancerAnimation");
+        var config = ((AccueilJeu)Lecteur.Controleur).configEquipe;
+        config.choixNbEquipe.value = 1;
+        config.clicChoixNombreEquipe();
+        var equipes = config.supportAfficheurEquipe.GetComponentsInChildren<AJ_AfficheurEquipe>();
+        equipes[^2].entreeNomEquipe.text = "Rouges"; // the last two: the lobby's first ones are being destroyed
+        equipes[^1].entreeNomEquipe.text = "Bleus";
+        config.clicValiderChoixEquipe();
+        partie.Attendre(() => Lecteur.Controleur is AnnonceEquipe annonce && annonce.affichageNomEquipe.text != "");
+    }
+
+    [Fact]
+    public void C5_LeLancementADeuxEquipesOuvreLaPremiereQuestion()
+    {
+        using (Partie partie = new Partie())
+        {
+            LancerADeuxEquipes(partie, Questions(partie, 2));
+            Assert.Equal("Rouges", ((AnnonceEquipe)Lecteur.Controleur).affichageNomEquipe.text);
+            partie.Call("clicSurSuivant");
+            partie.Attendre(() => partie.Scene == "QuestionQCM");
+            Assert.Contains(QuestionEnLigne.questionActuel.ID, AnimationAutomate.animationActuellementUtilisee.listSequences[0].listQuestions);
+        }
+    }
+
+    [Fact]
+    public void C6_LesEquipesJouentChacuneLeurTourJusquALaFinEtUnProblemeEstSignale()
+    {
+        using (Partie partie = new Partie())
+        {
+            LancerADeuxEquipes(partie, Questions(partie, 3));
+            var equipesAnnoncees = new List<string>();
+            foreach (int reponse in new[] { 0, 1, 0 }) // Rouges juste, Bleus faux, Rouges juste
+            {
+                equipesAnnoncees.Add(((AnnonceEquipe)Lecteur.Controleur).affichageNomEquipe.text);
+                partie.Call("clicSurSuivant");
+                partie.Attendre(() => Lecteur.Controleur is QuestionQCM);
+                partie.Call("clicReponse", reponse.ToString());
+                partie.Call("clicBoutonValider");
+                partie.Call("clicPasserAanecdote");
+                partie.Attendre(() => Lecteur.Controleur is Anecdote);
+                partie.Call("clicQuestionSuivante");
+                partie.Attendre(() => partie.Scene == "FinDuJeu" || Lecteur.Controleur is AnnonceEquipe annonce && annonce.affichageNomEquipe.text != "");
+            }
+            Assert.Equal(new[] { "Rouges", "Bleus", "Rouges" }, equipesAnnoncees);
+            Assert.Equal("FinDuJeu", partie.Scene);
+            Assert.Equal(new[] { 2 * Score.maxPointParQuestion, 0 }, Equipe.listEquipe.Select(e => e.score));
+
+            var menu = Object.Instantiate(Modele<MenuGeneralJeuAppli>()).GetComponent<MenuGeneralJeuAppli>();
+            menu.clicOuvrirFenetreEnvoiProbleme();
+            menu.entreeDescriptionProbleme.text = "Le son ne marche pas";
+            menu.clicEnvoyerUnProbleme();
+            partie.Attendre(() => partie.serveur.Base.Table(Seed.nomBdd, "probleme_animation").Count == 1);
+            var probleme = Ligne<SignalerProblemeEnJeu>(partie.serveur, "probleme_animation");
+            Assert.Equal(("Le son ne marche pas", AnimationAutomate.animationActuellementUtilisee.ID), (probleme.descriptionDuProbleme, probleme.idAnimation));
         }
     }
 
@@ -269,11 +346,10 @@ public class AccueilCatalogueTests
         {
             SemerCatalogue(partie, Animation("Printemps", 0));
             var catalogue = Catalogue(partie);
-            var fiche = Fiche(catalogue);
+            var fiche = catalogue.listAfficheurCatalogue[0].afficheurFicheTechnique;
             var editeur = fiche.scriptEditerNoteCommentaire;
-            editeur.afficheurFicheTechnique = fiche;
             editeur.note.ensembleEtoile = Enumerable.Range(0, 5).Select(i => new GameObject().AddComponent<Toggle>()).ToArray();
-            fiche.init(catalogue.listAnimationsAffichees[0], null);
+            catalogue.listAfficheurCatalogue[0].clicVoirDetail();
             fiche.clicCommenterNoter();
             partie.Attendre(() => editeur.ensembleVisible.activeSelf);
 

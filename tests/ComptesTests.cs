@@ -17,6 +17,17 @@ public class ComptesTests
 
     static object Champ(Ligne ligne, string chemin) => Serveur.Json.Champ(ligne, chemin);
 
+    static long Entier(Ligne ligne, string chemin) => Serveur.Json.Entier(Champ(ligne, chemin));
+
+    /// What the scenes hold beyond their controller's fields: the home's five tool tiles, the terms' page template.
+    static void Disposer() => Lecteur.Disposition = controleur =>
+    {
+        if (controleur is ABO_AccueilBoiteOutil accueil)
+            accueil.afficheurOutil = Enumerable.Range(0, 5).Select(i => UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load(nameof(ABO_AfficheurOutil)))).ToArray();
+        if (controleur is Mc_SignerCGS cgs)
+            cgs.afficheurTextePage.AddComponent<UnityEngine.UI.Text>();
+    };
+
     static Ligne Compte(Partie partie, string email) =>
         Table(partie, "utilisateur").Single(l => (string)Champ(l, "contact.email") == email);
 
@@ -81,6 +92,7 @@ public class ComptesTests
     {
         using (Partie partie = new Partie())
         {
+            Disposer();
             partie.Call("btnInscription_Click");
             Ouverte(partie, "Mc_frmInscription");
             RemplirInscription(partie, "alex.martin@exemple.fr");
@@ -92,7 +104,7 @@ public class ComptesTests
 
             Ligne compte = Compte(partie, "alex.martin@exemple.fr");
             Assert.Equal("Martin", Champ(compte, "contact.nom"));
-            Assert.Equal(0L, Champ(compte, "versionCgsSigne"));
+            Assert.Equal(0, Entier(compte, "versionCgsSigne"));
             Assert.Equal("Inscription: Alex Martin", Champ(Table(partie, "tickets").Single(), "sujet"));
             Ligne mail = Mails(partie).Single();
             Assert.Equal("alex.martin@exemple.fr", mail["destinataire"]);
@@ -106,6 +118,7 @@ public class ComptesTests
     {
         using (Partie partie = new Partie())
         {
+            Disposer();
             partie.Call("btnInscription_Click");
             Ouverte(partie, "Mc_frmInscription");
             RemplirInscription(partie, Seed.email);
@@ -121,6 +134,7 @@ public class ComptesTests
     {
         using (Partie partie = new Partie())
         {
+            Disposer();
             partie.Inserer("cgs_pelradex", new CGS { nom = "CGS 2", actif = true, version = 2, listPages = new List<string> { "Version 2." } });
             Assert.Equal("Mc_SignerCGS", Connecter(partie));
 
@@ -130,7 +144,7 @@ public class ComptesTests
             partie.Call("clicValider");
             Ouverte(partie, "ABO_AccueilBoiteOutil");
 
-            Assert.Equal(2L, Champ(Compte(partie, Seed.email), "versionCgsSigne"));
+            Assert.Equal(2, Entier(Compte(partie, Seed.email), "versionCgsSigne"));
             Ligne ticket = Table(partie, "tickets").Single();
             Assert.Equal("Signature CGS: Camille Demo", Champ(ticket, "sujet"));
             Assert.Equal(true, Champ(ticket, "ferme"));
@@ -142,6 +156,7 @@ public class ComptesTests
     {
         using (Partie partie = new Partie())
         {
+            Disposer();
             partie.Call("btnPwdOublier_Click");
             Ouverte(partie, "Mc_MdpUtilisateurOublier");
             partie.Set("txtEmailRecup.text", "inconnu@exemple.fr");
@@ -173,6 +188,7 @@ public class ComptesTests
     {
         using (Partie partie = new Partie())
         {
+            Disposer();
             Connecter(partie);
             partie.Call("clicParametre");
             Ouverte(partie, "Mc_espacepersonnel");
@@ -203,22 +219,31 @@ public class ComptesTests
     {
         using (Partie partie = new Partie())
         {
+            Disposer();
             Connecter(partie);
             Scene("Mc_Login");
             partie.serveur.Dispose();
-            partie.Call("clicConnexionHorsLigne");
-            Ouverte(partie, "ABO_AccueilBoiteOutil");
-            Assert.True(InfoMC.sessionHorsLigne);
-            Assert.Equal(Seed.email, Utilisateur.utilisateurActuel.contact.email);
+            try
+            {
+                partie.Call("clicConnexionHorsLigne");
+                Ouverte(partie, "ABO_AccueilBoiteOutil");
+                Assert.True(InfoMC.sessionHorsLigne);
+                Assert.Equal("Residence de demonstration", Etablissement.etablissementActuel.raisonSocial);
 
-            string fichier = Partie.dossier + "/repertoireGeneral/espaceUtilisateur.txt";
-            EspaceUtilisateurHorsLigne espace = fonctionGeneral.lireObjetFichierTexte<EspaceUtilisateurHorsLigne>(fichier);
-            espace.dateDerniereConnexion = DateFiltre.definirDateVsDeltaJour(-32);
-            saveOnDisk.saveJson(fichier, UnityEngine.JsonUtility.ToJson(espace));
-            Scene("Mc_Login");
-            partie.Call("clicConnexionHorsLigne");
-            Assert.Equal("Vous ne vous êtes pas connecté depuis plus d'un mois. Merci de vous reconnecter avec votre email et mot de passe.", Ecran<Mc_Login>().dialog.texte.text);
-            Assert.Equal("Mc_Login", partie.Scene);
+                string fichier = Partie.dossier + "/repertoireGeneral/espaceUtilisateur.txt";
+                EspaceUtilisateurHorsLigne espace = fonctionGeneral.lireObjetFichierTexte<EspaceUtilisateurHorsLigne>(fichier);
+                espace.dateDerniereConnexion = DateFiltre.definirDateVsDeltaJour(-32);
+                saveOnDisk.saveJson(fichier, UnityEngine.JsonUtility.ToJson(espace));
+                Scene("Mc_Login");
+                partie.Call("clicConnexionHorsLigne");
+                Assert.Equal("Vous ne vous êtes pas connecté depuis plus d'un mois. Merci de vous reconnecter avec votre email et mot de passe.", Ecran<Mc_Login>().dialog.texte.text);
+                Assert.Equal("Mc_Login", partie.Scene);
+            }
+            finally
+            {
+                InfoMC.sessionHorsLigne = false;
+                EspaceAnimationHorsLigne.afficherAnimationDejaTelechargee = false;
+            }
         }
     }
 
@@ -227,6 +252,7 @@ public class ComptesTests
     {
         using (Partie partie = new Partie())
         {
+            Disposer();
             Connecter(partie);
             var animation = new AnimationAutomate { ID = 7, nom = "Quiz du jardin" };
             UtilisationAnimation.initUtilisationActuelle(animation);
@@ -250,7 +276,7 @@ public class ComptesTests
             Scene("Mc_Login");
             Connecter(partie);
             partie.Attendre(() => Table(partie, "defi_hiver").Count == 1);
-            Assert.Equal(7L, Champ(Table(partie, "utilisations").Single(), "idAnimation"));
+            Assert.Equal(7, Entier(Table(partie, "utilisations").Single(), "idAnimation"));
             Assert.Contains("\"idAnimation\":7", (string)Champ(Table(partie, "defi_hiver").Single(), "list50derniereUtilisation"));
             partie.Attendre(() => !Directory.EnumerateFiles(Partie.dossier, "DHL*", SearchOption.AllDirectories).Any());
         }

@@ -523,6 +523,9 @@ public class CreationTests
             AnimationAutomate inspiration = new AnimationAutomate { nom = "Quiz géographie", idFormulaire = 1 };
             inspiration.listSequences.Add(new SequenceAutomate { nom = "Quiz", listQuestions = new List<int> { 1, 2 } });
             partie.Inserer("anim_automate", inspiration);
+            Utilisateur membre = new Utilisateur { idEtablissement = 20888 }; // a member of the staff establishment
+            membre.contact.email = "equipe@exemple.fr";
+            int idMembre = (int)partie.Inserer("utilisateur", membre);
             partie.SeConnecter();
             Scene("Ca_Catalogue");
             partie.Call("clicModeration");
@@ -566,6 +569,15 @@ public class CreationTests
             Assert.Equal(GPT_ParametrageCreationAnimation.animationInspiration.ID, projet.idAnimationInspiration);
             Assert.Equal(new[] { proposees[0].localQuestion.question, proposees[1].localQuestion.question }, projet.listQuestionsSelectionnee.Select(q => q.question));
             Assert.Equal(proposees[2].localQuestion.bonneReponse, projet.listQuestionsExclus.Single().bonneReponse);
+
+            // Handed to the staff member: the kept questions become a new project in their creation space.
+            ecran.scriptFinalisation.clicValiderChoix();
+            Repondre(ecran.dialog);
+            partie.Attendre(() => ecran.dialog.texte.text.StartsWith("Le projet a été ajouté"));
+            AnimationAutomate cree = Objet<AnimationAutomate>(Table(partie, "anim_automate")[1]);
+            Assert.Equal(("Les fêtes de Noël", idMembre, 1, AnimationAutomate.ETAT_MOD_PROJET_NOUVEAU), (cree.nom, cree.idEditeur, cree.idFormulaire, cree.recupEtat()));
+            Assert.Equal(projet.listQuestionsSelectionnee.Select(q => q.question), cree.listSequences.Single().listQuestions
+                .Select(id => Objet<QuestionEnLigne>(Table(partie, "questions").Single(l => Json.IdDe(l) == id)).recupQuestionTexte()));
         }
     }
 

@@ -131,12 +131,15 @@ public class DefisGazettesTests
         DefiPelradex.defiEnCours = null;
         HistoriqueUtilisation.historiqueDefi = new HistoriqueUtilisation();
         EspaceAnimationHorsLigne.listAnimationDejaTelechargee.Clear();
+        AnimationAutomate.listPreCharge.Clear();
         ModuleJeu.listPreCharge.Clear();
         FormulaireJeu.listPreCharge.Clear();
         var module = new ModuleJeu { nom = "Quiz" };
         module.listFormulaire.Add(1);
         partie.Inserer("module_jeu", module);
         partie.Inserer("formulaire_jeu", new FormulaireJeu { nomModule = "Quiz", nomJeuDefaut = "Quiz" });
+        VersionGraphique.listPreCharge.Clear();
+        partie.Inserer("nouvelle_version_graphique", new VersionGraphique { nom = "Classique" });
         long typeUsage = partie.Inserer("type_usage", new TypeUsage { nom = "QCM", sceneAppliALancer = "QuestionQCM" });
         var question = new QuestionEnLigne { ID_editeur = 1 };
         question.question.Add(new DataBlock("Capitale de la France ?"));
@@ -152,13 +155,23 @@ public class DefisGazettesTests
         defi.dateDebut = new DateFiltre(DateTime.Today.Day, DateTime.Today.Month, DateTime.Today.Year);
         defi.dateFin = new DateFiltre(31, 12, DateTime.Today.Year + 1);
         defi.listIdAnimation.Add(idAnimation);
-        defi.listParticipant.Add(new ParticipantDefi(1));
-        defi.listParticipant.Add(new ParticipantDefi((int)autre));
+        defi.listParticipant.Add(new ParticipantDefi(1) { nomParticipant = "Residence de demonstration" });
+        defi.listParticipant.Add(new ParticipantDefi((int)autre) { nomParticipant = "Les Tilleuls" });
         partie.Inserer("defi_pelradex", defi);
         var utilisation = new UtilisationAnimation { idAnimation = idAnimation, idEtablissement = (int)autre, listContenuJoue = new List<int> { 1 }, listEquipe = new List<Equipe> { new Equipe("Les Tilleuls") { score = scoreAutre } } };
         var historique = new ListDerniereUtilisation { idEtablissement = (int)autre, list50derniereUtilisation = new List<UtilisationAnimation> { utilisation } };
         partie.serveur.Base.Inserer(Seed.nomBdd, "DEFIETE", Json.LigneObjet(autre, JsonUtility.ToJson(historique)));
         return idAnimation;
+    }
+
+    /// A prefab without the other screens' controllers that filling its fields put under it (the game sheet's
+    /// catalogue and download panels), which the challenge scene does not hold.
+    static GameObject SansAutresEcrans(GameObject modele)
+    {
+        foreach (var c in modele.GetComponentsInChildren<MonoBehaviour>(true))
+            if (c != null && (c is Ca_Catalogue || c is JB_Catalogue || c is JB_NewCatalogue || c is RM_Accueil || c is DW_EspaceAnimation))
+                UnityEngine.Object.DestroyImmediate(c.gameObject);
+        return modele;
     }
 
     /// Logs in and waits until the home has loaded, its tool tiles laid out as in the scene.
@@ -176,16 +189,17 @@ public class DefisGazettesTests
     {
         using (Partie partie = new Partie())
         {
-            int idAnimation = Defi(partie, 5);
+            int idAnimation = Defi(partie, 1);
             Disposer<DW_EspaceAnimation>(e =>
             {
-                e.afficheurAnimation = UnityEngine.Object.Instantiate(Modele("DW_AfficheurJeu"));
+                e.afficheurAnimation = UnityEngine.Object.Instantiate(SansAutresEcrans(Modele("DW_AfficheurJeu")));
                 var afficheur = e.telechargementAnimation.afficheurTelechargement;
                 foreach (MonoBehaviour autreEcran in new MonoBehaviour[] { afficheur.scriptCatalogueAnimation, afficheur.scriptCatalogueJukeBox, afficheur.scriptRMAccueil, afficheur.scriptDefiEspaceAnimation })
                     if (autreEcran != null) UnityEngine.Object.DestroyImmediate(autreEcran.gameObject);
                 (afficheur.scriptCatalogueAnimation, afficheur.scriptCatalogueJukeBox, afficheur.scriptRMAccueil, afficheur.scriptDefiEspaceAnimation) = (null, null, null, e);
                 e.telechargementAnimation.afficheurTelechargement.afficheurAnimation = Modele("AfficheurAnimationListTelechargement");
             });
+            Disposer<DW_ClassementDefi>(c => c.afficherClassement.affichageurEtablissementScore = UnityEngine.Object.Instantiate(Modele("DW_AfficheurParticipantScore")));
             var accueil = Accueil(partie);
             Assert.Equal("Défi d'été", accueil.afficheurDefi.nomDefi.text);
             accueil.afficheurDefi.clicSurLeDefi();
@@ -225,8 +239,29 @@ public class DefisGazettesTests
             partie.Call("clicLancerDefi");
             partie.Attendre(() => partie.Scene == "DW_ClassementDefi" && Ecran<DW_ClassementDefi>().afficheClassementDelEtablissement.text != "");
             var classement = Ecran<DW_ClassementDefi>();
-            Assert.Equal(new[] { "Les Tilleuls", "Residence de demonstration" }, classement.afficherClassement.listParticipantDecroissant.Select(p => p.nomParticipant));
-            Assert.Equal("Classement  :  2 / 2", classement.afficheClassementDelEtablissement.text);
+            var rangs = classement.afficherClassement.listParticipantDecroissant;
+            Assert.Equal(new[] { "Residence de demonstration", "Les Tilleuls" }, rangs.Select(p => p.nomParticipant));
+            Assert.True(rangs[0].scoreTotal > rangs[1].scoreTotal && rangs[1].scoreTotal == 1);
+            Assert.Equal("Classement  :  1 / 2", classement.afficheClassementDelEtablissement.text);
+            Assert.Equal("Score de votre établissement : " + rangs[0].scoreTotal + " points", classement.afficheScoreEtablissement.text);
+        }
+    }
+
+    [Fact]
+    public void F2_SansTableModeleLeDefiNEstPasEnregistre()
+    {
+        using (Partie partie = new Partie())
+        {
+            Moderation(partie);
+            partie.Call("clicModerationDefi");
+            partie.Attendre(() => partie.Scene == "DW_ChoixDefiPelradex");
+            partie.Call("clicCreationNouveauDefi");
+            var edition = Edition(partie);
+            partie.Set("entreeTitre.text", "Défi d'hiver");
+            partie.Call("clicSauvegarderProjetDeDefi");
+            partie.Attendre(() => edition.dialog.texte.text.StartsWith("Impossible de créer l'espace de stockage pour ce défi."));
+            Assert.Empty(Table(partie, "defi_pelradex"));
+            Assert.Equal("DW_EditionDefi", partie.Scene);
         }
     }
 

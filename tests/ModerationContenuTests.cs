@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Serveur;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
@@ -28,7 +29,7 @@ public class ModerationContenuTests
     }
 
     /// The seeded account's establishment set at a staff level, the account logged in, the catalogue opened
-    /// with its theme loader (as its scene holds one) and its moderation button pressed.
+    /// with its theme loader (as its scene holds one) when themes are seeded and its moderation button pressed.
     static void Connecter(Partie partie, int niveau)
     {
         InfoGeneral.enModeration = false;
@@ -41,8 +42,12 @@ public class ModerationContenuTests
         partie.Inserer("anim_automate", new AnimationAutomate());
         partie.SeConnecter();
         Lecteur.ChargerScene("Ca_Catalogue");
-        UnityEngine.Object.Instantiate(Resources.Load("FiltrerTheme"));
-        partie.Attendre(() => ThemeManager.filtreThemeOK);
+        if (Table(partie, "themes").Count > 0)
+        {
+            ThemeManager.filtreThemeOK = false;
+            UnityEngine.Object.Instantiate(Resources.Load("FiltrerTheme"));
+            partie.Attendre(() => ThemeManager.filtreThemeOK);
+        }
         partie.Call("clicModeration");
     }
 
@@ -116,13 +121,13 @@ public class ModerationContenuTests
     static void Repondre(DialogueModaleLauncher dialogue, int bouton = 0) => (bouton == 0 ? dialogue.yesButton : dialogue.noButton).onClick.Invoke();
 
     /// On OM_ChoixTheme, searches a theme by name and clicks its row.
-    static void ChoisirTheme(Partie partie, string nom)
+    static void ChoisirTheme(Partie partie, string nom, bool fusion = false)
     {
         Sur(partie, "OM_ChoixTheme");
         partie.Set("choixTheme.text", nom);
         partie.Call("afficherThemeAModerer");
         Ecran<OM_ChoixTheme>().supportTheme.transform.GetChild(0).GetComponent<OM_AfficheurThemeAmoderer>().clicModererTheme();
-        Sur(partie, "OM_ModerationTheme");
+        if (!fusion) Sur(partie, "OM_ModerationTheme");
     }
 
     static Dictionary<string, object> Theme(Partie partie, long id) => Table(partie, "themes").SingleOrDefault(l => Json.IdDe(l) == id);
@@ -159,11 +164,140 @@ public class ModerationContenuTests
 
             partie.Call("clicFondreDansAutreTheme");
             Repondre(Ecran<OM_ModerationTheme>().dialog);
-            ChoisirTheme(partie, "fauves");
+            ChoisirTheme(partie, "fauves", true);
             Repondre(Ecran<OM_ChoixTheme>().dialog);
             partie.Attendre(() => Theme(partie, chats) == null);
             Assert.Equal("[" + fauves + "]", Texte(Theme(partie, animaux), "lienThemesEnfants"));
             Assert.Equal("[" + lions + "]", Texte(Theme(partie, fauves), "lienThemesEnfants"));
+        }
+    }
+
+    // ------------------------------------------------------------------ K8: jukebox structure
+
+    /// An inactive copy of the prefab named like a row component, as a scene holds its row template.
+    static GameObject Modele(string composant)
+    {
+        GameObject modele = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(composant));
+        modele.SetActive(false);
+        return modele;
+    }
+
+    /// Lays out, as its scene file would, every scene loaded from now on whose controller is a T.
+    static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
+        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
+
+    [Fact]
+    public void K8_LaStructureDuJukeboxEstEnregistreeDansLOrdreChoisi()
+    {
+        using (Partie partie = new Partie())
+        {
+            int annees80 = (int)partie.Inserer("anim_automate", new AnimationAutomate { nom = "Annees 80", idFormulaire = 29, estModeree = true });
+            int crooners = (int)partie.Inserer("anim_automate", new AnimationAutomate { nom = "Crooners", idFormulaire = 29, estModeree = true });
+            JB_StructureCatalogueJukebox structure = new JB_StructureCatalogueJukebox();
+            structure.listListPlaylist.Add(new JB_StructureListPlaylist { labelList = "Retro", listIdPlaylist = { annees80, crooners } });
+            long id = partie.Inserer("structure_jukebox", structure);
+            Disposer<OM_ModifStructureCatalogueJukebox>(c =>
+            {
+                c.afficheurListPlaylist = Modele("OM_AfficheurListPlaylistStructureJukebox");
+                c.afficheurListPlaylist.GetComponent<OM_AfficheurListPlaylistStructureJukebox>().afficheurPlaylist = Modele("OM_AfficheurPlaylistStructureJukebox");
+            });
+            Moderation(partie);
+            partie.Call("clicStructureCatalogueJukebox");
+            partie.Attendre(() => Lecteur.Controleur is OM_ModifStructureCatalogueJukebox c && c.supportAfficheurListPlaylist.transform.childCount == 1);
+            Transform listes = Ecran<OM_ModifStructureCatalogueJukebox>().supportAfficheurListPlaylist.transform;
+            OM_AfficheurListPlaylistStructureJukebox retro = listes.GetChild(0).GetComponent<OM_AfficheurListPlaylistStructureJukebox>();
+            partie.Attendre(() => retro.supportAfficheurPlaylist.transform.childCount == 2);
+            retro.supportAfficheurPlaylist.transform.GetChild(1).GetComponent<OM_AfficheurPlaylistStructureJukebox>().clicDeplacerGauche();
+            partie.Call("clicAjouterUnListePlaylist");
+            listes.GetChild(1).GetComponent<OM_AfficheurListPlaylistStructureJukebox>().clicDeplacerHaut();
+            partie.Call("clicEnregister");
+            Sur(partie, "AccueilAdmin");
+            JB_StructureCatalogueJukebox enregistree = JsonUtility.FromJson<JB_StructureCatalogueJukebox>(Json.Objet(Table(partie, "structure_jukebox").Single()));
+            Assert.Equal(id, enregistree.ID);
+            Assert.Equal(new[] { "nouvelle liste", "Retro" }, enregistree.listListPlaylist.Select(l => l.labelList));
+            Assert.Equal(new[] { crooners, annees80 }, enregistree.listListPlaylist[1].listIdPlaylist);
+        }
+    }
+
+    // ------------------------------------------------------------------ K5: animations of the moment
+
+    static AnimationAutomate Animation(string nom, int etat, params int[] themes)
+    {
+        AnimationAutomate animation = new AnimationAutomate { nom = nom };
+        animation.setEtatModeration(etat);
+        animation.listThemes.AddRange(themes);
+        return animation;
+    }
+
+    [Fact]
+    public void K5_UnThemeDuMomentAjouteSesAnimationsAuxAnimationsDuMoment()
+    {
+        using (Partie partie = new Partie())
+        {
+            int noel = (int)partie.Inserer("themes", new ThemeEnLigne { nom = "noel" });
+            long idAnimation = partie.Inserer("anim_automate", Animation("Chants de Noel", AnimationAutomate.ETAT_MOD_DANS_CATALOGUE, noel));
+            partie.serveur.Base.Inserer(Seed.nomBdd, "type_animation", Json.LigneObjet(23, JsonUtility.ToJson(new TypeAnimation { nom = "Du moment" })));
+            Disposer<OM_ChoixThemeAnimation>(c =>
+            {
+                c.afficheurAnimation = Modele("OM_AfficheurAnimationDuMoment");
+                c.afficheurTheme = Modele("OM_afficheurThemeDuMomment");
+                c.scriptRechercheTheme.scriptChoixThemeAnimation = c;
+                c.scriptRechercheTheme.afficheurTheme = Modele("OM_AfficheurChoixThemeAnimationMoment");
+                new GameObject("Text").AddComponent<Text>().transform.SetParent(c.scriptRechercheTheme.afficheurLettre.transform);
+            });
+            Moderation(partie);
+            partie.Call("clicModererThemeAnimationMoment");
+            partie.Attendre(() => Lecteur.Controleur is OM_ChoixThemeAnimation c && c.scriptRechercheTheme.supportAfficheurTheme.GetComponentInChildren<OM_AfficheurChoixThemeAnimationMoment>() != null);
+            OM_ChoixThemeAnimation choix = Ecran<OM_ChoixThemeAnimation>();
+            choix.scriptRechercheTheme.supportAfficheurTheme.GetComponentInChildren<OM_AfficheurChoixThemeAnimationMoment>().clicSurTheme();
+            partie.Attendre(() => choix.texteRecapAnimation.text.StartsWith("1 animations du moment\n1 animations ajoutées"));
+            partie.Call("clicEnregistrer");
+            Repondre(choix.dialog);
+            partie.Attendre(() => Lecteur.Controleur is OM_ChoixThemeAnimation c && c != choix);
+            Assert.Equal("[" + idAnimation + "]", Texte(Table(partie, "type_animation").Single(), "liensAnimation"));
+            Assert.Equal("1", Texte(Theme(partie, noel), "themeDuMoment"));
+        }
+    }
+
+    // ------------------------------------------------------------------ K2: questions
+
+    static QuestionEnLigne Question(string texte, bool moderee)
+    {
+        QuestionEnLigne question = new QuestionEnLigne { a_ete_moderee = moderee };
+        question.question.Add(new DataBlock(texte));
+        question.listTypeUsage.Add(1);
+        return question;
+    }
+
+    [Fact]
+    public void K2_LesQuestionsEnAttenteSontFiltreesLaisseesPriveesOuOuvertesEnModeration()
+    {
+        using (Partie partie = new Partie())
+        {
+            long capitale = partie.Inserer("questions", Question("Quelle est la capitale de la France ?", false));
+            long fleuve = partie.Inserer("questions", Question("Quel fleuve traverse Paris ?", false));
+            partie.Inserer("questions", Question("Qui a peint la Joconde ?", true));
+            Disposer<OM_ChoixQuestion>(c =>
+            {
+                c.afficheurQuestion = Modele("OM_AfficheurQuestionAmoderer");
+                c.statusModerationQuestion.AddOptions(new List<string> { "Tous", "Publiques", "En attente", "Desactivees", "Privees" });
+            });
+            Moderation(partie);
+            partie.Call("clicModererQuestion");
+            Sur(partie, "OM_ChoixQuestion");
+            OM_ChoixQuestion choix = Ecran<OM_ChoixQuestion>();
+            choix.statusModerationQuestion.value = 2;
+            partie.Call("clicRechercherQuestion");
+            partie.Attendre(() => choix.listAfficheurQuestion.Count == 2);
+            Assert.Equal("2 questions correspondent aux filtres.", choix.dialog.texte.text);
+
+            choix.listAfficheurQuestion[0].GetComponent<OM_AfficheurQuestionAmoderer>().clicLaisserPrive();
+            partie.Attendre(() => Texte(Table(partie, "questions").Single(l => Json.IdDe(l) == capitale), "a_ete_moderee") == "1");
+            Assert.Equal("0", Texte(Table(partie, "questions").Single(l => Json.IdDe(l) == capitale), "est_publique"));
+
+            choix.listAfficheurQuestion[1].GetComponent<OM_AfficheurQuestionAmoderer>().clicModererQuestion();
+            partie.Attendre(() => partie.Scene == "PCA_CreationQuestion");
+            Assert.Equal(fleuve, InfoPCA.questionEnCreation.ID);
         }
     }
 }

@@ -21,13 +21,12 @@ namespace Serveur {
             Json.MapperScript(app, b, dossier + "ajoutUtilisateurBDD.php", form => {
                 string bdd = Json.Poste(form, "nomBdd");
                 string nomTable = NomTable(form);
-                string objet = Json.Poste(form, Json.OBJET, "{}");
-                string email = Json.Texte(Json.ChampJson(objet, "contact.email")).Trim();
+                string email = Json.Texte(Json.ChampJson(Json.Poste(form, Json.OBJET, "{}"), "contact.email")).Trim();
                 if (email == "") return "Erreur: email vide";
                 if (ParEmail(b.Table(bdd, nomTable), email) != null) return "mail existe";
                 long id = b.ProchainId(bdd, nomTable);
-                objet = Json.ModifierChamp(objet, "contact.motDePasse", MotDePasseProvisoire());
-                var ligne = Json.LigneObjet(id, objet, form);
+                var ligne = Json.LigneObjet(id, null, form);
+                ligne[Json.OBJET] = Json.ModifierChamp(Json.Texte(ligne[Json.OBJET]), "contact.motDePasse", MotDePasseProvisoire());
                 b.Table(bdd, nomTable).Add(ligne);
                 return Json.Objet(ligne);
             });

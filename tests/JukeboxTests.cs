@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+/// D1-D4: jukebox catalogue, play modes, playlist editor and resident mode, as the player drives them.
+public class JukeboxTests
+{
+    static GameObject Modele<T>() where T : Component => (GameObject)Resources.Load(typeof(T).Name);
+
+    static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
+        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
+
+    static T Ligne<T>(Partie partie, string table, int index = 0) =>
+        JsonUtility.FromJson<T>(Serveur.Json.Objet(partie.serveur.Base.Table(Seed.nomBdd, table)[index]));
+
+    /// A playlist (form 29) of the given titles, public and moderated.
+    static AnimationAutomate Playlist(string nom, int niveau, params int[] titres)
+    {
+        var p = new AnimationAutomate { nom = nom, idFormulaire = 29, actif = true, animPublic = true, estModeree = true, niveauUtilisateur = niveau };
+        p.listSequences.Add(new SequenceAutomate { listQuestions = titres.ToList() });
+        return p;
+    }
+
+    static long Titre(Partie partie, string nom) =>
+        partie.Inserer("questions", new QuestionEnLigne { question = new() { new DataBlock { texte = nom } } });
+
+    /// The jukebox usage type (ID 19, as the code looks it up) and its titles.
+    static void TypeUsageJukebox(Partie partie, params long[] titres) =>
+        partie.serveur.Base.Inserer(Seed.nomBdd, "type_usage", Serveur.Json.LigneObjet(19,
+            JsonUtility.ToJson(new TypeUsage { nom = "Jukebox", lienQuestion = titres.Select(t => (int)t).ToList() })));
+
+    /// The jukebox catalogue laid out as its scene: section and tile templates carrying their components.
+    static JB_NewCatalogue Catalogue(Partie partie)
+    {
+        Disposer<JB_NewCatalogue>(c => {
+            var section = Modele<JB_AffichageListPlaylist>();
+            section.GetComponent<JB_AffichageListPlaylist>().afficheurPlaylist = Modele<JB_AfficheurMommentCatalogue>();
+            c.afficheurListPlaylist = section;
+        });
+        FiltrerTheme.ListToutThemeBDD.Clear();
+        partie.Inserer("themes", new ThemeEnLigne { nom = "Chanson" });
+        partie.SeConnecter();
+        SceneControllerLauncher.loadByName("JB_NewCatalogue"); // la tuile du jukebox
+        partie.Attendre(() => partie.Scene == "JB_NewCatalogue");
+        var catalogue = (JB_NewCatalogue)Lecteur.Controleur;
+        partie.Attendre(() => JB_NewCatalogue.affichageTermine);
+        return catalogue;
+    }
+
+    [Fact]
+    public void D1_LeCatalogueListeLesPlaylistsPermisesEtEnregistreUnePlaylistPersonnelle()
+    {
+        using (Partie partie = new Partie())
+        {
+            long t1 = Titre(partie, "La mer"), t2 = Titre(partie, "Douce France");
+            TypeUsageJukebox(partie, t1);
+            long annees = partie.Inserer("anim_automate", Playlist("Années 60", 0, (int)t1, (int)t2));
+            long reserve = partie.Inserer("anim_automate", Playlist("Réservée", 20000, (int)t1));
+            partie.Inserer("structure_jukebox", new JB_StructureCatalogueJukebox { listListPlaylist = new() {
+                new JB_StructureListPlaylist { labelList = "Chansons françaises", listIdPlaylist = new() { (int)annees, (int)reserve } } } });
+            var catalogue = Catalogue(partie);
+
+            var section = catalogue.listAfficheurListPlaylist.Last();
+            Assert.Equal("Chansons françaises", section.labelListPlaylist.text);
+            Assert.Equal(new[] { "Années 60" }, section.listAfficheurPlaylist.Select(a => a.localPlaylist.nom));
+        }
+    }
+}
