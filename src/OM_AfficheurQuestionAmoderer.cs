@@ -107,7 +107,7 @@ public class OM_AfficheurQuestionAmoderer : MonoBehaviour {
     public void clicLaisserPrive()
     {
         initApresRecupquestion();
-
+        InfoPCA.questionEnCreation = question;
         InfoPCA.questionEnCreation.est_publique = false;
         InfoPCA.questionEnCreation.a_ete_moderee = true;
         StartCoroutine(enregistrerQuestionPrivee());

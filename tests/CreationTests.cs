@@ -348,6 +348,52 @@ public class CreationTests
         }
     }
 
+    /// The question editor's controller once (re)loaded and laid out, other than ancien.
+    static PCA_CreationQuestion EditeurCharge(Partie partie, PCA_CreationQuestion ancien = null)
+    {
+        partie.Attendre(() => Lecteur.Controleur is PCA_CreationQuestion e && e != ancien && (bool)Prive(e, "dejaInitialise"));
+        return Ecran<PCA_CreationQuestion>();
+    }
+
+    [Fact]
+    public void H4_LeCorrecteurOrthographiqueMontreLErreurPuisMetLeTexteCorrigeDansLeChamp()
+    {
+        using (Partie partie = new Partie())
+        {
+            PCA_CorrecteurOrthographique correcteur = null;
+            PCA_CreationAnimation creation = Composer(partie, out _, true, c => {
+                if (!(c is PCA_CreationQuestion q)) return;
+                foreach (PCA_EditerBloc section in new[] { q.editeurQuestion, q.editeurReponses, q.editeurIndices, q.editeurAstuce })
+                    section.editeur1BlocTexte = EditeurTexte();
+                correcteur = Composant<PCA_CorrecteurOrthographique>(k => { k.scriptCreationQuestion = q; k.dialog = q.dialog; k.popupChargement = q.popUpChargement; });
+                q.scriptModificationAvecChatGPT.scriptCreationQuestion = q;
+                q.scriptModificationAvecChatGPT.dialog = q.dialog;
+                q.scriptModificationAvecChatGPT.popupChargement = q.popUpChargement;
+            });
+            creation.clicCreerNouvelleQuestion();
+            PCA_CreationQuestion editeur = EditeurCharge(partie);
+            Ecrire(editeur.editeurQuestion, "Quel est le plus long fleuve de France ?");
+            Ecrire(editeur.editeurReponses, "La Loire", true);
+            Ecrire(editeur.editeurIndices, "Ses châteaux");
+            Ecrire(editeur.editeurAstuce, "elle traverse Orléans et Tours.");
+
+            correcteur.clicLancerCorrecteurOrthographique();
+            editeur = EditeurCharge(partie, editeur);
+            partie.Attendre(() => correcteur.ensembleVisibleCorrection.activeSelf);
+            Assert.StartsWith("Erreur texte  dans Anecdote :\nRemplacer le texte", correcteur.affichageTexteErreur.text);
+
+            correcteur.clicCorrigeProbleme();
+            editeur = EditeurCharge(partie, editeur);
+            Assert.Equal("Elle traverse Orléans et Tours.", editeur.editeurAstuce.supportEnsembleBloc.GetComponentInChildren<PCA_EditerBlocData>().texte.text);
+            Assert.Equal("Quel est le plus long fleuve de France ?", editeur.editeurQuestion.supportEnsembleBloc.GetComponentInChildren<PCA_EditerBlocData>().texte.text);
+
+            // Still unsaved, the question takes the wrong answers of its usage type chosen on screen.
+            editeur.scriptModificationAvecChatGPT.clicFormulationMauvaiseReponse();
+            partie.Attendre(() => InfoPCA.questionEnCreation.reponses.Count == 4);
+            Assert.Equal("La Loire", InfoPCA.questionEnCreation.retourneBonneReponseTexte());
+        }
+    }
+
     // ------------------------------------------------------------------ H5 (and H4's completion): suggested questions
 
     [Fact]
@@ -527,6 +573,7 @@ public class CreationTests
             membre.contact.email = "equipe@exemple.fr";
             int idMembre = (int)partie.Inserer("utilisateur", membre);
             partie.SeConnecter();
+            TypeUsage.listPrecharge.Add(Objet<TypeUsage>(Table(partie, "type_usage")[0])); // as the toolbox home preloads it
             Scene("Ca_Catalogue");
             partie.Call("clicModeration");
             partie.Attendre(() => partie.Scene == "AccueilAdmin" && !(bool)Prive(Lecteur.Controleur, "chargementEnCours"));

@@ -47,21 +47,20 @@ public class JeuxTests : IDisposable
     {
         string scene = typeof(T).Name;
         long typeUsage = partie.Inserer("type_usage", new TypeUsage { nom = scene, sceneAppliALancer = depart ?? scene });
-        Lecteur.Disposition += c => { if (c is ABO_AccueilBoiteOutil a) a.afficheurOutil = Enumerable.Range(0, 5).Select(i => UnityEngine.Object.Instantiate(Modele<ABO_AfficheurOutil>(), a.transform)).ToArray(); };
+        DisposerAccueil();
         partie.SeConnecter();
         partie.Attendre(() => TypeUsage.recupTypeUsageAvecId((int)typeUsage, TypeUsage.listPrecharge) != null);
         ChargementEnJeu.resetDesDonneesJeux();
         ChargementEnJeu.resetDonneesPrecedantePartieOuSequence();
         Equipe.initModeSansEquipe();
-        UtilisationAnimation.initUtilisationActuelle();
+        AnimationAutomate animation = null;
         if (suite.Length > 0)
         {
-            var animation = new AnimationAutomate { ID = 1, modeSelectionQuestion = 1 };
+            animation = new AnimationAutomate { ID = 1, modeSelectionQuestion = 1 };
             QuestionEnLigne.listQuestionPreCharge = suite.Prepend(question).ToList();
             animation.listSequences.Add(new SequenceAutomate { listQuestions = QuestionEnLigne.listQuestionPreCharge.Select(q => q.ID).ToList() });
-            UtilisationAnimation.initUtilisationActuelle(animation);
-            AnimationAutomate.pointerSequenceActuelle = 0;
         }
+        UtilisationAnimation.initUtilisationActuelle(animation);
         ChargementEnJeu.resetDonneePrecedanteQuestion();
         if (disposition != null)
             Disposer(disposition);
@@ -84,10 +83,14 @@ public class JeuxTests : IDisposable
     static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
         Lecteur.Disposition += c => { if (c is T t) disposition(t); };
 
+    /// The toolbox home's five tool tiles, as its scene holds them.
+    static void DisposerAccueil() =>
+        Disposer<ABO_AccueilBoiteOutil>(a => a.afficheurOutil = Enumerable.Range(0, 5).Select(i => UnityEngine.Object.Instantiate(Modele<ABO_AfficheurOutil>(), a.transform)).ToArray());
+
     static Equipe EquipeActuelle => Equipe.listEquipe[Equipe.pointeurEquipe];
 
     [Fact]
-    public void C7_QCM_BonneEtMauvaiseReponse()
+    public void C7_QCM_BonneReponse()
     {
         using (Partie partie = new Partie())
         {
@@ -98,6 +101,23 @@ public class JeuxTests : IDisposable
             qcm.clicBoutonValider();
             Assert.Equal("Félicitations ! C'est la bonne réponse\u00a0!", qcm.texteApresReponse.text);
             Assert.Equal(1, EquipeActuelle.nombreBonneReponse);
+        }
+    }
+
+    [Fact]
+    public void C7_QCM_Joker5050LaisseDeuxReponsesEtCoute30Points()
+    {
+        using (Partie partie = new Partie())
+        {
+            var qcm = Jouer<QuestionQCM>(partie, Question("Plus grand océan ?", "Atlantique", "*Pacifique", "Indien", "Arctique"),
+                s => s.afficheurReponse = Gabarit<AfficheurReponseQCM>());
+            partie.Attendre(() => qcm.boutonJoker5050.activeSelf);
+            qcm.clicJoker5050();
+            Assert.Equal(2, AfficheurReponseQCM.listAfficheurReponseQCM.Count(r => r.flagDesactive.activeSelf));
+            Assert.False(AfficheurReponseQCM.listAfficheurReponseQCM[1].flagDesactive.activeSelf);
+            qcm.clicReponse(1);
+            qcm.clicBoutonValider();
+            Assert.Equal(Score.maxPointParQuestion - Score.penalitePointGrosJoker, EquipeActuelle.score);
         }
     }
 
@@ -544,7 +564,7 @@ public class JeuxTests : IDisposable
             serie.versionActuel.nom = "Printemps";
             serie.prochaineVersion.nom = "Été";
             partie.Inserer(InfoRM.nomTableBddRemueMeninge, serie);
-            Disposer<ABO_AccueilBoiteOutil>(a => a.afficheurOutil = Enumerable.Range(0, 5).Select(i => UnityEngine.Object.Instantiate(Modele<ABO_AfficheurOutil>(), a.transform)).ToArray());
+            DisposerAccueil();
             Disposer<RM_Accueil>(r =>
             {
                 r.afficheurTuileJeu = Gabarit<RM_AfficheurTuileJeu>();

@@ -23,8 +23,9 @@ public class JukeboxTests
         return p;
     }
 
-    static long Titre(Partie partie, string nom) =>
-        partie.Inserer("questions", new QuestionEnLigne { question = new() { new DataBlock { texte = nom } } });
+    /// A jukebox title: its name, and its artist as the answer.
+    static long Titre(Partie partie, string nom) => partie.Inserer("questions", new QuestionEnLigne {
+        question = new() { new DataBlock { texte = nom } }, reponses = new() { new DataBlock { texte = "Charles Trenet" } } });
 
     /// The jukebox usage type (ID 19, as the code looks it up) and its titles.
     static void TypeUsageJukebox(Partie partie, params long[] titres) =>
@@ -36,8 +37,13 @@ public class JukeboxTests
     {
         Disposer<JB_NewCatalogue>(c => {
             var section = Modele<JB_AffichageListPlaylist>();
-            section.GetComponent<JB_AffichageListPlaylist>().afficheurPlaylist = Modele<JB_AfficheurMommentCatalogue>();
+            var tuile = Modele<JB_AfficheurMommentCatalogue>();
+            tuile.GetComponent<JB_AfficheurMommentCatalogue>().scriptLecturePlayList = c.scriptLecturePlaylistModePro;
+            section.GetComponent<JB_AffichageListPlaylist>().afficheurPlaylist = tuile;
+            c.scriptLecturePlaylistModePro.afficheurSon = Modele<AfficheurSonModeProJukeBox>();
+            c.scriptLecturePlaylistModePro.scriptCataloguePlaylist = c;
             c.afficheurListPlaylist = section;
+            c.scriptAffichageDerniersTitres.afficheurTitre = Modele<JB_AfficheurTitreNouveauTitre>();
         });
         FiltrerTheme.ListToutThemeBDD.Clear();
         partie.Inserer("themes", new ThemeEnLigne { nom = "Chanson" });
@@ -65,6 +71,41 @@ public class JukeboxTests
             var section = catalogue.listAfficheurListPlaylist.Last();
             Assert.Equal("Chansons françaises", section.labelListPlaylist.text);
             Assert.Equal(new[] { "Années 60" }, section.listAfficheurPlaylist.Select(a => a.localPlaylist.nom));
+
+            catalogue.clicCreationPlaylist();
+            var creation = catalogue.scriptCreationPlaylist;
+            creation.clicEnregistrer();
+            Assert.Equal("Veuillez entrer le nom de votre playlist.", creation.dialog.texte.text);
+            creation.choixNomPlaylist.text = "Mes refrains";
+            creation.clicEnregistrer();
+            partie.Attendre(() => catalogue.listPlaylistPrive.Count == 1);
+            var enregistree = Ligne<AnimationAutomate>(partie, "anim_automate", 2);
+            Assert.Equal(("Mes refrains", 29, Utilisateur.utilisateurActuel.ID), (enregistree.nom, enregistree.idFormulaire, enregistree.idEditeur));
+            Assert.Equal("Mes refrains", catalogue.listAfficheurListPlaylist[1].listAfficheurPlaylist.Single().localPlaylist.nom);
+        }
+    }
+
+    [Fact]
+    public void D2_LeModeProEnchaineLesTitresEtCompteLesEcoutes()
+    {
+        using (Partie partie = new Partie())
+        {
+            long t1 = Titre(partie, "La mer"), t2 = Titre(partie, "Douce France");
+            TypeUsageJukebox(partie, t1, t2);
+            long annees = partie.Inserer("anim_automate", Playlist("Années 60", 0, (int)t1, (int)t2));
+            partie.Inserer("structure_jukebox", new JB_StructureCatalogueJukebox { listListPlaylist = new() {
+                new JB_StructureListPlaylist { labelList = "Chansons françaises", listIdPlaylist = new() { (int)annees } } } });
+            var catalogue = Catalogue(partie);
+            var modePro = catalogue.scriptLecturePlaylistModePro;
+
+            catalogue.listAfficheurListPlaylist.Last().listAfficheurPlaylist.Single().clicVignetteJukeBox();
+            partie.Attendre(() => modePro.numeroTitre.text == "1 / 2");
+            Assert.Equal("Années 60", modePro.nomPlaylist.text);
+            modePro.clicPasserChansonSuivante();
+            partie.Attendre(() => modePro.numeroTitre.text == "2 / 2");
+            var ecoutes = partie.serveur.Base.Table(Seed.nomBdd, "nb_ecoute_jukebox");
+            partie.Attendre(() => ecoutes.Count == 2);
+            Assert.Equal(new[] { t1, t2 }, ecoutes.Select(e => (long)e["ID"]));
         }
     }
 }

@@ -280,6 +280,7 @@ public class ModerationContenuTests
             Disposer<OM_ChoixQuestion>(c =>
             {
                 c.afficheurQuestion = Modele("OM_AfficheurQuestionAmoderer");
+                c.dialog.tag = "DialogModale";
                 c.statusModerationQuestion.AddOptions(new List<string> { "Tous", "Publiques", "En attente", "Desactivees", "Privees" });
             });
             Moderation(partie);
