@@ -9,8 +9,15 @@ public class JukeboxTests
 {
     static GameObject Modele<T>() where T : Component => (GameObject)Resources.Load(typeof(T).Name);
 
+    /// Lays out a scene whose controller is a T, as its scene file would; the scene holds no other
+    /// screen's controller (the stand-in's filling gives nested fields of such types objects of their own).
     static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
-        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
+        Lecteur.Disposition += c => {
+            if (c is not T t) return;
+            foreach (var autre in c.GetComponentsInChildren<MonoBehaviour>(true).Where(m => m != c && (m is JB_NewCatalogue || m is Ca_Catalogue || m is RM_Accueil || m is DW_EspaceAnimation)).ToList())
+                UnityEngine.Object.DestroyImmediate(autre.gameObject);
+            disposition(t);
+        };
 
     static T Ligne<T>(Partie partie, string table, int index = 0) =>
         JsonUtility.FromJson<T>(Serveur.Json.Objet(partie.serveur.Base.Table(Seed.nomBdd, table)[index]));
