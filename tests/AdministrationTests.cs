@@ -708,6 +708,89 @@ public class AdministrationTests
             Assert.Equal(id.ToString(), Texte(Table(partie, "etablissement").Single(l => Json.IdDe(l) == idEtablissement), "idGroupementJuridique"));
         }
     }
+    [Fact]
+    public void K12_LeFormulaireDeGroupementJuridiqueEnregistreUnNouveauGroupement()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            using (Partie partie = new Partie())
+            {
+                long idType = partie.Inserer("type_etablissement", new TypEtablissement { typeEtablissement = "EHPAD" });
+                Moderation(partie);
+                InfoMC.ajouterGroupeJuridique = true;
+                InfoMC.GROUPEMENT = null;
+                Scene("Mc_AjoutModifGroupementJuridique"); // a legacy form that no screen loads
+                Mc_AjoutModifGroupementJuridique formulaire = Ecran<Mc_AjoutModifGroupementJuridique>();
+                partie.Attendre(() => formulaire.typetablissement.comboBox.options.Count == 2);
+                Assert.Equal("fr-FR", System.Globalization.CultureInfo.CurrentCulture.Name);
+
+                partie.Set("typetablissement.comboBox.value", "1");
+                formulaire.groupeJuridique.textSaisie.text = "Groupe Horizon";
+                formulaire.codePostal.textSaisie.text = "44000";
+                foreach (ControleSaisie nombre in new[] { formulaire.longitude, formulaire.latitude, formulaire.numeroSiren, formulaire.nombreDetablissement })
+                    nombre.textSaisie.text = "12";
+                formulaire.niveauUtilisateur.textSaisie.text = AccesAppli.payant.ToString();
+                formulaire.sommeVersee.textSaisie.text = "1 234,50 €";
+                partie.Call("btnEnregistrer_OnClick");
+                Assert.Equal("Voulez-vous enregistrer ?", formulaire.dialog.texte.text);
+                Repondre(formulaire.dialog);
+                partie.Attendre(() => formulaire.dialog.texte.text == "Ce groupement a été ajouter avec succèes.");
+                Dictionary<string, object> ligne = Assert.Single(Table(partie, "groupement"));
+                Assert.Equal("GROUPE HORIZON", Texte(ligne, "nom"));
+                Assert.Equal(idType.ToString(), Texte(ligne, "idStatut"));
+                Assert.Equal("1234.5", Texte(ligne, "facturation.sommeVersee"));
+                Assert.Equal(DateTime.Now.ToString("yyyy/MM/dd"), Texte(ligne, "facturation.dateInscription"));
+            }
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture; // the form's Start switches the thread to fr-FR
+        }
+    }
+
+    [Fact]
+    public void N3_UneFactureDuGroupementEstListeeEnregistreePuisRetiree()
+    {
+        using (Partie partie = new Partie())
+        {
+            long id = partie.Inserer("groupement", new Groupement { nom = "Groupe Horizon", numSiren = 12 });
+            Moderation(partie);
+            Disposer<OM_ModerationGroupement>(m => m.affichageFactureEtDevis.afficheurFacture = Modele("AG_AfficheurFactureGroupement"));
+            Func<AG_AffichageFactureEtDevisGroupement> ModererGroupement = () =>
+            {
+                partie.Attendre(() => partie.Scene == "OM_ChoixGroupement");
+                Groupement.listPreCharge = Liste<Groupement>(partie, "groupement");
+                OM_AfficheurGroupement ligneChoix = Copie<OM_AfficheurGroupement>();
+                ligneChoix.init(Groupement.listPreCharge[0], null);
+                ligneChoix.clicModererGroupement();
+                partie.Attendre(() => partie.Scene == "OM_ModerationGroupement" && Ecran<OM_ModerationGroupement>().raisonSocial.text == "Groupe Horizon");
+                return Ecran<OM_ModerationGroupement>().affichageFactureEtDevis;
+            };
+            partie.Call("clicModererGroupement");
+            AG_AffichageFactureEtDevisGroupement factures = ModererGroupement();
+            string pdf = Path.Combine(Partie.dossier, "facture-groupe.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4");
+            FileBrowser.cheminChoisi = pdf;
+            factures.clicAjouterNouvelleFacture();
+            partie.Attendre(() => factures.contentAfficheurFacture.transform.childCount == 1);
+            Assert.True(File.Exists(Path.Combine(partie.serveur.Base.DossierFichiers, "_racine", "FactureDevis", "groupement" + id, "facture-groupe.pdf")));
+            Dictionary<string, object> ligne = Table(partie, "groupement").Single();
+            partie.Call("clicEnregistrer");
+            partie.Attendre(() => Texte(ligne, "listFactureDevis") == "[\"facture-groupe.pdf\"]");
+
+            factures = ModererGroupement();
+            Lecteur.Frames(1);
+            AG_AfficheurFactureGroupement facture = factures.contentAfficheurFacture.transform.GetChild(0).GetComponent<AG_AfficheurFactureGroupement>();
+            Assert.Equal("facture-groupe.pdf", facture.afficheurNomPdf.text);
+            facture.clicSupprimerFactureDevis();
+            Repondre(factures.dialog);
+            Lecteur.Frames(1);
+            Assert.Equal(0, factures.contentAfficheurFacture.transform.childCount);
+            partie.Call("clicEnregistrer");
+            partie.Attendre(() => Texte(ligne, "listFactureDevis") == "[]");
+        }
+    }
     // ------------------------------------------------------------------ O2: dashboards
 
     static void Choisir(ChoixDate choix, DateFiltre date)

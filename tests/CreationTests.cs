@@ -376,6 +376,11 @@ public class CreationTests
             Ecrire(editeur.editeurReponses, "La Loire", true);
             Ecrire(editeur.editeurIndices, "Ses châteaux");
             Ecrire(editeur.editeurAstuce, "elle traverse Orléans et Tours.");
+            // Still unsaved, the question takes the wrong answers of the usage type chosen on screen.
+            editeur.scriptModificationAvecChatGPT.clicFormulationMauvaiseReponse();
+            editeur = EditeurCharge(partie, editeur);
+            Assert.Equal(4, InfoPCA.questionEnCreation.reponses.Count);
+            Assert.Equal("La Loire", InfoPCA.questionEnCreation.retourneBonneReponseTexte());
 
             correcteur.clicLancerCorrecteurOrthographique();
             editeur = EditeurCharge(partie, editeur);
@@ -386,11 +391,6 @@ public class CreationTests
             editeur = EditeurCharge(partie, editeur);
             Assert.Equal("Elle traverse Orléans et Tours.", editeur.editeurAstuce.supportEnsembleBloc.GetComponentInChildren<PCA_EditerBlocData>().texte.text);
             Assert.Equal("Quel est le plus long fleuve de France ?", editeur.editeurQuestion.supportEnsembleBloc.GetComponentInChildren<PCA_EditerBlocData>().texte.text);
-
-            // Still unsaved, the question takes the wrong answers of its usage type chosen on screen.
-            editeur.scriptModificationAvecChatGPT.clicFormulationMauvaiseReponse();
-            partie.Attendre(() => InfoPCA.questionEnCreation.reponses.Count == 4);
-            Assert.Equal("La Loire", InfoPCA.questionEnCreation.retourneBonneReponseTexte());
         }
     }
 

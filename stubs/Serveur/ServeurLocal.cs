@@ -90,7 +90,8 @@ namespace Serveur {
 
         public void Dispose() {
             if (app == null) return;
-            app.StopAsync().GetAwaiter().GetResult();
+            // Off the caller's context: the engine's main-thread context only runs while frames do.
+            System.Threading.Tasks.Task.Run(() => app.StopAsync()).GetAwaiter().GetResult();
             ((IDisposable)app).Dispose();
             app = null;
         }
