@@ -86,7 +86,7 @@ public class OM_BoardSACEM : MonoBehaviour
             yield return this.StartCoroutine(t_lectureGrosseUtilisationAncienne.recupListObjetJSONDansGrosseTableBDD<ListAncienneUtilisation>("list_utilisations_anciennes_new_legere", listHistoriqueAncienEtablissement, 200, "utilisations archivées", popupChargement));
 
 
-            if (FonctionGeneral.tentativeEnregistrementJSONDansList<ListAncienneUtilisation>("Historique ancien", lireEnsembleUtilisation.recupTableauJson(), this.listHistoriqueAncienEtablissement, dialog, popupChargement) == false)
+            if (this.listHistoriqueAncienEtablissement.Count == 0)
             {
                 FonctionDebug.Log("erreur chargement des historiques anciens");
             }

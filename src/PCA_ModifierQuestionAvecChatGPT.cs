@@ -145,7 +145,7 @@ public class PCA_ModifierQuestionAvecChatGPT : MonoBehaviour
         scriptCreationQuestion.recupModifChampPrincipaux();
         // A new question gets its usage type only when saved; until then the one chosen on screen is used.
         if (InfoPCA.questionEnCreation.listTypeUsage.Count == 0)
-            ;
+            InfoPCA.questionEnCreation.listTypeUsage.Add(InfoPCA.typeUsageSelectionne.ID);
         dialog.ClosePanel();
 
         // Rebuilds the local copy from the question in creation on every click, so a request never

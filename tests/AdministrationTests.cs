@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// Administration, support, billing and report jobs (K9-K17, L1, L2, M1, N1-N4, O1, O2), played through
+/// Administration, support, billing and report jobs (K9-K17, L1, L2, M1, N1-N4, O1-O3), played through
 /// their scenes' controllers as the player drives them.
 public class AdministrationTests
 {
@@ -708,8 +708,9 @@ public class AdministrationTests
             Assert.Equal(id.ToString(), Texte(Table(partie, "etablissement").Single(l => Json.IdDe(l) == idEtablissement), "idGroupementJuridique"));
         }
     }
-    [Fact]
-    public void K12_LeFormulaireDeGroupementJuridiqueEnregistreUnNouveauGroupement()
+    /// The legacy legal-group form (no screen loads it) opened by staff in add mode, its type list filled; the
+    /// thread's culture, that the form's Start switches to fr-FR, is put back after the test.
+    static void FormulaireGroupement(Action<Partie, Mc_AjoutModifGroupementJuridique, long> test)
     {
         System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
         try
@@ -720,34 +721,49 @@ public class AdministrationTests
                 Moderation(partie);
                 InfoMC.ajouterGroupeJuridique = true;
                 InfoMC.GROUPEMENT = null;
-                Scene("Mc_AjoutModifGroupementJuridique"); // a legacy form that no screen loads
+                Scene("Mc_AjoutModifGroupementJuridique");
                 Mc_AjoutModifGroupementJuridique formulaire = Ecran<Mc_AjoutModifGroupementJuridique>();
                 partie.Attendre(() => formulaire.typetablissement.comboBox.options.Count == 2);
-                Assert.Equal("fr-FR", System.Globalization.CultureInfo.CurrentCulture.Name);
-
-                partie.Set("typetablissement.comboBox.value", "1");
-                formulaire.groupeJuridique.textSaisie.text = "Groupe Horizon";
-                formulaire.codePostal.textSaisie.text = "44000";
-                foreach (ControleSaisie nombre in new[] { formulaire.longitude, formulaire.latitude, formulaire.numeroSiren, formulaire.nombreDetablissement })
-                    nombre.textSaisie.text = "12";
-                formulaire.niveauUtilisateur.textSaisie.text = AccesAppli.payant.ToString();
-                formulaire.sommeVersee.textSaisie.text = "1 234,50 €";
-                partie.Call("btnEnregistrer_OnClick");
-                Assert.Equal("Voulez-vous enregistrer ?", formulaire.dialog.texte.text);
-                Repondre(formulaire.dialog);
-                partie.Attendre(() => formulaire.dialog.texte.text == "Ce groupement a été ajouter avec succèes.");
-                Dictionary<string, object> ligne = Assert.Single(Table(partie, "groupement"));
-                Assert.Equal("GROUPE HORIZON", Texte(ligne, "nom"));
-                Assert.Equal(idType.ToString(), Texte(ligne, "idStatut"));
-                Assert.Equal("1234.5", Texte(ligne, "facturation.sommeVersee"));
-                Assert.Equal(DateTime.Now.ToString("yyyy/MM/dd"), Texte(ligne, "facturation.dateInscription"));
+                formulaire.typetablissement.comboBox.image = formulaire.typetablissement.comboBox.gameObject.AddComponent<UnityEngine.UI.Image>();
+                test(partie, formulaire, idType);
             }
         }
         finally
         {
-            System.Globalization.CultureInfo.CurrentCulture = culture; // the form's Start switches the thread to fr-FR
+            System.Globalization.CultureInfo.CurrentCulture = culture;
         }
     }
+
+    [Fact]
+    public void K12_LeFormulaireDeGroupementJuridiqueEnregistreUnNouveauGroupement() => FormulaireGroupement((partie, formulaire, idType) =>
+    {
+        partie.Set("typetablissement.comboBox.value", "1");
+        formulaire.groupeJuridique.textSaisie.text = "Groupe Horizon";
+        formulaire.codePostal.textSaisie.text = "44000";
+        foreach (ControleSaisie nombre in new[] { formulaire.longitude, formulaire.latitude, formulaire.numeroSiren, formulaire.nombreDetablissement })
+            nombre.textSaisie.text = "12";
+        formulaire.niveauUtilisateur.textSaisie.text = AccesAppli.payant.ToString();
+        formulaire.sommeVersee.textSaisie.text = "1 234,50 €";
+        partie.Call("btnEnregistrer_OnClick");
+        Assert.Equal("Voulez-vous enregistrer ?", formulaire.dialog.texte.text);
+        Repondre(formulaire.dialog);
+        partie.Attendre(() => formulaire.dialog.texte.text == "Ce groupement a été ajouter avec succèes.");
+        Dictionary<string, object> ligne = Assert.Single(Table(partie, "groupement"));
+        Assert.Equal("GROUPE HORIZON", Texte(ligne, "nom"));
+        Assert.Equal(idType.ToString(), Texte(ligne, "idStatut"));
+        Assert.Equal("1234.5", Texte(ligne, "facturation.sommeVersee"));
+        Assert.Equal(DateTime.Now.ToString("yyyy/MM/dd"), Texte(ligne, "facturation.dateInscription"));
+    });
+
+    [Fact]
+    public void K12_LeFormulaireDeGroupementSansTypeDEtablissementEstRefuse() => FormulaireGroupement((partie, formulaire, idType) =>
+    {
+        formulaire.groupeJuridique.textSaisie.text = "Groupe Horizon";
+        partie.Call("btnEnregistrer_OnClick");
+        Assert.Equal("Votre formulaire est mal rempli.", formulaire.labelTousLesErreurs.text);
+        Assert.Equal(Color.cyan, formulaire.typetablissement.comboBox.image.color);
+        Assert.NotEqual("Voulez-vous enregistrer ?", formulaire.dialog.texte.text);
+    });
 
     [Fact]
     public void N3_UneFactureDuGroupementEstListeeEnregistreePuisRetiree()
@@ -761,6 +777,7 @@ public class AdministrationTests
             {
                 partie.Attendre(() => partie.Scene == "OM_ChoixGroupement");
                 Groupement.listPreCharge = Liste<Groupement>(partie, "groupement");
+                Etablissement.listPreCharge = Liste<Etablissement>(partie, "etablissement");
                 OM_AfficheurGroupement ligneChoix = Copie<OM_AfficheurGroupement>();
                 ligneChoix.init(Groupement.listPreCharge[0], null);
                 ligneChoix.clicModererGroupement();
@@ -901,6 +918,49 @@ public class AdministrationTests
             Assert.Equal("Demande de devis: Les Tilleuls", demande.afficheSujet.text);
         }
     }
+    // ------------------------------------------------------------------ O3: music-rights report
+
+    [Fact]
+    public void O3_LeBilanSACEMCompteLesEcoutesDuJukeboxEtLesExtraitsMusicaux()
+    {
+        using (Partie partie = new Partie())
+        {
+            long idJukebox = partie.Inserer("anim_automate", new AnimationAutomate { nom = "Jukebox des années 60", idFormulaire = 29, animPublic = true, estModeree = true, actif = true });
+            ListAncienneUtilisation archive = new ListAncienneUtilisation { idEtablissement = 1 };
+            archive.listAncienneUtilisationAnimation.Add(new AncienneUtilisation { idAnimation = (int)idJukebox, dateAnimation = Dans(-60), nbMinuteAnimation = 45 });
+            archive.listAncienneUtilisationAnimation.Add(new AncienneUtilisation { idAnimation = 7, dateAnimation = Dans(-60), nbMinuteAnimation = 30 });
+            partie.Inserer("list_utilisations_anciennes_new_legere", archive);
+            ListDerniereUtilisation recentes = new ListDerniereUtilisation(1);
+            recentes.list50derniereUtilisation.Add(Utilisation(1, Dans(-1), 10, 11, (int)idJukebox));
+            recentes.list50derniereUtilisation.Add(Utilisation(1, Dans(-1), 14, 15));
+            recentes.list50derniereUtilisation[1].listContenuJoue = new List<int> { 3, 4, 4 };
+            partie.Inserer("list_utilisations_recentes", recentes);
+            List<int> titres = new List<int>();
+            foreach (int temps in new[] { 180, 240 })
+            {
+                QuestionEnLigne titre = new QuestionEnLigne { temps = temps };
+                titre.question.Add(new DataBlock("Titre " + temps));
+                titres.Add((int)partie.Inserer("questions", titre));
+            }
+            QuestionEnLigne extrait = new QuestionEnLigne();
+            extrait.question.Add(new DataBlock("Qui chante ?") { cheminSon = "upload/Sons/Question/extrait.mp3" });
+            partie.Inserer("questions", extrait);
+            partie.Inserer("questions", new QuestionEnLigne());
+            partie.serveur.Base.Inserer(Seed.nomBdd, "type_usage", Json.LigneObjet(19, JsonUtility.ToJson(new TypeUsage { lienQuestion = titres })));
+            Moderation(partie);
+            partie.Call("clicSacem");
+            partie.Attendre(() => partie.Scene == "OM_BoardSACEM" && Ecran<OM_BoardSACEM>().afficherNBEcouteExtrait.text != "");
+            OM_BoardSACEM bilan = Ecran<OM_BoardSACEM>();
+            Assert.Equal("2", bilan.afficherNbTitreJukeBox.text);
+            Assert.Equal("2", bilan.afficherNbEcoutePlaylistJukeBox.text); // the archived use and the recent one
+            Assert.Equal("105", bilan.afficherTempsEcouteJukeBox.text);
+            Assert.Equal("30", bilan.afficherNbEcouteTitreJukeBox.text); // 105 minutes / 3.5 minutes a title
+            Assert.Equal("1", bilan.afficherNBquestionAvecExtrait.text);
+            Assert.Equal("50%", bilan.afficherProportionQuestionMusical.text);
+            Assert.Equal("1", bilan.afficherNBEcouteExtrait.text); // 2 other uses x 1 content a use x 1/2 musical
+        }
+    }
+
     // ------------------------------------------------------------------ O1: activity report
 
     /// The report screen's title texts, figure buttons (a label child "Text") and row templates, as its scene holds them.

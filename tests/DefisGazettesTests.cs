@@ -11,8 +11,36 @@ using Xunit;
 
 /// Challenges (F1, F2), gazettes (G1-G3) and brain-teaser sets (E2), played through their scenes'
 /// controllers as the player drives them.
-public class DefisGazettesTests
+public class DefisGazettesTests : IDisposable
 {
+    /// The app's statics these jobs set (the app keeps them until it quits) put back as a fresh start has them,
+    /// for the tests that follow.
+    public void Dispose()
+    {
+        InfoGeneral.enModeration = false;
+        InfoOM.moderationAnimation = false;
+        ModeApplication.setNavigation(0);
+        DW_EditionDefi.enCoursDeditionDeDefi = false;
+        RMM_EditionRemueMeninge.enCoursEditionRemueMeninge = false;
+        RemonterUtilisationAnimationServeur.donneeDefiAremonter = false;
+        DefiPelradex.defiEnCours = null;
+        DefiPelradex.listPreCharge.Clear();
+        HistoriqueUtilisation.historiqueDefi = new HistoriqueUtilisation();
+        RemueMeninge.listPreCharge.Clear();
+        RemueMeninge.remueMeningeHorsLigne = new RemueMeninge();
+        TelechargementAnimation.effacerToutesDemandesDeTelechargement();
+        EspaceAnimationHorsLigne.listAnimationDejaTelechargee.Clear();
+        AnimationAutomate.listPreCharge.Clear();
+        ModuleJeu.listPreCharge.Clear();
+        FormulaireJeu.listPreCharge.Clear();
+        VersionGraphique.listPreCharge.Clear();
+        TypeUsage.listPrecharge.Clear();
+        Etablissement.listPreCharge.Clear();
+        Gazette.listPreCharge.Clear();
+        GazetteEtablissement.listPreCharge.Clear();
+        FileBrowser.cheminChoisi = Environment.GetEnvironmentVariable("FILEBROWSER_CHEMIN");
+    }
+
     static T Ecran<T>() where T : MonoBehaviour => (T)Lecteur.Controleur;
 
     static List<Dictionary<string, object>> Table(Partie partie, string nomTable) => partie.serveur.Base.Table(Seed.nomBdd, nomTable);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityStandIn;
@@ -7,17 +8,22 @@ using Xunit;
 /// D1-D4: jukebox catalogue, play modes, playlist editor and resident mode, as the player drives them.
 public class JukeboxTests
 {
-    static GameObject Modele<T>() where T : Component => (GameObject)Resources.Load(typeof(T).Name);
+    /// A prefab named like its component class, holding no other screen's controller.
+    static GameObject Modele<T>() where T : Component => SansAutreEcran(((GameObject)Resources.Load(typeof(T).Name)).GetComponent<T>()).gameObject;
 
-    /// Lays out a scene whose controller is a T, as its scene file would; the scene holds no other
-    /// screen's controller (the stand-in's filling gives nested fields of such types objects of their own).
+    /// A scene or prefab holds no other screen's controller: the stand-in's filling gives nested fields of such
+    /// types objects of their own, whose Awake would reset the game state.
+    static T SansAutreEcran<T>(T racine) where T : Component
+    {
+        foreach (var autre in racine.GetComponentsInChildren<MonoBehaviour>(true).Where(m => m != (Component)racine
+                     && (m is JB_NewCatalogue || m is Ca_Catalogue || m is RM_Accueil || m is DW_EspaceAnimation)).ToList())
+            UnityEngine.Object.DestroyImmediate(autre.gameObject);
+        return racine;
+    }
+
+    /// Lays out a scene whose controller is a T, as its scene file would.
     static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
-        Lecteur.Disposition += c => {
-            if (c is not T t) return;
-            foreach (var autre in c.GetComponentsInChildren<MonoBehaviour>(true).Where(m => m != c && (m is JB_NewCatalogue || m is Ca_Catalogue || m is RM_Accueil || m is DW_EspaceAnimation)).ToList())
-                UnityEngine.Object.DestroyImmediate(autre.gameObject);
-            disposition(t);
-        };
+        Lecteur.Disposition += c => { if (c is T t) disposition(SansAutreEcran(t)); };
 
     static T Ligne<T>(Partie partie, string table, int index = 0) =>
         JsonUtility.FromJson<T>(Serveur.Json.Objet(partie.serveur.Base.Table(Seed.nomBdd, table)[index]));
@@ -32,7 +38,7 @@ public class JukeboxTests
 
     /// A jukebox title: its name, and its artist as the answer.
     static long Titre(Partie partie, string nom) => partie.Inserer("questions", new QuestionEnLigne {
-        question = new() { new DataBlock { texte = nom } }, reponses = new() { new DataBlock { texte = "Charles Trenet" } } });
+        question = new() { new DataBlock { texte = nom, cheminSon = nom + ".mp3" } }, reponses = new() { new DataBlock { texte = "Charles Trenet" } } });
 
     /// The jukebox usage type (ID 19, as the code looks it up) and its titles.
     static void TypeUsageJukebox(Partie partie, params long[] titres) =>
@@ -92,27 +98,120 @@ public class JukeboxTests
         }
     }
 
+    /// The catalogue with one playlist of two titles, opened by its tile in the pro player.
+    static ModeProJukeBox OuvrirPlaylist(Partie partie, out long[] titres)
+    {
+        titres = new[] { Titre(partie, "La mer"), Titre(partie, "Douce France") };
+        TypeUsageJukebox(partie, titres);
+        long annees = partie.Inserer("anim_automate", Playlist("Années 60", 0, titres.Select(t => (int)t).ToArray()));
+        partie.Inserer("structure_jukebox", new JB_StructureCatalogueJukebox { listListPlaylist = new() {
+            new JB_StructureListPlaylist { labelList = "Chansons françaises", listIdPlaylist = new() { (int)annees } } } });
+        var catalogue = Catalogue(partie);
+        catalogue.listAfficheurListPlaylist.Last().listAfficheurPlaylist.Single().clicVignetteJukeBox();
+        return catalogue.scriptLecturePlaylistModePro;
+    }
+
     [Fact]
     public void D2_LeModeProEnchaineLesTitresEtCompteLesEcoutes()
     {
         using (Partie partie = new Partie())
         {
-            long t1 = Titre(partie, "La mer"), t2 = Titre(partie, "Douce France");
-            TypeUsageJukebox(partie, t1, t2);
-            long annees = partie.Inserer("anim_automate", Playlist("Années 60", 0, (int)t1, (int)t2));
-            partie.Inserer("structure_jukebox", new JB_StructureCatalogueJukebox { listListPlaylist = new() {
-                new JB_StructureListPlaylist { labelList = "Chansons françaises", listIdPlaylist = new() { (int)annees } } } });
-            var catalogue = Catalogue(partie);
-            var modePro = catalogue.scriptLecturePlaylistModePro;
-
-            catalogue.listAfficheurListPlaylist.Last().listAfficheurPlaylist.Single().clicVignetteJukeBox();
+            var modePro = OuvrirPlaylist(partie, out long[] titres);
             partie.Attendre(() => modePro.numeroTitre.text == "1 / 2");
             Assert.Equal("Années 60", modePro.nomPlaylist.text);
             modePro.clicPasserChansonSuivante();
             partie.Attendre(() => modePro.numeroTitre.text == "2 / 2");
             var ecoutes = partie.serveur.Base.Table(Seed.nomBdd, "nb_ecoute_jukebox");
             partie.Attendre(() => ecoutes.Count == 2);
-            Assert.Equal(new[] { t1, t2 }, ecoutes.Select(e => (long)e["ID"]));
+            Assert.Equal(titres, ecoutes.Select(e => (long)e["ID"]));
+        }
+    }
+
+    [Fact]
+    public void D2_UnEtablissementSansJukeboxNePeutPasLire()
+    {
+        using (Partie partie = new Partie())
+        {
+            var etablissement = partie.serveur.Base.Table(Seed.nomBdd, "etablissement")[0];
+            etablissement[Serveur.Json.OBJET] = Serveur.Json.ModifierChamp(Serveur.Json.Texte(etablissement[Serveur.Json.OBJET]), "facturation.accesJukeBox", false);
+            var modePro = OuvrirPlaylist(partie, out _);
+            partie.Attendre(() => modePro.dialog.popUp.activeSelf);
+            Assert.Equal("Cette fonctionnalité est uniquement accessible aux clients du JukeBox de Pelradex.", modePro.dialog.texte.text);
+            Assert.Empty(partie.serveur.Base.Table(Seed.nomBdd, "nb_ecoute_jukebox"));
+        }
+    }
+
+    [Fact]
+    public void D2_LeChoixDeTroisChansonsLanceLeKaraokeDuTitreChoisi()
+    {
+        using (Partie partie = new Partie())
+        {
+            partie.SeConnecter();
+            // Ce que le lanceur de jeu a préparé : la playlist, ses titres chargés, le premier titre.
+            var titres = new[] { "La mer", "Douce France", "Boum" }.Select(t => Titre(partie, t)).ToArray();
+            QuestionEnLigne.listQuestionPreCharge.Clear();
+            foreach (long t in titres)
+                QuestionEnLigne.listQuestionPreCharge.Add(Ligne<QuestionEnLigne>(partie, "questions", (int)t - 1));
+            var playlist = Playlist("Années 60", 0, titres.Select(t => (int)t).ToArray());
+            UtilisationAnimation.initUtilisationActuelle(playlist);
+            AnimationAutomate.animationActuellementUtilisee = playlist;
+            QuestionEnLigne.questionActuel = QuestionEnLigne.listQuestionPreCharge[0];
+            ChoixModeJukeBox.modeJeuActuel = -1;
+            Disposer<Choix3ChansonJukeBox>(c => c.afficheursBlocChanson = Modele<Afficheur3ChansonJukeBox>());
+            SceneControllerLauncher.loadByName("ChoixModeJukeBox");
+            partie.Attendre(() => partie.Scene == "ChoixModeJukeBox");
+
+            partie.Call("clicChoixModeJeuResident");
+            partie.Attendre(() => partie.Scene == "Choix3ChansonJukeBox");
+            var choix = (Choix3ChansonJukeBox)Lecteur.Controleur;
+            Func<Afficheur3ChansonJukeBox[]> proposes = () => choix.supportAfficheursBlocChanson.GetComponentsInChildren<Afficheur3ChansonJukeBox>();
+            partie.Attendre(() => proposes().Length == 3);
+            var titre = proposes()[0];
+            var paroles = titre.localQuestionEnLigne.paroleKaraoke.listPhraseKaraoke;
+            for (int i = 0; i < 6; i++)
+                paroles.Add(new PhraseKaraoke { phrase = "Phrase " + i, nbSecondeDebutPhrase = i, nbSecondeFinPhrase = i + 1 });
+            string son = Path.Combine(partie.serveur.Base.DossierFichiers, "Sons", "Question", titre.localQuestionEnLigne.question[0].cheminSon);
+            Directory.CreateDirectory(Path.GetDirectoryName(son));
+            File.WriteAllBytes(son, new byte[64]);
+            titre.clicSurAfficheur();
+            partie.Attendre(() => partie.Scene == "SceneKaraoke");
+            Assert.Contains(titre.localQuestionEnLigne.ID, ChargementEnJeu.utilisationAnimation.listContenuJoue);
+
+            // Les paroles suivent le temps de l'extrait : la phrase courante est celle de la seconde jouée.
+            var karaoke = ((SceneKaraoke)Lecteur.Controleur).defileKaraoke;
+            partie.Attendre(() => karaoke.diffuseurSon.audioSource.isPlaying && karaoke.diffuseurSon.audioSource.time > 2.5f);
+            Assert.Equal("Phrase 2", karaoke.listPhraseAffichee[1].text);
+        }
+    }
+
+    [Fact]
+    public void D4_LeModeResidentOuvreLeJukeboxATroisTitres()
+    {
+        using (Partie partie = new Partie())
+        {
+            var titres = new[] { "La mer", "Douce France", "Y'a d'la joie", "Boum" }.Select(t => Titre(partie, t)).ToArray();
+            TypeUsageJukebox(partie, titres);
+            var etablissement = partie.serveur.Base.Table(Seed.nomBdd, "etablissement")[0]; // un membre de l'équipe
+            etablissement[Serveur.Json.OBJET] = Serveur.Json.ModifierChamp(Serveur.Json.Texte(etablissement[Serveur.Json.OBJET]),
+                "facturation.nouveauNiveauUtilisateur", (long)AccesAppli.NV_UTILISATEUR_MODERATEUR);
+            InfoPCA.listTypeUsage.Clear();
+            ChargementModeResident.listTitreJukebox.Clear();
+            Disposer<ABO_AccueilBoiteOutil>(a => a.afficheurOutil = Enumerable.Range(0, 5).Select(i => UnityEngine.Object.Instantiate(Modele<ABO_AfficheurOutil>(), a.transform)).ToArray());
+            Disposer<MR_JukeBoxResident>(j => j.afficheursBlocChanson = Modele<MR_AfficheurTitreJukebox>());
+            partie.SeConnecter();
+            var accueil = (ABO_AccueilBoiteOutil)Lecteur.Controleur;
+            var tuile = accueil.afficheurOutil[4].GetComponent<ABO_AfficheurOutil>();
+            partie.Attendre(() => tuile.nomDeLoutil.text == "Le mode résident de Pelradex");
+            tuile.clicSurOutil();
+            partie.Attendre(() => partie.Scene == "MR_AccueilJeu");
+
+            partie.Call("clicModuleJukebox");
+            partie.Attendre(() => partie.Scene == "MR_JukeBoxResident");
+            var jukebox = (MR_JukeBoxResident)Lecteur.Controleur;
+            Func<string[]> proposes = () => jukebox.supportAfficheursBlocChanson.GetComponentsInChildren<MR_AfficheurTitreJukebox>().Select(a => a.localTitre.question[0].texte).ToArray();
+            partie.Attendre(() => proposes().Length == 3 && !jukebox.popup.popUp.activeSelf);
+            Assert.Equal(3, proposes().Distinct().Count());
+            Assert.Equal(-13, ChargementEnJeu.utilisationAnimation.idAnimation);
         }
     }
 }

@@ -287,6 +287,8 @@ public class ModerationContenuTests
             partie.Call("clicModererQuestion");
             Sur(partie, "OM_ChoixQuestion");
             OM_ChoixQuestion choix = Ecran<OM_ChoixQuestion>();
+            partie.Attendre(() => QuestionEnLigne.listToutesLesQuestionsBDD.Count == 3);
+            Lecteur.Frames(3);
             choix.statusModerationQuestion.value = 2;
             partie.Call("clicRechercherQuestion");
             partie.Attendre(() => choix.listAfficheurQuestion.Count == 2);
@@ -299,6 +301,38 @@ public class ModerationContenuTests
             choix.listAfficheurQuestion[1].GetComponent<OM_AfficheurQuestionAmoderer>().clicModererQuestion();
             partie.Attendre(() => partie.Scene == "PCA_CreationQuestion");
             Assert.Equal(fleuve, InfoPCA.questionEnCreation.ID);
+        }
+    }
+
+    // ------------------------------------------------------------------ K3: animations
+
+    [Fact]
+    public void K3_UneAnimationEnAttenteEstListeePuisLaisseePrivee()
+    {
+        using (Partie partie = new Partie())
+        {
+            AnimationAutomate printemps = Animation("Quiz de printemps", AnimationAutomate.ETAT_MOD_ATTENTE_PREM_MODERATION);
+            printemps.idEditeur = 1;
+            long id = partie.Inserer("anim_automate", printemps);
+            partie.Inserer("anim_automate", Animation("Quiz d'hiver", AnimationAutomate.ETAT_MOD_DANS_CATALOGUE));
+            OM_ChoixAnimation.animationDejaChargee = false;
+            OM_ChoixAnimation.dejaAffiche = false;
+            OM_ChoixAnimation.idGroupementSelectionne = -1;
+            Disposer<OM_ChoixAnimation>(c =>
+            {
+                foreach (OM_AffichageListAnimation liste in new[] { c.affichageListAnimation1, c.affichageListAnimation2, c.affichageListAnimation3 })
+                {
+                    liste.afficheurAnimation = Modele("OM_AfficheurAnimationAmoderer");
+                    liste.scriptChoixAnimation = c;
+                }
+            });
+            Moderation(partie);
+            partie.Call("clicModererAnimation");
+            partie.Attendre(() => Lecteur.Controleur is OM_ChoixAnimation c && (bool)Prive(c, "initTermine"));
+            OM_AffichageListAnimation enAttente = Ecran<OM_ChoixAnimation>().affichageListAnimation1;
+            Assert.Equal("Nombre d'animation : 1", enAttente.affichageNbAnimation.text);
+            enAttente.supportAnimation.GetComponentInChildren<OM_AfficheurAnimationAmoderer>().clicLaisserPrive();
+            partie.Attendre(() => Texte(Table(partie, "anim_automate").Single(l => Json.IdDe(l) == id), "etatModeration") == "9");
         }
     }
 }
