@@ -62,7 +62,6 @@ public class ABO_AccueilBoiteOutil : MonoBehaviour
         QuestionMotsCaches.enTest = false;
         QuestionCasseTeteChiffre.enTest = false;
         Sudoku.enTest = false;
-        JB_NewCatalogue.enTest = false;
 
 
         JB_NewCatalogue.enTest = false;

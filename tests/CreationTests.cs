@@ -27,28 +27,6 @@ public class CreationTests
     /// Presses a dialog's first button.
     static void Repondre(DialogueModaleLauncher dialogue) => dialogue.yesButton.onClick.Invoke();
 
-    /// The state a fresh start of the application has, for the statics these jobs read.
-    static void CommeAuDemarrage()
-    {
-        InfoGeneral.enModeration = false;
-        AG_AccueilAdminGroupement.adminGroupementEnCours = false;
-        InfoPCA.animationEnCoursDeCreation = new AnimationAutomate();
-        InfoPCA.listQuestionPrivee.Clear();
-        InfoPCA.listIDQuestionsPrivees.Clear();
-        InfoPCA.listQuestionGroupement.Clear();
-        InfoPCA.listSequenceFormChoisi.Clear();
-        InfoPCA.listTypeUsage.Clear();
-        InfoPCA.pointerSequenceEnEdition = 0;
-        InfoPCA.enregistrementProjet = false;
-        TypeUsage.listPrecharge.Clear();
-        VersionGraphique.listPreCharge.Clear();
-        FormulaireJeu.listPreCharge.Clear();
-        QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
-        ThemeManager.themesUtilises.Clear();
-        Etablissement.listPreCharge.Clear();
-        Utilisateur.listPreCharge.Clear();
-    }
-
     /// The seeded account's establishment at a staff level (the level the code checks), before login.
     static void Equipe(Partie partie)
     {
@@ -73,7 +51,6 @@ public class CreationTests
     /// sequence and a template made of it, which the tests preload after login as the catalogue does.
     static FormulaireJeu Contenus(Partie partie)
     {
-        CommeAuDemarrage();
         partie.Inserer("nouvelle_version_graphique", new VersionGraphique { nom = "Classique", estPublic = true });
         var questions = new List<int> {
             (int)partie.Inserer("questions", Question("Quelle est la capitale de la France ?", "Paris", "Paris est traversée par la Seine.", 1)),

@@ -6,18 +6,8 @@ using UnityStandIn;
 using Xunit;
 
 /// C7-C10 and E1: each game scene opened by ChargementEnJeu on a question made here, played to its result.
-public class JeuxTests : IDisposable
+public class JeuxTests
 {
-    /// The game state these jobs leave behind (the app keeps it until it quits), put back as a fresh start has it.
-    public void Dispose()
-    {
-        ChargementEnJeu.resetDesDonneesJeux();
-        ChargementEnJeu.resetDonneesPrecedantePartieOuSequence();
-        QuestionEnLigne.listQuestionPreCharge.Clear();
-        InfoMC.sessionHorsLigne = InfoRM.remueMeningeEnCours = false;
-        ModeApplication.setNavigation(ModeApplication.NAV_AUCUN);
-    }
-
     /// A prefab named like its component class, as the scene's template fields reference it.
     static GameObject Modele<T>() where T : Component => (GameObject)Resources.Load(typeof(T).Name);
 

@@ -36,9 +36,10 @@ public class JukeboxTests
         return p;
     }
 
-    /// A jukebox title: its name, and its artist as the answer.
+    /// A jukebox title: its name and sound, its artist as the answer, its lyrics as the hint.
     static long Titre(Partie partie, string nom) => partie.Inserer("questions", new QuestionEnLigne {
-        question = new() { new DataBlock { texte = nom, cheminSon = nom + ".mp3" } }, reponses = new() { new DataBlock { texte = "Charles Trenet" } } });
+        question = new() { new DataBlock { texte = nom, cheminSon = nom + ".mp3" } }, reponses = new() { new DataBlock { texte = "Charles Trenet" } },
+        astuce = new() { new DataBlock { texte = "Paroles de " + nom } } });
 
     /// The jukebox usage type (ID 19, as the code looks it up) and its titles.
     static void TypeUsageJukebox(Partie partie, params long[] titres) =>
@@ -141,23 +142,40 @@ public class JukeboxTests
         }
     }
 
+    /// Logged in, then what the game launcher prepares for a jukebox animation: the playlist, its titles
+    /// preloaded with their lyrics (and sound files on the server), the first title current.
+    static void PreparerJeu(Partie partie, params string[] noms)
+    {
+        partie.SeConnecter();
+        // Ce que le lanceur de jeu a préparé : la playlist, ses titres chargés, le premier titre.
+        var titres = noms.Select(t => Titre(partie, t)).ToArray();
+        QuestionEnLigne.listQuestionPreCharge.Clear();
+        foreach (long t in titres)
+        {
+            var q = Ligne<QuestionEnLigne>(partie, "questions", (int)t - 1);
+            for (int i = 0; i < 6; i++)
+                q.paroleKaraoke.listPhraseKaraoke.Add(new PhraseKaraoke { phrase = "Phrase " + i, nbSecondeDebutPhrase = i, nbSecondeFinPhrase = i + 1 });
+            string son = Path.Combine(partie.serveur.Base.DossierFichiers, "Sons", "Question", q.question[0].cheminSon);
+            Directory.CreateDirectory(Path.GetDirectoryName(son));
+            File.WriteAllBytes(son, new byte[64]); // un extrait de la durée par défaut
+            QuestionEnLigne.listQuestionPreCharge.Add(q);
+        }
+        var playlist = Playlist("Années 60", 0, titres.Select(t => (int)t).ToArray());
+        UtilisationAnimation.initUtilisationActuelle(playlist);
+        AnimationAutomate.animationActuellementUtilisee = playlist;
+        QuestionEnLigne.questionActuel = QuestionEnLigne.listQuestionPreCharge[0];
+        ChoixModeJukeBox.modeJeuActuel = -1;
+    }
+
     [Fact]
     public void D2_LeChoixDeTroisChansonsLanceLeKaraokeDuTitreChoisi()
     {
         using (Partie partie = new Partie())
         {
-            partie.SeConnecter();
-            // Ce que le lanceur de jeu a préparé : la playlist, ses titres chargés, le premier titre.
-            var titres = new[] { "La mer", "Douce France", "Boum" }.Select(t => Titre(partie, t)).ToArray();
-            QuestionEnLigne.listQuestionPreCharge.Clear();
-            foreach (long t in titres)
-                QuestionEnLigne.listQuestionPreCharge.Add(Ligne<QuestionEnLigne>(partie, "questions", (int)t - 1));
-            var playlist = Playlist("Années 60", 0, titres.Select(t => (int)t).ToArray());
-            UtilisationAnimation.initUtilisationActuelle(playlist);
-            AnimationAutomate.animationActuellementUtilisee = playlist;
-            QuestionEnLigne.questionActuel = QuestionEnLigne.listQuestionPreCharge[0];
-            ChoixModeJukeBox.modeJeuActuel = -1;
+            PreparerJeu(partie, "La mer", "Douce France", "Boum");
             Disposer<Choix3ChansonJukeBox>(c => c.afficheursBlocChanson = Modele<Afficheur3ChansonJukeBox>());
+            Disposer<SceneKaraoke>(k => k.defileKaraoke.listPhraseAffichee = Enumerable.Range(0, 4)
+                .Select(i => new GameObject("phrase" + i).AddComponent<UnityEngine.UI.Text>()).ToArray());
             SceneControllerLauncher.loadByName("ChoixModeJukeBox");
             partie.Attendre(() => partie.Scene == "ChoixModeJukeBox");
 
@@ -166,21 +184,43 @@ public class JukeboxTests
             var choix = (Choix3ChansonJukeBox)Lecteur.Controleur;
             Func<Afficheur3ChansonJukeBox[]> proposes = () => choix.supportAfficheursBlocChanson.GetComponentsInChildren<Afficheur3ChansonJukeBox>();
             partie.Attendre(() => proposes().Length == 3);
-            var titre = proposes()[0];
-            var paroles = titre.localQuestionEnLigne.paroleKaraoke.listPhraseKaraoke;
-            for (int i = 0; i < 6; i++)
-                paroles.Add(new PhraseKaraoke { phrase = "Phrase " + i, nbSecondeDebutPhrase = i, nbSecondeFinPhrase = i + 1 });
-            string son = Path.Combine(partie.serveur.Base.DossierFichiers, "Sons", "Question", titre.localQuestionEnLigne.question[0].cheminSon);
-            Directory.CreateDirectory(Path.GetDirectoryName(son));
-            File.WriteAllBytes(son, new byte[64]);
-            titre.clicSurAfficheur();
+            proposes()[0].clicSurAfficheur();
             partie.Attendre(() => partie.Scene == "SceneKaraoke");
-            Assert.Contains(titre.localQuestionEnLigne.ID, ChargementEnJeu.utilisationAnimation.listContenuJoue);
+            Assert.Same(QuestionEnLigne.questionActuel, SceneKaraoke.questionPisteKaraoke);
+            Assert.Contains(QuestionEnLigne.questionActuel.ID, ChargementEnJeu.utilisationAnimation.listContenuJoue);
 
             // Les paroles suivent le temps de l'extrait : la phrase courante est celle de la seconde jouée.
             var karaoke = ((SceneKaraoke)Lecteur.Controleur).defileKaraoke;
             partie.Attendre(() => karaoke.diffuseurSon.audioSource.isPlaying && karaoke.diffuseurSon.audioSource.time > 2.5f);
             Assert.Equal("Phrase 2", karaoke.listPhraseAffichee[1].text);
+        }
+    }
+
+    [Fact]
+    public void D2_DevinezLesParolesMarqueLaBonneReponse()
+    {
+        using (Partie partie = new Partie())
+        {
+            PreparerJeu(partie, "La mer", "Boum");
+            QuestionEnLigne.questionActuel.paroleKaraoke.listNiveauDevinezParole.Add(new NiveauDevinezParoles { phraseAdevinez = "Qu'on voit danser", nbSecondeFinExtrait = 2 });
+            ChargementEnJeu.utilisationAnimation.dernierContenu = QuestionEnLigne.questionActuel.ID; // la question en cours
+            Equipe.initModeSansEquipe();
+            Score.resetMemoReponse();
+            Disposer<QuestionDLP>(q => q.reponseOuverte3Ligne.afficheurLettre = Modele<AffichageLettreQuestionOuverte>());
+            SceneControllerLauncher.loadByName("ChoixModeJukeBox");
+            partie.Attendre(() => partie.Scene == "ChoixModeJukeBox");
+
+            partie.Call("clicChoixModeJeuDLP");
+            partie.Attendre(() => partie.Scene == "QuestionDLP");
+            var dlp = (QuestionDLP)Lecteur.Controleur;
+            var saisie = dlp.reponseOuverte3Ligne;
+            partie.Attendre(() => saisie.listLettresAffichees.Count > 0);
+            Assert.Equal("PHRASE 1", dlp.phraseAvantReponse.text);
+            foreach (char c in "QUONVOITDANSER")
+                saisie.receptionCommandeLettre(c.ToString());
+            saisie.clicValider();
+            Assert.Equal("Félicitations ! C'est la bonne réponse\u00A0!", dlp.texteApresReponse.text);
+            Assert.Equal(1, Equipe.listEquipe[Equipe.pointeurEquipe].nombreBonneReponse);
         }
     }
 

@@ -186,6 +186,9 @@ public class ModerationContenuTests
     static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
         Lecteur.Disposition += c => { if (c is T t) disposition(t); };
 
+    /// A copy of the prefab named like a component, the component returned.
+    static T Copie<T>() where T : Component => ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(typeof(T).Name))).GetComponent<T>();
+
     [Fact]
     public void K8_LaStructureDuJukeboxEstEnregistreeDansLOrdreChoisi()
     {
@@ -332,7 +335,59 @@ public class ModerationContenuTests
             OM_AffichageListAnimation enAttente = Ecran<OM_ChoixAnimation>().affichageListAnimation1;
             Assert.Equal("Nombre d'animation : 1", enAttente.affichageNbAnimation.text);
             enAttente.supportAnimation.GetComponentInChildren<OM_AfficheurAnimationAmoderer>().clicLaisserPrive();
-            partie.Attendre(() => Texte(Table(partie, "anim_automate").Single(l => Json.IdDe(l) == id), "etatModeration") == "9");
+            partie.Attendre(() => JsonUtility.FromJson<AnimationAutomate>(Json.Objet(Table(partie, "anim_automate").Single(l => Json.IdDe(l) == id))).recupEtat()
+                == AnimationAutomate.ETAT_MOD_PRIVE_PAR_PELRADEX);
+        }
+    }
+
+    // ------------------------------------------------------------------ J1: sound library
+
+    [Fact]
+    public void J1_UnNouveauSonEstEnregistreAvecSonFichierEtSonExtrait()
+    {
+        using (Partie partie = new Partie())
+        {
+            string fichier = System.IO.Path.Combine(Partie.dossier, "lamer.mp3");
+            System.IO.File.WriteAllBytes(fichier, new byte[2048]);
+            partie.Inserer("bibliotheque_son", new DonneeSon { nom = "Douce France", artiste = "Charles Trenet" });
+            partie.Inserer("questions", Question("Qui chante La Mer ?", true));
+            Disposer<OM_BibliothequeSons>(c =>
+            {
+                c.bibliothequeSon.afficheurSon = Modele("BS_afficheurSon");
+                BS_editeurSon editeur = c.bibliothequeSon.editeurSon;
+                editeur.afficheurExtrait = Modele("BS_afficheurExtrait");
+                editeur.diffuseurSons = Copie<DiffuseurSonAppli>();
+                editeur.scriptAffichageQuestion = Copie<BS_AffichageToutesLesQuestions>();
+                editeur.scriptLienAvecJukebox = Copie<BS_lienAvecJukebox>();
+                editeur.choixDateTitre = Copie<ChoixDate>();
+                editeur.dialog = c.bibliothequeSon.dialog = Copie<DialogueModaleLauncher>();
+                editeur.popupChargement = c.bibliothequeSon.popupChargement = Copie<PopupChargement>();
+            });
+            Moderation(partie);
+            partie.Call("clicBibliothequeSon");
+            Sur(partie, "OM_BibliothequeSons");
+            BibliothequeSon bibliotheque = Ecran<OM_BibliothequeSons>().bibliothequeSon;
+            BS_editeurSon editeur = bibliotheque.editeurSon;
+            bibliotheque.clicSurAjouterUnNouveauSon();
+            editeur.choixNomNouveauSon.text = "La Mer";
+            editeur.clicValiderNomNouveauSon();
+            FileBrowser.cheminChoisi = fichier;
+            editeur.clicRechercherSurDevice();
+            Lecteur.Frames(2);
+            editeur.entreeNomArtisteAffiche.text = "Charles Trenet";
+            editeur.clicAjouterUnExtrait();
+            BS_afficheurExtrait extrait = editeur.listAfficheurExtrait[1];
+            extrait.affichageNomExtrait.text = "Refrain";
+            extrait.affichageSecondeDebut.text = "30";
+            extrait.affichageSecondFin.text = "45";
+            editeur.clicEnregistrer();
+            partie.Attendre(() => Table(partie, "bibliotheque_son").Count == 1 && editeur.dialog.texte.text.StartsWith("La donnée son est bien enregistrée"));
+            DonneeSon son = JsonUtility.FromJson<DonneeSon>(Json.Objet(Table(partie, "bibliotheque_son").Single()));
+            Assert.Equal(new[] { "Son complet", "Refrain" }, son.listExtraitSon.Select(e => e.nom));
+            Assert.Equal(45f, son.listExtraitSon[1].nbSecondFin);
+            Assert.StartsWith("lamer", son.nomServeur);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(partie.serveur.Base.DossierFichiers, "Sons/BibliothequeSon", son.nomServeur)));
+            Assert.Equal(2, bibliotheque.supportAfficheurSon.GetComponentsInChildren<BS_afficheurSon>().Length);
         }
     }
 }

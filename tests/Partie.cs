@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine.SceneManagement;
 using UnityPlayer;
@@ -16,11 +17,73 @@ public sealed class Partie : IDisposable
 
     public readonly Serveur.ServeurLocal serveur;
 
+    static readonly CultureInfo culture = CultureInfo.CurrentCulture;
+
     static Partie() => Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dossier);
+
+    /// The app's statics that the jobs read and an earlier test of the run left set (the app keeps them
+    /// until it quits), and the thread's culture (a screen's Start sets it), put back as a fresh start has them.
+    public static void CommeAuDemarrage()
+    {
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
+        InfoGeneral.enModeration = InfoOM.moderationAnimation = InfoOM.moderationEtablissement = InfoOM.moderationGroupement = false;
+        AG_AccueilAdminGroupement.adminGroupementEnCours = false;
+        AG_AccueilAdminGroupement.idAdmin = -1;
+        ModeApplication.setNavigation(ModeApplication.NAV_AUCUN);
+        InfoMC.sessionHorsLigne = InfoRM.remueMeningeEnCours = false;
+        InfoMC.miseAjourTelechargee = new MiseAJour();
+        ChargementEnJeu.resetDesDonneesJeux();
+        ChargementEnJeu.resetDonneesPrecedantePartieOuSequence();
+        InfoPCA.animationEnCoursDeCreation = new AnimationAutomate();
+        InfoPCA.listQuestionPrivee.Clear();
+        InfoPCA.listIDQuestionsPrivees.Clear();
+        InfoPCA.listQuestionGroupement.Clear();
+        InfoPCA.listSequenceFormChoisi.Clear();
+        InfoPCA.listTypeUsage.Clear();
+        InfoPCA.pointerSequenceEnEdition = 0;
+        InfoPCA.enregistrementProjet = false;
+        ThemeManager.themesUtilises.Clear();
+        DW_EditionDefi.enCoursDeditionDeDefi = RMM_EditionRemueMeninge.enCoursEditionRemueMeninge = false;
+        RemonterUtilisationAnimationServeur.donneeDefiAremonter = false;
+        DefiPelradex.defiEnCours = null;
+        HistoriqueUtilisation.historiqueDefi = new HistoriqueUtilisation();
+        RemueMeninge.remueMeningeHorsLigne = new RemueMeninge();
+        TelechargementAnimation.effacerToutesDemandesDeTelechargement();
+        EspaceAnimationHorsLigne.listAnimationDejaTelechargee.Clear();
+        QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
+        QuestionEnLigne.listQuestionPreCharge.Clear();
+        AnimationAutomate.listPreCharge.Clear();
+        ModuleJeu.listPreCharge.Clear();
+        FormulaireJeu.listPreCharge.Clear();
+        VersionGraphique.listPreCharge.Clear();
+        TypeUsage.listPrecharge.Clear();
+        Etablissement.listPreCharge.Clear();
+        Groupement.listPreCharge.Clear();
+        Utilisateur.listPreCharge.Clear();
+        CodePromo.listPreCharge.Clear();
+        Ticket.listPreCharge.Clear();
+        DefiPelradex.listPreCharge.Clear();
+        RemueMeninge.listPreCharge.Clear();
+        Gazette.listPreCharge.Clear();
+        GazetteEtablissement.listPreCharge.Clear();
+        CGS.listPreCharge.Clear();
+        Devis.listPreCharge.Clear();
+        DonneeImage.listPreCharge.Clear();
+        DonneeSon.listPreCharge.Clear();
+        DonneeVideo.listPreCharge.Clear();
+        ElementCommunication.listPreCharge.Clear();
+        ExtensionGraphiqueQuestion.listPreCharge.Clear();
+        Pathologie.listPreCharge.Clear();
+        StatGazettePelradex.listPreCharge.Clear();
+        TypeAnimation.listPreCharge.Clear();
+        UtilisationAnimation.listPreCharge.Clear();
+        FileBrowser.cheminChoisi = Environment.GetEnvironmentVariable("FILEBROWSER_CHEMIN");
+    }
 
     public Partie(bool chargerPremiereScene = true)
     {
         Lecteur.Reinitialiser();
+        CommeAuDemarrage();
         if (Directory.Exists(dossier))
             Directory.Delete(dossier, true);
         Directory.CreateDirectory(dossier);
@@ -57,5 +120,8 @@ public sealed class Partie : IDisposable
     {
         Lecteur.Reinitialiser();
         serveur.Dispose();
+        foreach (string d in new[] { serveur.Base.DossierFichiers, dossier })
+            if (Directory.Exists(d))
+                Directory.Delete(d, true);
     }
 }
