@@ -224,6 +224,57 @@ public class JukeboxTests
         }
     }
 
+    /// The playlist editor reached as the menu bar's "Créer" button does from the jukebox home (navigation mode 2),
+    /// with two titles listed; the editor and its finalisation laid out as their scenes.
+    static JB_CreationPlayList OuvrirEditeur(Partie partie)
+    {
+        TypeUsageJukebox(partie, Titre(partie, "La mer"), Titre(partie, "Douce France"));
+        long sequence = partie.Inserer("sequences", new Sequence { typesUsages = new() { 19 }, proportionTempsJeu = 1, ratioMinuteQuestion = 30 });
+        partie.serveur.Base.Inserer(Seed.nomBdd, "formulaire_jeu", Serveur.Json.LigneObjet(29,
+            JsonUtility.ToJson(new FormulaireJeu { nomJeuDefaut = "Playlist", listSequence = new() { (int)sequence } })));
+        (FormulaireJeu.listPreCharge, InfoPCA.listTypeUsage) = (new(), new());
+        Disposer<JB_CreationPlayList>(c => {
+            foreach (var autre in c.GetComponentsInChildren<JB_CreationPlayList>(true).Where(a => a != c).ToList())
+                UnityEngine.Object.DestroyImmediate(autre.gameObject);
+            (c.afficheurQuestion, c.afficheurLettre) = (Modele<JB_AfficheurMusiqueFiltre>(), Modele<JB_AfficheurLettreFiltre>());
+            c.affichageJukeBoxCreation.afficheurQuestionSelectionnee = Modele<JB_AfficheurMusiqueSelectionnee>();
+            c.affichageJukeBoxCreation.scriptCreationPlayList = c.selectionArtisteTitreAnnee.creationPLaylist = c;
+        });
+        Disposer<JB_Finalisation>(f => f.afficheurQuestionSelectionnee = Modele<JB_AfficheurMusiqueFinalisation>());
+        var catalogue = Catalogue(partie);
+        UnityEngine.Object.Instantiate(Modele<Ca_BarreMenuHaut>(), catalogue.transform).GetComponent<Ca_BarreMenuHaut>().clicCreer();
+        partie.Attendre(() => partie.Scene == "JB_CreationPlayList");
+        var creation = (JB_CreationPlayList)Lecteur.Controleur;
+        partie.Attendre(() => creation.listAfficheurQuestion.Count == 2);
+        return creation;
+    }
+
+    [Fact]
+    public void D3_LEditeurOrdonneLesTitresEtEnregistreLaPlaylist()
+    {
+        using (Partie partie = new Partie())
+        {
+            var creation = OuvrirEditeur(partie);
+            // Listés par ordre alphabétique : Douce France (2), La mer (1).
+            foreach (var ligne in creation.listAfficheurQuestion.ToList())
+                ligne.GetComponent<JB_AfficheurMusiqueFiltre>().clicAjouterQuestion();
+            var choisis = creation.affichageJukeBoxCreation.supportQuestionsSelectionnees.GetComponentsInChildren<JB_AfficheurMusiqueSelectionnee>();
+            choisis[0].retirerQuestion(); // Douce France repasse après La mer
+            creation.listAfficheurQuestion.Single().GetComponent<JB_AfficheurMusiqueFiltre>().clicAjouterQuestion();
+            creation.clicFinaliserAnimation();
+            partie.Attendre(() => partie.Scene == "JB_Finalisation");
+            var finalisation = (JB_Finalisation)Lecteur.Controleur;
+            finalisation.entreeNomJeu.text = "Mes refrains";
+            finalisation.clicEnregistrerAnimation();
+            finalisation.Dialog.yesButton.onClick.Invoke();
+            var lignes = partie.serveur.Base.Table(Seed.nomBdd, "anim_automate");
+            partie.Attendre(() => lignes.Count == 1);
+            var playlist = Ligne<AnimationAutomate>(partie, "anim_automate");
+            Assert.Equal(("Mes refrains", 29, Utilisateur.utilisateurActuel.ID), (playlist.nom, playlist.idFormulaire, playlist.idEditeur));
+            Assert.Equal(new[] { 1, 2 }, playlist.listSequences.Single().listQuestions);
+        }
+    }
+
     [Fact]
     public void D4_LeModeResidentOuvreLeJukeboxATroisTitres()
     {

@@ -172,6 +172,24 @@ public class ModerationContenuTests
         }
     }
 
+    [Fact]
+    public void K4_UnThemeQuiADesEnfantsNEstPasSupprime()
+    {
+        using (Partie partie = new Partie())
+        {
+            long lions = partie.Inserer("themes", new ThemeEnLigne { nom = "lions" });
+            ThemeEnLigne felins = new ThemeEnLigne { nom = "felins" };
+            felins.lienThemesEnfants.Add((int)lions);
+            partie.Inserer("themes", felins);
+            Moderation(partie);
+            partie.Call("clicModererTheme");
+            ChoisirTheme(partie, "felins");
+            partie.Call("clicSupprimer");
+            Assert.Equal("Vous ne pouvez pas supprimer le theme car il contient des themes enfant ou parent", Ecran<OM_ModerationTheme>().dialog.texte.text);
+            Assert.Equal(2, Table(partie, "themes").Count);
+        }
+    }
+
     // ------------------------------------------------------------------ K8: jukebox structure
 
     /// An inactive copy of the prefab named like a row component, as a scene holds its row template.
@@ -368,6 +386,8 @@ public class ModerationContenuTests
             Sur(partie, "OM_BibliothequeSons");
             BibliothequeSon bibliotheque = Ecran<OM_BibliothequeSons>().bibliothequeSon;
             BS_editeurSon editeur = bibliotheque.editeurSon;
+            bibliotheque.clicChangementEntreeSon();
+            Assert.Single(bibliotheque.supportAfficheurSon.GetComponentsInChildren<BS_afficheurSon>());
             bibliotheque.clicSurAjouterUnNouveauSon();
             editeur.choixNomNouveauSon.text = "La Mer";
             editeur.clicValiderNomNouveauSon();
@@ -381,13 +401,104 @@ public class ModerationContenuTests
             extrait.affichageSecondeDebut.text = "30";
             extrait.affichageSecondFin.text = "45";
             editeur.clicEnregistrer();
-            partie.Attendre(() => Table(partie, "bibliotheque_son").Count == 1 && editeur.dialog.texte.text.StartsWith("La donnée son est bien enregistrée"));
-            DonneeSon son = JsonUtility.FromJson<DonneeSon>(Json.Objet(Table(partie, "bibliotheque_son").Single()));
+            partie.Attendre(() => editeur.dialog.texte.text.StartsWith("La donnée son est bien enregistrée"));
+            DonneeSon son = JsonUtility.FromJson<DonneeSon>(Json.Objet(Table(partie, "bibliotheque_son").Last()));
             Assert.Equal(new[] { "Son complet", "Refrain" }, son.listExtraitSon.Select(e => e.nom));
             Assert.Equal(45f, son.listExtraitSon[1].nbSecondFin);
             Assert.StartsWith("lamer", son.nomServeur);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(partie.serveur.Base.DossierFichiers, "Sons/BibliothequeSon", son.nomServeur)));
-            Assert.Equal(2, bibliotheque.supportAfficheurSon.GetComponentsInChildren<BS_afficheurSon>().Length);
+            Assert.Single(bibliotheque.supportAfficheurSon.GetComponentsInChildren<BS_afficheurSon>());
+        }
+    }
+
+    // ------------------------------------------------------------------ J2: video library
+
+    [Fact]
+    public void J2_UneNouvelleVideoEstEnregistreeAvecSonFichierEtSonExtrait()
+    {
+        using (Partie partie = new Partie())
+        {
+            string fichier = System.IO.Path.Combine(Partie.dossier, "vagues.mp4");
+            System.IO.File.WriteAllBytes(fichier, new byte[4096]);
+            partie.Inserer("bibliotheque_video", new DonneeVideo { legende = "Le port de Marseille" });
+            partie.Inserer("questions", Question("Quelle est cette ville ?", true));
+            Disposer<OM_BibliothequeVideo>(c =>
+            {
+                BV_editeurVideo editeur = c.bibliothequeVideo.editeurVideo;
+                c.bibliothequeVideo.afficheurVideo = Modele("BV_afficheurVideo");
+                editeur.diffuseurVideo = Copie<DiffuseurVideo>();
+                editeur.choixDateVideo = Copie<ChoixDate>();
+                editeur.choixTheme = Copie<OM_ChoixThemeUniversel>();
+                editeur.affichageContenusAvecDonneeVideo = Copie<BV_AffichageToutesLesQuestions>();
+                editeur.afficheurDeLuniqueExtrait = Copie<BV_afficheurExtrait>();
+                editeur.afficheurDeLuniqueExtrait.diffuseurVideo = editeur.diffuseurVideo;
+                editeur.afficheurDeLuniqueExtrait.rechercheImage = Copie<RechercherImagePC>();
+                editeur.dialog = c.bibliothequeVideo.dialog = Copie<DialogueModaleLauncher>();
+                editeur.popupChargement = c.bibliothequeVideo.popupChargement = Copie<PopupChargement>();
+            });
+            Moderation(partie);
+            partie.Call("clicBibliothequeVideo");
+            Sur(partie, "OM_BibliothequeVideo");
+            BV_BibliothequeVideo bibliotheque = Ecran<OM_BibliothequeVideo>().bibliothequeVideo;
+            BV_editeurVideo editeur = bibliotheque.editeurVideo;
+            bibliotheque.clicSurAjouterUneNouvelleVideo();
+            partie.Attendre(() => editeur.entreeNomEditeur.text != "");
+            editeur.entreeLegendeVideo.text = "Les vagues";
+            FileBrowser.cheminChoisi = fichier;
+            editeur.afficheurDeLuniqueExtrait.clicRechercherSurDevice();
+            Lecteur.Frames(2);
+            editeur.afficheurDeLuniqueExtrait.entreeNumeroIdentification.text = "V001";
+            editeur.clicEnregistrer();
+            Repondre(editeur.dialog);
+            partie.Attendre(() => editeur.dialog.texte.text == "La vidéo et les extraits ont bien été enregistrés ! ");
+            DonneeVideo video = JsonUtility.FromJson<DonneeVideo>(Json.Objet(Table(partie, "bibliotheque_video").Last()));
+            Assert.Equal("Les vagues", video.legende);
+            Assert.Equal("V001", video.listExtrait.Single().numeroIdentification);
+            Assert.StartsWith("vagues", video.listExtrait[0].lienServeurVideo);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(partie.serveur.Base.DossierFichiers, "Video/BibliothequeVideo", video.listExtrait[0].lienServeurVideo)));
+        }
+    }
+
+    // ------------------------------------------------------------------ J3: image library
+
+    [Fact]
+    public void J3_UneLegendeModifieeEnregistreSonVecteurQuiRetrouveLImage()
+    {
+        using (Partie partie = new Partie())
+        {
+            partie.Inserer("bibliotheque_image", new DonneeImage { legende = "Un chat noir sur un toit", nomServeur = "chat.png" });
+            long tour = partie.Inserer("bibliotheque_image", new DonneeImage { legende = "La tour Eiffel", nomServeur = "tour.png" });
+            partie.Inserer("questions", Question("Quel est ce monument ?", true));
+            EmbeddingAvecId.listIdDonneeImageDejaDansPinecone.Clear();
+            Disposer<OM_BibliothequeImage>(c =>
+            {
+                BA_editeurImage editeur = c.bibliothequeImage.editeurImage;
+                c.bibliothequeImage.afficheurImage = Modele("BA_afficheurImage");
+                editeur.choixTheme = Copie<OM_ChoixThemeUniversel>();
+                editeur.scriptChoixCompressionImage = Copie<BA_ChoixCompressionImage>();
+                editeur.scriptAffichageQuestionLies = Copie<BA_AffichageToutesLesQuestions>();
+                editeur.dialog = c.bibliothequeImage.dialog = Copie<DialogueModaleLauncher>();
+                editeur.popupChargement = c.bibliothequeImage.popupChargement = Copie<PopupChargement>();
+            });
+            Moderation(partie);
+            partie.Call("clicBibliothequeImage");
+            Sur(partie, "OM_BibliothequeImage");
+            BibliothequeImage bibliotheque = Ecran<OM_BibliothequeImage>().bibliothequeImage;
+            BA_editeurImage editeur = bibliotheque.editeurImage;
+            bibliotheque.inputRechercheImage.text = "tour";
+            bibliotheque.clicChangementEntreeImage();
+            bibliotheque.supportAfficheurImage.GetComponentInChildren<BA_afficheurImage>().clicSurLeImage();
+            partie.Attendre(() => editeur.entreeLegendeImage.text == "La tour Eiffel");
+            editeur.entreeLegendeImage.text = "La tour Eiffel illuminee de nuit";
+            editeur.clicEnregistrer();
+            partie.Attendre(() => editeur.dialog.texte.text == "L'image a bien été enregistrée ! ");
+            Assert.Equal("La tour Eiffel illuminee de nuit", Texte(Table(partie, "bibliotheque_image").Single(l => Json.IdDe(l) == tour), "legende"));
+            Assert.Equal(tour.ToString(), Json.Texte(partie.serveur.Base.Table("pinecone", "image-captions-index").Single()["id"]));
+
+            bibliotheque.rechercheAvecIA.isOn = true;
+            bibliotheque.inputRechercheImage.text = "tour illuminee";
+            bibliotheque.clicChangementEntreeImage();
+            partie.Attendre(() => bibliotheque.supportAfficheurImage.GetComponentsInChildren<BA_afficheurImage>().Length == 1);
         }
     }
 }
