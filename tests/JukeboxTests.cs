@@ -258,6 +258,7 @@ public class JukeboxTests
             // Listés par ordre alphabétique : Douce France (2), La mer (1).
             foreach (var ligne in creation.listAfficheurQuestion.ToList())
                 ligne.GetComponent<JB_AfficheurMusiqueFiltre>().clicAjouterQuestion();
+            Assert.Equal(new[] { 2, 1 }, InfoPCA.animationEnCoursDeCreation.listSequences[0].listQuestions);
             var choisis = creation.affichageJukeBoxCreation.supportQuestionsSelectionnees.GetComponentsInChildren<JB_AfficheurMusiqueSelectionnee>();
             choisis[0].retirerQuestion(); // Douce France repasse après La mer
             creation.listAfficheurQuestion.Single().GetComponent<JB_AfficheurMusiqueFiltre>().clicAjouterQuestion();
@@ -272,6 +273,18 @@ public class JukeboxTests
             var playlist = Ligne<AnimationAutomate>(partie, "anim_automate");
             Assert.Equal(("Mes refrains", 29, Utilisateur.utilisateurActuel.ID), (playlist.nom, playlist.idFormulaire, playlist.idEditeur));
             Assert.Equal(new[] { 1, 2 }, playlist.listSequences.Single().listQuestions);
+        }
+    }
+
+    [Fact]
+    public void D3_UnePlaylistSansTitreNePeutPasEtreFinalisee()
+    {
+        using (Partie partie = new Partie())
+        {
+            var creation = OuvrirEditeur(partie);
+            creation.clicFinaliserAnimation();
+            Assert.Equal("Vous n'avez pas assez de contenus  (min 1)", creation.dialog.texte.text);
+            Assert.Equal("JB_CreationPlayList", partie.Scene);
         }
     }
 
