@@ -501,4 +501,66 @@ public class ModerationContenuTests
             partie.Attendre(() => bibliotheque.supportAfficheurImage.GetComponentsInChildren<BA_afficheurImage>().Length == 1);
         }
     }
+
+    // ------------------------------------------------------------------ K7: templates and sequences
+
+    /// A scene loaded under a name that no class has: its controller added once it is active, as the scene file holds it.
+    static T Scene<T>(Partie partie, string scene, Action disposition = null) where T : Component
+    {
+        Sur(partie, scene);
+        disposition?.Invoke();
+        T controleur = Copie<T>();
+        Lecteur.Frames(2);
+        return controleur;
+    }
+
+    [Fact]
+    public void K7_UnNouveauFormulaireEstEnregistreAvecSaNouvelleSequence()
+    {
+        using (Partie partie = new Partie())
+        {
+            Moderation(partie);
+            partie.Call("clicEditerFormulaire");
+            Scene<Ef_AccueilEditeurJeu>(partie, "Ef_AccueilEditeurFormulaire").editerNouveauModule();
+            Ef_Etape2 etape2 = Scene<Ef_Etape2>(partie, "Ef_Etape1");
+            etape2.saisiNomJeuDefaut.text = "Quiz du matin";
+            etape2.saisiTempsDeJeuDefaut.text = "20";
+            etape2.clicPasserEtapeSuivante();
+            Sur(partie, "Ef_Etape3");
+            partie.Call("clicAjouterSequence");
+            Sur(partie, "Ef_ChoixSequences");
+            partie.Call("clicCreerNouvelleSequence");
+            Ef_EditerSequenceDebut debut = Scene<Ef_EditerSequenceDebut>(partie, "Ef_EditeurSequenceDebut", () =>
+            {
+                GameObject caseUsage = new GameObject("Ef_CheckBoxTypeUsage");
+                caseUsage.AddComponent<Toggle>();
+                new GameObject("Label").AddComponent<Text>().transform.SetParent(caseUsage.transform);
+                Lecteur.AjouterPrefab("Ef_CheckBoxTypeUsage", caseUsage);
+            });
+            partie.Attendre(() => debut.selectionTypesUsage.supportTypeUsage.transform.childCount == 1);
+            debut.selectionTypesUsage.supportTypeUsage.GetComponentInChildren<Toggle>().isOn = true;
+            debut.saisiNomSequence.text = "Echauffement";
+            debut.saisiNbQuestions.text = "5";
+            debut.clicPasserEtapeSuivante();
+            Ef_EditerSequenceFin fin = Scene<Ef_EditerSequenceFin>(partie, "Ef_EditeurSequenceFin");
+            fin.saisiVersion.text = "2";
+            fin.clicEditerSequenceDansBDD();
+            partie.Attendre(() => Lecteur.Controleur is Ef_ChoixSequences c && c.supportSequences.transform.childCount == 1);
+            Ecran<Ef_ChoixSequences>().supportSequences.GetComponentInChildren<Ef_AfficheurSequenceEdition>().clicAjouterVersionGraphique();
+            partie.Call("clicAnnulerAjoutSequence");
+            Sur(partie, "Ef_Etape3");
+            partie.Call("clicPasserEtapeSuivante");
+            Sur(partie, "Ef_EtapeFinal");
+            partie.Set("saisiVersion.text", "3");
+            partie.Call("clicEditerFormulaireDansBDD");
+            partie.Attendre(() => partie.Scene == "AccueilAdmin");
+            Dictionary<string, object> ligne = Table(partie, "sequences").Single();
+            Sequence sequence = JsonUtility.FromJson<Sequence>(Json.Objet(ligne));
+            Assert.Equal(("Echauffement", 5, 2), (sequence.nomDefaut, sequence.nbQuestion, sequence.version));
+            Assert.Equal(new[] { (int)Json.IdDe(Table(partie, "type_usage").Single()) }, sequence.typesUsages);
+            FormulaireJeu formulaire = JsonUtility.FromJson<FormulaireJeu>(Json.Objet(Table(partie, "formulaire_jeu").Single()));
+            Assert.Equal(("Quiz du matin", 20, 3), (formulaire.nomJeuDefaut, formulaire.tempsDefaut, formulaire.version));
+            Assert.Equal(new[] { (int)Json.IdDe(ligne) }, formulaire.listSequence);
+        }
+    }
 }
