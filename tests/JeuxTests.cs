@@ -280,6 +280,40 @@ public class JeuxTests
     }
 
     [Fact]
+    public void C8_EscalierMots_ChaqueMarcheAjouteUneLettre()
+    {
+        using (Partie partie = new Partie())
+        {
+            var jeu = Jouer<QuestionEscalierMots>(partie, Question("Escalier de mots"), s =>
+            {
+                s.afficheurMot = Gabarit<AfficheurMotEscalier>();
+                s.afficheurMot.GetComponent<AfficheurMotEscalier>().afficheurLettre = Gabarit<AfficheurLettreEscalier>();
+            });
+            partie.Attendre(() => jeu.supportAfficheurMot.transform.childCount == 6);
+            var marches = jeu.supportAfficheurMot.GetComponentsInChildren<AfficheurMotEscalier>();
+            Func<AfficheurMotEscalier, AfficheurLettreEscalier[]> lettres = m => m.supportAfficheurLettre.GetComponentsInChildren<AfficheurLettreEscalier>();
+            string precedent = "";
+            for (int k = 0; k < 6; k++)
+            {
+                string mot = string.Concat(lettres(marches[k]).Select(l => l.textLettre.text));
+                Assert.Equal(k + 2, mot.Length);
+                Assert.Contains(LectureDicoAvecCongugaison.listMotVsNbCharAvecDef[k], w => w.def != "" && fonctionGeneral.majusculeSansAccents(w.word) == mot);
+                Assert.All(lettres(marches[k]), l => Assert.Equal(k > 0, l.cacheLettre.activeSelf));
+                if (k > 0)
+                {
+                    // The word is the previous one's letters plus the one shown as the step's addition.
+                    string ajoutee = marches[k].afficheurLettreAjoutee.textLettre.text;
+                    Assert.Equal((precedent + ajoutee).OrderBy(c => c), mot.OrderBy(c => c));
+                }
+                precedent = mot;
+            }
+            jeu.decouvrirEscalier();
+            Assert.All(marches.SelectMany(lettres), l => Assert.False(l.cacheLettre.activeSelf));
+            Assert.False(jeu.affichageConsigne.activeSelf);
+        }
+    }
+
+    [Fact]
     public void C9_Memory_PairesRetrouvees()
     {
         using (Partie partie = new Partie())

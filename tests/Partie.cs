@@ -77,6 +77,15 @@ public sealed class Partie : IDisposable
         StatGazettePelradex.listPreCharge.Clear();
         TypeAnimation.listPreCharge.Clear();
         UtilisationAnimation.listPreCharge.Clear();
+        PCA_CreationAnimation.listAfficheurQuestion.Clear();
+        Mc_GenererRapportDactivite.listObjetAreset.Clear();
+        AfficheurBlocImageSon.listToutAfficheurBlocImageSon.Clear();
+        QuestionConference.listAfficheurDiapoConference.Clear();
+        AfficheurReponseQCM.listAfficheurReponseQCM.Clear();
+        AfficheurNbChar.listAfficheurNbChar.Clear();
+        EGE_AfficheurArticle.listeAfficheursArticleActuelle.Clear();
+        ChoixCartonLotoClas.listAfficheurCarton.Clear();
+        ECGS_EditeurCGS.listAfficheurMiniPage.Clear();
         FileBrowser.cheminChoisi = Environment.GetEnvironmentVariable("FILEBROWSER_CHEMIN");
     }
 
