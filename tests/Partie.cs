@@ -27,6 +27,9 @@ public sealed class Partie : IDisposable
     {
         CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
         InfoGeneral.enModeration = InfoOM.moderationAnimation = InfoOM.moderationEtablissement = InfoOM.moderationGroupement = false;
+        InfoOM.moderationQuestion = InfoOM.moderationTheme = false;
+        OM_ChoixTheme.themeAchercher = OM_ChoixTheme.THEME_A_MODERER;
+        FiltrerTheme.ListToutThemeBDD.Clear();
         AG_AccueilAdminGroupement.adminGroupementEnCours = false;
         AG_AccueilAdminGroupement.idAdmin = -1;
         ModeApplication.setNavigation(ModeApplication.NAV_AUCUN);
