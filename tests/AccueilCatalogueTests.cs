@@ -5,20 +5,14 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
+using static Partie;
 
 /// B1-B3 (toolbox home, news, referral) and C1-C6 (catalogue, sheet, download, rating, launch, game flow),
 /// as the player drives them.
 public class AccueilCatalogueTests
 {
-    /// A prefab named like its component class, as the scene's template fields reference it.
-    static GameObject Modele<T>() where T : Component => (GameObject)Resources.Load(typeof(T).Name);
-
     static T Ligne<T>(Serveur.ServeurLocal serveur, string table, int index = 0) =>
         JsonUtility.FromJson<T>(Serveur.Json.Objet(serveur.Base.Table(Seed.nomBdd, table)[index]));
-
-    /// Lays out, as its scene file would, every scene loaded from now on whose controller is a T.
-    static void Disposer<T>(System.Action<T> disposition) where T : MonoBehaviour =>
-        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
 
     /// Logs in and waits until the home has loaded; its five tool tiles laid out as in the scene.
     static ABO_AccueilBoiteOutil Accueil(Partie partie)

@@ -7,6 +7,7 @@ using Serveur;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Partie;
 
 /// Administration, support, billing and report jobs (K9-K17, L1, L2, M1, N1-N4, O1-O3), played through
 /// their scenes' controllers as the player drives them.
@@ -33,23 +34,6 @@ public class AdministrationTests
     /// Presses a dialog's first (0) or second (1) button.
     static void Repondre(DialogueModaleLauncher dialogue, int bouton = 0) => (bouton == 0 ? dialogue.yesButton : dialogue.noButton).onClick.Invoke();
 
-    /// The app's static flags and caches that an earlier test of the run left set (the app keeps them until it
-    /// quits) put back as a fresh start has them.
-    static void CommeAuDemarrage()
-    {
-        InfoGeneral.enModeration = false;
-        InfoOM.moderationEtablissement = false;
-        InfoOM.moderationGroupement = false;
-        AG_AccueilAdminGroupement.adminGroupementEnCours = false;
-        AG_AccueilAdminGroupement.idAdmin = -1;
-        Etablissement.listPreCharge.Clear();
-        Groupement.listPreCharge.Clear();
-        Utilisateur.listPreCharge.Clear();
-        CodePromo.listPreCharge.Clear();
-        QuestionEnLigne.listToutesLesQuestionsBDD.Clear();
-        Ticket.listPreCharge.Clear();
-    }
-
     /// A second account, of a second establishment (not a client unless niveau is given); returns the user's ID.
     static long AutreCompte(Partie partie, string email, int niveau = 0)
     {
@@ -64,21 +48,6 @@ public class AdministrationTests
         Dictionary<string, object> ligne = Table(partie, "etablissement").Last();
         ligne[Json.OBJET] = Json.ModifierChamp(Json.Texte(ligne[Json.OBJET]), "listIdUtilisateur", new List<long> { id });
         return id;
-    }
-
-    /// Lays out, as its scene file would, every scene loaded from now on whose controller is a T.
-    static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
-        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
-
-    /// A copy of the prefab named like a component, the component returned.
-    static T Copie<T>() where T : Component => ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(typeof(T).Name))).GetComponent<T>();
-
-    /// An inactive copy of the prefab named like a row component, as a scene holds its row template.
-    static GameObject Modele(string composant)
-    {
-        GameObject modele = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(composant));
-        modele.SetActive(false);
-        return modele;
     }
 
     static List<T> Liste<T>(Partie partie, string nomTable) => Table(partie, nomTable).Select(l => JsonUtility.FromJson<T>(Json.Objet(l))).ToList();

@@ -8,39 +8,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
+using static Partie;
 
 /// Challenges (F1, F2), gazettes (G1-G3) and brain-teaser sets (E2), played through their scenes'
 /// controllers as the player drives them.
-public class DefisGazettesTests : IDisposable
+public class DefisGazettesTests
 {
-    /// The app's statics these jobs set (the app keeps them until it quits) put back as a fresh start has them,
-    /// for the tests that follow.
-    public void Dispose()
-    {
-        InfoGeneral.enModeration = false;
-        InfoOM.moderationAnimation = false;
-        ModeApplication.setNavigation(0);
-        DW_EditionDefi.enCoursDeditionDeDefi = false;
-        RMM_EditionRemueMeninge.enCoursEditionRemueMeninge = false;
-        RemonterUtilisationAnimationServeur.donneeDefiAremonter = false;
-        DefiPelradex.defiEnCours = null;
-        DefiPelradex.listPreCharge.Clear();
-        HistoriqueUtilisation.historiqueDefi = new HistoriqueUtilisation();
-        RemueMeninge.listPreCharge.Clear();
-        RemueMeninge.remueMeningeHorsLigne = new RemueMeninge();
-        TelechargementAnimation.effacerToutesDemandesDeTelechargement();
-        EspaceAnimationHorsLigne.listAnimationDejaTelechargee.Clear();
-        AnimationAutomate.listPreCharge.Clear();
-        ModuleJeu.listPreCharge.Clear();
-        FormulaireJeu.listPreCharge.Clear();
-        VersionGraphique.listPreCharge.Clear();
-        TypeUsage.listPrecharge.Clear();
-        Etablissement.listPreCharge.Clear();
-        Gazette.listPreCharge.Clear();
-        GazetteEtablissement.listPreCharge.Clear();
-        FileBrowser.cheminChoisi = Environment.GetEnvironmentVariable("FILEBROWSER_CHEMIN");
-    }
-
     static T Ecran<T>() where T : MonoBehaviour => (T)Lecteur.Controleur;
 
     static List<Dictionary<string, object>> Table(Partie partie, string nomTable) => partie.serveur.Base.Table(Seed.nomBdd, nomTable);
@@ -49,10 +22,6 @@ public class DefisGazettesTests : IDisposable
 
     static object Prive(object objet, string champ) =>
         objet.GetType().GetField(champ, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(objet);
-
-    /// Lays out, as its scene file would, every scene loaded from now on whose controller is a T.
-    static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
-        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
 
     /// A prefab named like its component class, as the scene's template fields reference it.
     static GameObject Modele(string composant) => (GameObject)Resources.Load(composant);

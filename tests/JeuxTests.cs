@@ -4,13 +4,11 @@ using System.Linq;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Partie;
 
 /// C7-C10 and E1: each game scene opened by ChargementEnJeu on a question made here, played to its result.
 public class JeuxTests
 {
-    /// A prefab named like its component class, as the scene's template fields reference it.
-    static GameObject Modele<T>() where T : Component => (GameObject)Resources.Load(typeof(T).Name);
-
     /// An inactive template whose clones carry a T, as the scene's prefab would.
     static GameObject Gabarit<T>() where T : Component
     {
@@ -69,9 +67,6 @@ public class JeuxTests
         Lecteur.Frames(2);
         return (T)Lecteur.Controleur;
     }
-
-    static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
-        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
 
     /// The toolbox home's five tool tiles, as its scene holds them.
     static void DisposerAccueil() =>

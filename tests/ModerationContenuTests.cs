@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
+using static Partie;
 
 /// Media libraries and content moderation jobs (J1-J3, K1-K8), run by a staff account through their
 /// scenes' controllers as the player drives them.
@@ -191,21 +192,6 @@ public class ModerationContenuTests
     }
 
     // ------------------------------------------------------------------ K8: jukebox structure
-
-    /// An inactive copy of the prefab named like a row component, as a scene holds its row template.
-    static GameObject Modele(string composant)
-    {
-        GameObject modele = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(composant));
-        modele.SetActive(false);
-        return modele;
-    }
-
-    /// Lays out, as its scene file would, every scene loaded from now on whose controller is a T.
-    static void Disposer<T>(Action<T> disposition) where T : MonoBehaviour =>
-        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
-
-    /// A copy of the prefab named like a component, the component returned.
-    static T Copie<T>() where T : Component => ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(typeof(T).Name))).GetComponent<T>();
 
     [Fact]
     public void K8_LaStructureDuJukeboxEstEnregistreeDansLOrdreChoisi()

@@ -125,6 +125,24 @@ public sealed class Partie : IDisposable
         return serveur.Base.Inserer(nomBdd, nomTable, Serveur.Json.LigneObjet(id, UnityEngine.JsonUtility.ToJson(objet)));
     }
 
+    /// Lays out, as its scene file would, every scene loaded from now on whose controller is a T.
+    public static void Disposer<T>(Action<T> disposition) where T : UnityEngine.MonoBehaviour =>
+        Lecteur.Disposition += c => { if (c is T t) disposition(t); };
+
+    /// The prefab named like a component class, as the scene's template fields reference it.
+    public static UnityEngine.GameObject Modele<T>() where T : UnityEngine.Component => (UnityEngine.GameObject)UnityEngine.Resources.Load(typeof(T).Name);
+
+    /// An inactive copy of the prefab named like a row component, as a scene holds its row template.
+    public static UnityEngine.GameObject Modele(string composant)
+    {
+        UnityEngine.GameObject modele = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(composant));
+        modele.SetActive(false);
+        return modele;
+    }
+
+    /// A copy of the prefab named like a component, the component returned.
+    public static T Copie<T>() where T : UnityEngine.Component => ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(typeof(T).Name))).GetComponent<T>();
+
     /// Runs frames until the condition holds (the server answers over real HTTP).
     public void Attendre(Func<bool> condition) => Assert.True(Lecteur.Until(condition, 20), "délai dépassé");
 
